@@ -1,0 +1,16 @@
+namespace CurveExtended
+{
+	public enum TangentDirection
+	{
+		Left,
+		Right
+	}
+
+	public enum TangentMode
+	{
+		Editable,
+		Smooth,
+		Linear,
+		Stepped
+	}
+}

@@ -1,0 +1,10 @@
+namespace M4Editor.Components
+{
+    public interface ITransform
+    {
+        /// <summary>
+        /// Takes no arguments and returns nothing; implementers act on their own state.
+        /// </summary>
+        void UpdateTransformData();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace M4Editor
+{
+	[CreateAssetMenu(menuName = "DataSetting/OptionNode/M4ConditionOptionNode")]
+	public class ConditionOptionNode : OptionNode<ConditionOptionData>
+	{
+	}
+}

@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+
+namespace M4Editor.StringPropertyEditor
+{
+    public class ElementObjectEditor : OptionsEditor
+    {
+        /// <summary>
+        /// Maps display names to object ids. It is never cleared, so a second rebuild adds names
+        /// already present and Add throws on a duplicate key. Two elements with the same name fail
+        /// the same way.
+        /// </summary>
+        protected StringOption NameToId = new StringOption();
+        protected override void AddOptions()
+        {
+            M4SceneData sceneData = DataManager.ins.CurrentScene;
+            List<String> ObjsIDList = new List<String>();
+            if (sceneData != null)
+            {
+                if (sceneData.elements != null)
+                {
+                    foreach (M4ElementData element in sceneData.elements)
+                    {
+                        NameToId.Add(element.SceneObj.name, element.object_id);
+                        ObjsIDList.Add(element.SceneObj.name);
+                    }
+
+                }
+
+            }
+
+            dropdown.AddOptions(ObjsIDList);
+
+        }
+
+        protected override void SelectOption()
+        {
+            dropdown.value = 0;
+            for (int i = 0; i < dropdown.options.Count; i++)
+            {
+                // The stored value is an id but the options are names, so this match works only
+                // when a name equals the id.
+                if (dropdown.options[i].text == DataValue)
+                {
+                    dropdown.value = i;
+                    return;
+                }
+                else if (dropdown.options[i].text == Battlehub.RTCommon.RuntimeSelection.activeGameObject.name)
+                {
+                    dropdown.value = i;
+                }
+            }
+            OnOptionChanged(dropdown.value);
+        }
+
+        protected override void OnOptionChanged(int value)
+        {
+            if (dropdown.options.Count > value)
+            {
+           
+                // Stores the id of the chosen name, not the name shown.
+                DataValue = NameToId[dropdown.options[value].text];
+                
+            }
+        }
+
+
+    }
+}
