@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using MiniJSON;
 
 /// <summary>
 /// Builds GET/POST requests from enum keys, sends them through WWW, and parses the reply with

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using MiniJSON;
 
 /// <summary>
 /// 資料轉為Json類型

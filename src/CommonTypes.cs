@@ -142,7 +142,12 @@ public enum RequestStatus
 	ConnectError = 203,
 	NoNetwork = 204,
 	FormatError = 205,
-	Interrupt = 301
+	Interrupt = 301,
+	WaitForStart = 1,
+	Handling = 206,
+	Success = 207,
+	HasError = 208,
+	RetryConnect = 302
 }
 
 public enum TextFormat
@@ -170,4 +175,21 @@ public enum WWWRequestErrorType
 	LoadImageError,
 	LoadAudioError,
 	RequestWWWNull
+}
+
+public enum FloatRoundType
+{
+	Round,
+	RoundUp,
+	RoundDown
+}
+
+public enum FindObjectMethod
+{
+	Name,
+	Tag,
+	Type,
+	NameTag,
+	NameType,
+	TagType
 }

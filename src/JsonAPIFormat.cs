@@ -1,31 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-/// <summary>
-/// Outcome of a JsonAPIFormat request, set while building and sending it.
-/// </summary>
-public enum RequestStatus
-{
-    /// <summary> 空的 </summary>
-    None,
-    /// <summary> 由於連線中斷/失效,重新連線 </summary>
-    RetryConnect,
-    /// <summary> 無網路 </summary>
-    NoNetwork,
-    /// <summary> 連線錯誤 </summary>
-    ConnectError,
-    /// <summary> 有值為""的參數 </summary>
-    HasEmptyParam,
-    /// <summary> 有相同的參數的key </summary>
-    SameParamKey,
-    /// <summary> GetWWW成功 </summary>
-    GetWWWSuccess,
-    /// <summary> 轉換回傳成功 </summary>
-    GetJasonSuccess,
-    /// <summary> 格式錯誤 </summary>
-    FormatError,
-    /// <summary> 委託反悔 </summary>
-    Interrupt
-}
+// RequestStatus (one enum for every request) is in CommonTypes.cs.
 
 public class JsonAPIFormat
 {
