@@ -599,8 +599,7 @@ namespace UnityEngine
                 if (unloaded) return null;
                 if (main == null)
                 {
-                    main = new GameObject(name);
-                    main.SetActive(false);
+                    main = StandIn.Player.MakePrefab(new GameObject(name));
                 }
                 return main;
             }

@@ -182,6 +182,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         bool activeSelfValue = true;
+        internal bool isAsset;
         string tagValue = "Untagged";
         public int layer;
         public Transform transform { get; private set; }
@@ -228,7 +229,7 @@ namespace UnityEngine
         {
             get
             {
-                if (destroyed || !activeSelfValue) return false;
+                if (destroyed || !activeSelfValue || isAsset) return false;
                 var p = transform.parent;
                 return p == null || p.gameObject.activeInHierarchy;
             }

@@ -35,6 +35,19 @@ namespace UnityEngine
         }
     }
 
+    public static partial class Resources
+    {
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object => FindObjectsOfTypeAll(typeof(T)).Cast<T>().ToArray();
+
+        public static Object[] FindObjectsOfTypeAll(Type type)
+        {
+            var found = World.AllObjects(type, true).ToArray();
+            var typed = (Object[])Array.CreateInstance(type, found.Length);
+            Array.Copy(found, typed, found.Length);
+            return typed;
+        }
+    }
+
     public class YieldInstruction { }
 
     public sealed class WaitForSeconds : YieldInstruction
@@ -326,6 +339,16 @@ namespace UnityEngine.StandIn
                 try { Task.WaitAll(pending, OutsideWorkTimeout); } catch (AggregateException) { }
         }
 
+        /// Takes an object out of the scene and makes it an asset (a prefab): its scripts don't run, Find doesn't see it,
+        /// and Instantiate gives live copies. Components added afterwards stay asleep as on a prefab.
+        public static GameObject MakePrefab(GameObject g)
+        {
+            foreach (var b in g.GetComponentsInChildren<Behaviour>(true)) if (b.live) { b.live = false; Messages.Call(b, "OnDisable", null); }
+            g.isAsset = true;
+            foreach (var t in g.GetComponentsInChildren<Transform>(true)) World.Remove(t.gameObject);
+            return g;
+        }
+
         public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
 
         /// Runs frames until the condition holds or maxFrames have run; says whether it holds.
@@ -346,6 +369,7 @@ namespace UnityEngine.StandIn
         public static void Reset()
         {
             World.Clear();
+            Resources.StandInClear();
             destroyQueue.Clear();
             invokes.Clear();
             doneWatch.Clear();
@@ -356,6 +380,7 @@ namespace UnityEngine.StandIn
             Input.held.Clear(); Input.down.Clear(); Input.up.Clear(); Input.pressNext.Clear(); Input.releaseNext.Clear();
             Input.mousePosition = Vector3.zero;
             QuitRequested = false;
+            Application.isQuitting = false;
         }
     }
 }
