@@ -127,9 +127,9 @@ public static class Method
                     {
                         string currentCheckOperator = operatorStack.Peek();
 
-                        // Anything that comes right after "(" is pushed without comparing levels.
-                        // This keeps the group open until its ")" arrives.
-                        if (currentCheckOperator == "(")
+                        // Anything but ")" that comes right after "(" is pushed without comparing
+                        // levels. This keeps the group open until its ")" arrives.
+                        if (currentCheckOperator == "(" && element != ")")
                             operatorStack.Push(element);
                         else if (element == "(")
                             operatorStack.Push(element);
@@ -141,19 +141,12 @@ public static class Method
                                 rpnResultBuilder.Append(operatorStack.Pop() + " ");
                             operatorStack.Pop();
                         }
-                        else if (OperatorLevel[element] < OperatorLevel[currentCheckOperator])
+                        else if (OperatorLevel[element] <= OperatorLevel[currentCheckOperator])
                         {
-                            while (operatorStack.Count > 0)
-                            {
-                                string op = operatorStack.Pop();
-
-                                // The popped parenthesis is dropped rather than put back. Later
-                                // operators are then no longer fenced by it.
-                                if (op == "(" || op == ")")
-                                    break;
-
-                                rpnResultBuilder.Append(op + " ");
-                            }
+                            // Pops the operators of the same or a higher level, left to right, and
+                            // stops at a pending "(" so the group stays open.
+                            while (operatorStack.Count > 0 && operatorStack.Peek() != "(" && OperatorLevel[operatorStack.Peek()] >= OperatorLevel[element])
+                                rpnResultBuilder.Append(operatorStack.Pop() + " ");
 
                             operatorStack.Push(element);
                         }
@@ -1209,6 +1202,7 @@ public static class Method
                     success = true;
                 if (!success)
                 {
+                    returnValue = DateTime.Now;
                     Debug.LogError(CombineString("Parse DateTime Failure : ", checkString));
                 }
             }
