@@ -158,6 +158,7 @@ namespace UnityEngine
                 if (y is WaitForSeconds w) resumeAt = Time.time + w.seconds;
                 if (y is WaitForEndOfFrame) atEndOfFrame = true;
                 if (y is CustomYieldInstruction c && !c.keepWaiting) continue;
+                if (y is Coroutine finished && finished.done) continue; // as Unity: a finished coroutine does not cost a frame
                 return;
             }
         }
