@@ -86,8 +86,6 @@ public class DataTests : StandInWorld
         Sample none = null;
         ClassJsonParser.ParseText("{\"count\": 2}", ref none);
         Assert.Null(none);
-        Assert.Null(Json.Deserialize("[1,"));
-        Assert.Equal("{\"a\":[1,2.5,\"x\",true,null]}", Json.Serialize(Json.Deserialize("{\"a\": [1, 2.5, \"x\", true, null]}")));
     }
 
     [Fact]

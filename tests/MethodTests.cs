@@ -20,6 +20,7 @@ public class MethodTests : StandInWorld
     [InlineData("5-3-1", 1)]
     [InlineData("(1*2+3)", 5)]
     [InlineData("2*(3+4*(1+1))", 22)]
+    [InlineData("(2)+3*2", 8)]
     [InlineData("-(1+2)", -3)]
     [InlineData("4-(1+2)", 1)]
     [InlineData("2*-3", -6)]
