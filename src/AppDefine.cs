@@ -23,13 +23,13 @@ public class AppDefine
         get
         {
 #if UNITY_EDITOR
-            return AppPlatform.others;
+            return AppPlatform.pc;
 #elif UNITY_ANDROID
-            return AppPlatform.Android;
+            return AppPlatform.android;
 #elif UNITY_IOS
             return AppPlatform.iOS;
 #else
-            return AppPlatform.others;
+            return AppPlatform.pc;
 #endif
         }
     }

@@ -72,7 +72,14 @@ public enum ModuleType
 	bgm_control,
 	livingtext,
 	NewModule = 101,
-	m4
+	m4,
+	channel,
+	shopping,
+	events,
+	couponcode,
+	raw_content,
+	exchange,
+	member
 }
 
 public enum MsgBtnType

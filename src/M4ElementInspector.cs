@@ -125,7 +125,7 @@ public class M4ElementInspector : MonoBehaviour
                                         switch (item.type)
                                         {
                                             case M4GlobalValueType.text:
-                                            case M4GlobalValueType.number:
+                                            case M4GlobalValueType.digital:
                                                 text.text = item.value;
                                                 break;
                                             case M4GlobalValueType.time:
@@ -306,7 +306,7 @@ public class M4ElementInspector : MonoBehaviour
                                         switch (item.type)
                                         {
                                             case M4GlobalValueType.text:
-                                            case M4GlobalValueType.number:
+                                            case M4GlobalValueType.digital:
                                                 Label.text = item.value;
                                                 break;
                                             case M4GlobalValueType.time:

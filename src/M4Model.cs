@@ -92,7 +92,11 @@ public enum M4CmdType
 	undo_select_object,
 	save_select_object,
 	change_image,
-	set_identify_active
+	set_identify_active,
+	play_bgm,
+	loop_bgm,
+	show_element,
+	hide_element
 }
 
 public enum M4TextAlignment
@@ -189,7 +193,21 @@ public enum M4ConditionType
 	on_proximity_open,
 	longtap,
 	on_img_library_created,
-	end_m4_obj_select
+	end_m4_obj_select,
+	timepart1,
+	timepart2,
+	timepart3,
+	timepart4,
+	global_values_comparator,
+	global_values_compare,
+	time_global_values_compare_comparator,
+	time_global_values_compare_time,
+	time_global_values_contrast,
+	time_global_values_contrast_time,
+	time_global_values_finish_status,
+	time_global_values_pausing_status,
+	time_global_values_finish_remind_time,
+	time_global_values_finish_remind_stop_time
 }
 
 public enum M4KeyFrameVer
@@ -243,7 +261,8 @@ public enum M4FrameType
 	tryout,
 	xray,
 	xray_frame,
-	drawar
+	drawar,
+	surprise
 }
 
 /// <summary>
@@ -262,5 +281,19 @@ public enum M4ModuleType
 	vr360video,
 	slamvideo,
 	slam360video,
-	slamkeyframevideo
+	slamkeyframevideo,
+	AR360,
+	audio,
+	gif,
+	model,
+	geo_map,
+	model_360,
+	portal_environment,
+	vuforia_image_loader,
+	vuforia_object_loader,
+	mirror_reflection,
+	hdrp_mirror_reflection,
+	space_transform_reflection,
+	m4_scene_frame,
+	imagetracking
 }

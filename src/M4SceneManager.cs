@@ -862,7 +862,7 @@ public class M4SceneManager : M4SceneManagerBase, INotification
 
             SceneFrameCtrller.SetDisplayOnHierachy(false);
 
-            if (data.type != M4FrameType.none)
+            if (data.type != M4FrameType.no_frame)
             {
                 // 應該是用遞迴設定 不過目前 面板只有2層
                 SceneFrameCtrller.CorData = _EditData.GetCorData(data.cor_data_id);
@@ -916,7 +916,7 @@ public class M4SceneManager : M4SceneManagerBase, INotification
                             // Surprise and none frames are stored with no CorData. Every other
                             // type keeps the dropped component's CorData.
                             case M4FrameType.surprise:
-                            case M4FrameType.none:
+                            case M4FrameType.no_frame:
                                 newData = DataManager.ins.NewOrUpdateFrameObjData(CurSceneID, component.Data, null);
                                 break;
                             default:

@@ -13,6 +13,13 @@ public class ModuleDataClass : DataDonwloadBase
         anywhere_door = 1,
         quantum_door = 2
     }
+    /// <summary>How a web link opens: none in the browser, enable in a web view, test in the mobile browser.</summary>
+    public enum FullScreen
+    {
+        none,
+        enable,
+        test
+    }
     public enum VR360Type
     {
         photo,
@@ -25,7 +32,7 @@ public class ModuleDataClass : DataDonwloadBase
     public bool front_camera;
     public int repeat_time;
     public byte color_r, color_g, color_b;
-    public int fullscreen;
+    public FullScreen fullscreen;
     public float sensitive;
     public float cutoff;
     public float angle;

@@ -193,7 +193,7 @@ namespace M1M3_ToM4
         /// </summary>
         protected void AddBtn_PhotoFrame(bool open, int scene, M4PFDefaultBtnType type)
         {
-            if (GetM4FrameData(Index).type == M4CameraFrameType.none)
+            if (GetM4FrameData(Index).type == M4FrameType.no_frame)
             {
                 return;
             }
