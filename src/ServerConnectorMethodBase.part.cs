@@ -55,7 +55,7 @@ public abstract partial class ServerConnectorMethodBase : CallJsonAPIBase
                     ClassJsonParser.ParseText(data.Message, ref result);
                     if (result != null)
                     {
-                        if (result.ErrorCode == APIResponseErrorCodeSet.Success && response != null)
+                        if (result.ErrorCode == APIErrorCode.Success && response != null)
                         {
                             response(result);
                         }

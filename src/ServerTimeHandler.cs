@@ -24,6 +24,8 @@ public class ServerTimeHandler : MonoBehaviour
     private WaitForSeconds WaitFor1 = new WaitForSeconds(1);
     public DateTime CurrentTime;
 
+    void Start() { StartCoroutine(TickTime()); }
+
     #region Method - Interface
     private List<IServerTime> TickTimeList = new List<IServerTime>();
 

@@ -328,3 +328,4 @@ namespace UniWeb
     }
 
 }
+namespace Connect { }

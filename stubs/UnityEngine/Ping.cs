@@ -1,0 +1,20 @@
+// Stand-in of the Unity engine: Ping, an ICMP echo sent on System.Net's Ping; done when the answer (or its failure) is in.
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public sealed class Ping
+    {
+        readonly Task<System.Net.NetworkInformation.PingReply> reply;
+
+        public Ping(string address)
+        {
+            ip = address;
+            reply = new System.Net.NetworkInformation.Ping().SendPingAsync(address, 2000);
+        }
+
+        public string ip { get; }
+        public bool isDone => reply.IsCompleted;
+        public int time => reply.IsCompletedSuccessfully && reply.Result.Status == System.Net.NetworkInformation.IPStatus.Success ? (int)reply.Result.RoundtripTime : -1;
+    }
+}
