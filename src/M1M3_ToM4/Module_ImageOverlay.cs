@@ -3,8 +3,9 @@ using UnityEngine.UI;
 using UnityEngine;
 using M1M3_Protocol;
 using MIMENO_M1M3_WebTool;
-using M4_Engine_ForProduct_Structuralization.Command;
-using M4_Engine_ForProduct.ElementConfig;
+using static M1M3_ToM4.Command;
+using static M1M3_ToM4.ElementConfig;
+using Transform = M1M3_ToM4.ElementConfig.Transform;
 using M4_Engine_ForProduct;
 
 namespace M1M3_ToM4

@@ -1,7 +1,7 @@
 using System;
 using M4_Engine_ForProduct;
-using M4_Engine_ForProduct.ElementConfig;
-using M4_Engine_ForProduct_Structuralization.Command;
+using static M1M3_ToM4.ElementConfig;
+using static M1M3_ToM4.Command;
 using MIMENO_M1M3_WebTool;
 using UnityEngine;
 

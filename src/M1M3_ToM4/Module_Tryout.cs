@@ -6,8 +6,8 @@ using UnityEngine.UI;
 using MIMENO_M1M3_WebTool;
 
 using M4_Engine_ForProduct;
-using M4_Engine_ForProduct.ElementConfig;
-using M4_Engine_ForProduct_Structuralization.Command;
+using static M1M3_ToM4.ElementConfig;
+using static M1M3_ToM4.Command;
 using System;
 
 namespace M1M3_ToM4

@@ -3,9 +3,9 @@ using UnityEngine;
 
 using M1M3_Protocol;
 
-using M4_Engine_ForProduct.ElementConfig;
+using static M1M3_ToM4.ElementConfig;
 using MIMENO_M1M3_WebTool;
-using M4_Engine_ForProduct_Structuralization.Command;
+using static M1M3_ToM4.Command;
 using M4_Engine_ForProduct;
 
 namespace M1M3_ToM4

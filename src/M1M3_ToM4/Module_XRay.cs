@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using M4_Engine_ForProduct.ElementConfig;
+using static M1M3_ToM4.ElementConfig;
 using M4_Engine_ForProduct;
 using MIMENO_M1M3_WebTool;
 
@@ -23,15 +23,15 @@ namespace M1M3_ToM4
 
             switch (content.data.module_type)
             {
-                case M1M3_Protocol.ModuleType.videoplayback:
-                case M1M3_Protocol.ModuleType.video:
-                    new Module_Videoplayback().InitModule(GetM4Data, content, M1M3_Protocol.ModuleType.xray);
+                case ModuleType.videoplayback:
+                case ModuleType.video:
+                    new Module_Videoplayback().InitModule(GetM4Data, content, ModuleType.xray);
                     break;
-                case M1M3_Protocol.ModuleType.keyframevideo:
-                    new Module_KeyFrameVideo().InitModule(GetM4Data, content, M1M3_Protocol.ModuleType.xray);
+                case ModuleType.keyframevideo:
+                    new Module_KeyFrameVideo().InitModule(GetM4Data, content, ModuleType.xray);
                     break;
-                case M1M3_Protocol.ModuleType.model3d:
-                    new Module_Model3D().InitModule(GetM4Data, content, M1M3_Protocol.ModuleType.xray);
+                case ModuleType.model3d:
+                    new Module_Model3D().InitModule(GetM4Data, content, ModuleType.xray);
                     // Module_Model3D replaces image_urls with its own list, so the x-ray images
                     // are written again.
                     GetM4CorDatas(Index).image_urls = new List<string>() { content.data.intro, content.data.xray_url, content.data.mask_url, content.data.help_url };
