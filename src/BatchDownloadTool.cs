@@ -164,7 +164,7 @@ public class BatchDownloadTool : BatchDownloadToolMethod
     /// <param name="downloadHandleMethod"></param>
     public void AddDownloadTask(IDownloadComplete caller, string taskName, string downloadURL, string storePath , DownloadType downloadType, DownloadHandleMethod downloadHandleMethod)
     {
-        AddDownloadTask(caller, taskName, downloadURL, storePath, 0, downloadType, DownloadHandleMethod.CacheOnly);
+        AddDownloadTask(caller, taskName, downloadURL, storePath, 0, downloadType, downloadHandleMethod);
     }
 
     /// <summary>

@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+/// J20: downloads from the API server stand-in and file://, stored, versioned and reported.
+public class DownloadTests : StandInWorld
+{
+    class Caller : IDownloadComplete, IDownloadProgress
+    {
+        public List<DownloadFormat> Files = new List<DownloadFormat>();
+        public bool AllDone;
+        public float Progress;
+        public void OnDownloadComplete(DownloadFormat data) => Files.Add(data);
+        public void OnAllDownloadComplete() => AllDone = true;
+        public void OnTotalProgress(float progress) => Progress = progress;
+    }
+
+    public DownloadTests() => ApiServerRunner.Start();
+
+    [Fact]
+    public void ABatchStoresServerAndLocalFilesAndReportsProgress()
+    {
+        string local = Path.Combine(DataRoot, "note.txt");
+        Directory.CreateDirectory(DataRoot);
+        File.WriteAllText(local, "hello");
+        string store = Application.persistentDataPath + "/download/";
+        var caller = new Caller();
+        BatchDownloadTool.ins.RegisterProgressCallBack(caller);
+        BatchDownloadTool.ins.AddDownloadTask(caller, "frame", "https://api.service.example/files/images/frame_a.png", store + "frame_a.png", DownloadType.WWWObject, DownloadHandleMethod.StoreOnly);
+        BatchDownloadTool.ins.AddDownloadTask(caller, "note", "file://" + local, store + "note.txt", DownloadType.WWWObject, DownloadHandleMethod.StoreOnly);
+        BatchDownloadTool.ins.StartDownload();
+        Assert.True(Player.RunUntil(() => caller.AllDone, 600));
+        Assert.Equal(new[] { "frame", "note" }, caller.Files.ConvertAll(f => f.Key));
+        Assert.Equal(1f, caller.Progress);
+        Assert.Equal("hello", File.ReadAllText(store + "note.txt"));
+        Assert.True(new Texture2D(2, 2).LoadImage(File.ReadAllBytes(store + "frame_a.png")));
+    }
+
+    [Fact]
+    public void ARequestSavesItsFileAndVersion()
+    {
+        string path = WWWMethod.LocalFolder + "intro.png";
+        Texture2D image = null;
+        WWWMethod.NewRequest("https://api.service.example/files/images/intro.png").SaveToPath(path).CompareFileVersion(2f).GetImage(t => image = t);
+        Assert.True(Player.RunUntil(() => image != null, 600));
+        Assert.True(image.width > 0 && File.Exists(path));
+        Assert.Equal(2f, PlayerPrefs.GetFloat("RequestVersionKey_" + path));
+        Assert.False(WWWMethod.CompareVersion(2f, path, true));
+        Assert.True(WWWMethod.CompareVersion(3f, path, true));
+        Assert.False(File.Exists(path));
+    }
+
+    [Fact]
+    public void AMissingFileReportsItsError()
+    {
+        var caller = new Caller();
+        var missing = new DownloadFormat(caller, "gone", "https://api.service.example/files/images/none.png", "");
+        BatchDownloadTool.ins.AddDownloadTask(missing);
+        BatchDownloadTool.ins.StartDownload();
+        Assert.True(Player.RunUntil(() => caller.AllDone, 600));
+        Assert.Empty(caller.Files);
+        Assert.Equal(DonwloadStatus.HasError, missing.Status);
+        Assert.Equal(DownloadErrorType.DownloadFailure, missing.ErrorInfo.ErrorType);
+    }
+}
