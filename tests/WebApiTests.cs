@@ -81,7 +81,7 @@ public class WebApiTests : StandInWorld
         var data = Call<InteractiveData>(cb => ServerConnector.ins.GetInteractiveInfo(Track3D, cb));
         Assert.Equal(ModuleType.model3d, data.contents[0].type);
         Assert.Equal("Idle", data.contents[0].data3d.idle_ani_name);
-        Assert.Equal(2, data.contents[0].data3d.data.Length);
+        Assert.Equal(3, data.contents[0].data3d.data.Length);
     }
 
     [Fact]

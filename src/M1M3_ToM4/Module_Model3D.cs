@@ -157,7 +157,7 @@ namespace M1M3_ToM4
                         // otherwise the click plays the animation with an empty sound.
                         if (music_Index>0)
                         {
-                            music = Get_CorPath_Sound(music_Index,Index);
+                            music = Get_CorPath_Sound(Index, music_Index);
                             if (GetM4FrameData(Index).type == M4FrameType.xray || GetM4FrameData(Index).type == M4FrameType.xray_frame)
                             {
                                 AniPlayerData.events.Add(new EventCombination.Music().OnScanTarget_PlayAudio("", music));

@@ -1,0 +1,59 @@
+using System.Linq;
+using M1M3_ToM4;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+/// J29: the server's M1/M3 content of a track converted to M4 scenes, elements, events and cor-data URLs.
+public class ConversionTests : StandInWorld
+{
+    public ConversionTests()
+    {
+        ApiServerRunner.Start();
+        new GameObject("ServerConnector").AddComponent<ServerConnector>();
+        Player.Frame();
+    }
+
+    static InteractiveData Fetch(string track)
+    {
+        InteractiveData data = null;
+        ServerConnector.ins.GetInteractiveInfo("5b3e0c1a9d2f4e6b8a7c1d0e2f3a4b" + track, r => data = r);
+        Assert.True(Player.RunUntil(() => data != null, 600));
+        return data;
+    }
+
+    static string[] Commands(M4SceneData scene, M4CmdType cmd) =>
+        scene.elements.Where(e => e.events != null).SelectMany(e => e.events).SelectMany(e => e.commands)
+            .Where(c => c.cmd == cmd).Select(c => string.Join(",", c.values)).ToArray();
+
+    [Fact]
+    public void AnImageOverlayBecomesAMainSceneWithAScenePerButtonModule()
+    {
+        var m4 = new ModuleToM4Format().ChangeToM4Format(Fetch("01"));
+        Assert.Equal(4, m4.scenes.Count);
+        var main = m4.GetSceneData("1_Poster AR");
+        Assert.Equal(main.scene_id, m4.default_scene_id);
+        Assert.Equal(M4FrameType.normal_frame, main.frame.type);
+        Assert.Equal(new[] { "2_photoframe", "3_tryout", "4_videoplayback" }, Commands(main, M4CmdType.change_scene));
+        Assert.Contains("https://api.service.example/files/images/btn_mail.png", m4.GetCorData("1_Poster AR").image_urls);
+        Assert.Equal(M4FrameType.tryout, m4.scenes[2].frame.type);
+    }
+
+    [Fact]
+    public void EachModelClickPlaysItsOwnSound()
+    {
+        var m4 = new ModuleToM4Format().ChangeToM4Format(Fetch("06"));
+        Assert.Single(m4.cor_data);
+        Assert.Equal(2, m4.cor_data[0].sound_urls.Count);
+        Assert.Equal(new[] { "/sound_urls[0]", "/sound_urls[1]" }, Commands(m4.scenes[0], M4CmdType.play_audio).Where(v => v.Contains("sound")).ToArray());
+    }
+
+    [Fact]
+    public void AModuleTypeWithoutAConverterGivesNoScenes()
+    {
+        var data = new InteractiveData { track_id = "t", contents = new[] { new ModuleClass { type = ModuleType.email } } };
+        var m4 = new ModuleToM4Format().ChangeToM4Format(data);
+        Assert.Equal("t", m4.InteractiveData.trackID);
+        Assert.Null(m4.scenes);
+    }
+}
