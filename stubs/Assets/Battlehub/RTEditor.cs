@@ -1,0 +1,247 @@
+// Replacement of the Battlehub runtime editor's Battlehub.RTEditor (editor, inspector, property editors, viewport), written from its callers.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Battlehub.RTCommon;
+using Battlehub.RTSaveLoad;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace Battlehub.RTEditor
+{
+    public class RuntimeEditor : MonoBehaviour
+    {
+        public static RuntimeEditor Instance { get; private set; }
+
+        public bool IsOn = true;
+
+        private void Awake() => Instance = this;
+
+        /// Takes the object out of the selection before its owner destroys it.
+        public void Delete(GameObject go)
+        {
+            if (RuntimeSelection.objects.Contains(go))
+            {
+                var rest = RuntimeSelection.objects.Where(o => o != go).ToArray();
+                RuntimeSelection.Select(rest.FirstOrDefault(), rest);
+            }
+        }
+    }
+
+    /// One property row: a label and the member of the target that it reads and writes.
+    public class PropertyDescriptor
+    {
+        public readonly string Label;
+        public readonly object Target;
+        public readonly MemberInfo MemberInfo;
+        public readonly MemberInfo ComponentMemberInfo;
+
+        public PropertyDescriptor(string label, object target, MemberInfo memberInfo, MemberInfo componentMemberInfo)
+        {
+            Label = label; Target = target; MemberInfo = memberInfo; ComponentMemberInfo = componentMemberInfo;
+        }
+
+        public Type MemberType => MemberInfo is PropertyInfo p ? p.PropertyType : ((FieldInfo)MemberInfo).FieldType;
+
+        public object GetValue() => MemberInfo is PropertyInfo p ? p.GetValue(Target) : ((FieldInfo)MemberInfo).GetValue(Target);
+
+        /// Writes the value as one undo step.
+        public void SetValue(object value)
+        {
+            RuntimeUndo.BeginRecord();
+            RuntimeUndo.RecordValue(Target, MemberInfo);
+            RuntimeUndo.EndRecord();
+            if (MemberInfo is PropertyInfo p) p.SetValue(Target, value);
+            else ((FieldInfo)MemberInfo).SetValue(Target, value);
+            RuntimeUndo.BeginRecord();
+            RuntimeUndo.RecordValue(Target, MemberInfo);
+            RuntimeUndo.EndRecord();
+        }
+    }
+
+    /// The inspector's part for one component, its rows taken from the component's IComponentDescriptor.
+    public class ComponentEditor : MonoBehaviour
+    {
+        public Component Component;
+        public Button ResetButton;
+        public string DisplayName;
+        public PropertyDescriptor[] Properties = new PropertyDescriptor[0];
+
+        public void Init(Component component, IComponentDescriptor descriptor)
+        {
+            Component = component;
+            DisplayName = descriptor.DisplayName;
+            var reset = new GameObject("ResetButton");
+            reset.transform.SetParent(transform, false);
+            ResetButton = reset.AddComponent<Button>();
+            reset.SetActive(false);
+            Properties = descriptor.GetProperties(this, descriptor.CreateConverter(this));
+            if (descriptor.GizmoType != null && component.GetComponent(descriptor.GizmoType) == null)
+                component.gameObject.AddComponent(descriptor.GizmoType);
+        }
+    }
+
+    /// Shows a ComponentEditor for each component of the selected object that has a descriptor.
+    public class InspectorWindow : RuntimeEditorWindow
+    {
+        private static Dictionary<Type, IComponentDescriptor> descriptors;
+        private readonly List<ComponentEditor> editors = new List<ComponentEditor>();
+
+        public ComponentEditor[] Editors => editors.ToArray();
+
+        protected override void AwakeOverride()
+        {
+            WindowType = RuntimeWindowType.Inspector;
+            RuntimeSelection.SelectionChanged += OnSelectionChanged;
+        }
+
+        protected override void OnDestroyOverride() => RuntimeSelection.SelectionChanged -= OnSelectionChanged;
+
+        private void OnSelectionChanged(UnityEngine.Object[] unselected) => Reload();
+
+        /// The row with this label, on any component of the selected object.
+        public PropertyDescriptor GetProperty(string label) =>
+            editors.SelectMany(e => e.Properties).FirstOrDefault(p => p.Label == label);
+
+        public void Reload()
+        {
+            foreach (var e in editors) if (e != null) DestroyImmediate(e.gameObject);
+            editors.Clear();
+            var go = RuntimeSelection.activeGameObject;
+            if (go == null || go.GetComponent<ExposeToEditor>() == null) return;
+            if (descriptors == null)
+                descriptors = typeof(InspectorWindow).Assembly.GetTypes()
+                    .Where(t => typeof(IComponentDescriptor).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null)
+                    .Select(t => (IComponentDescriptor)Activator.CreateInstance(t))
+                    .ToDictionary(d => d.ComponentType);
+            foreach (var component in go.GetComponents<Component>())
+            {
+                if (!descriptors.TryGetValue(component.GetType(), out var descriptor)) continue;
+                var editor = new GameObject(descriptor.DisplayName).AddComponent<ComponentEditor>();
+                editor.transform.SetParent(transform, false);
+                editor.Init(component, descriptor);
+                editors.Add(editor);
+            }
+        }
+    }
+
+    /// A field editor bound to a member of a target; an edit is one undo step.
+    public abstract class PropertyEditor<T> : MonoBehaviour
+    {
+        private object target;
+        private MemberInfo memberInfo;
+        private PropertyEditorCallback valueChangedCallback;
+        private Action endEditCallback;
+        private bool editing;
+
+        public string Label { get; private set; }
+
+        private void Awake() => AwakeOverride();
+        private void OnDestroy() => OnDestroyOverride();
+        protected virtual void AwakeOverride() { }
+        protected virtual void OnDestroyOverride() { }
+
+        public void Init(object target, MemberInfo memberInfo, string label = null, PropertyEditorCallback valueChangedCallback = null, Action endEditCallback = null)
+        {
+            this.valueChangedCallback = valueChangedCallback;
+            this.endEditCallback = endEditCallback;
+            InitOverride(target, memberInfo, label);
+        }
+
+        protected virtual void InitOverride(object target, MemberInfo memberInfo, string label = null)
+        {
+            this.target = target;
+            this.memberInfo = memberInfo;
+            Label = label ?? memberInfo.Name;
+            SetInputField(GetValue());
+        }
+
+        protected virtual void SetInputField(T value) { }
+
+        protected T GetValue() => (T)(memberInfo is PropertyInfo p ? p.GetValue(target) : ((FieldInfo)memberInfo).GetValue(target));
+
+        protected void SetValue(T value)
+        {
+            if (!editing)
+            {
+                editing = true;
+                RuntimeUndo.RecordValue(target, memberInfo);
+            }
+            if (memberInfo is PropertyInfo p) p.SetValue(target, value);
+            else ((FieldInfo)memberInfo).SetValue(target, value);
+            valueChangedCallback?.Invoke();
+        }
+
+        protected void EndEdit(bool record)
+        {
+            if (editing && record) RuntimeUndo.RecordValue(target, memberInfo);
+            editing = false;
+            endEditCallback?.Invoke();
+        }
+
+        /// What a user's edit does: the value is written, shown and the edit ended.
+        public void Edit(T value)
+        {
+            SetValue(value);
+            SetInputField(GetValue());
+            EndEdit(true);
+        }
+
+        public void Reload() => ReloadOverride();
+
+        protected virtual void ReloadOverride() => SetInputField(GetValue());
+    }
+
+    public class EnumEditor : PropertyEditor<Enum> { }
+    public class BoolEditor : PropertyEditor<bool> { }
+    public class FloatEditor : PropertyEditor<float> { }
+    public class Vector3Editor : PropertyEditor<Vector3> { }
+
+    public class DragField : MonoBehaviour
+    {
+        public UnityEvent EndDrag = new UnityEvent();
+    }
+
+    public class SelectColorDialog : MonoBehaviour
+    {
+        public Color SelectedColor = Color.white;
+    }
+
+    public class ProjectTreeWindow : RuntimeEditorWindow
+    {
+        public ProjectItem SelectedFolder;
+
+        protected override void AwakeOverride() => WindowType = RuntimeWindowType.ProjectTree;
+    }
+
+    /// Fits its cameras' pixel rects to its RectTransform whenever that rect moves or changes size.
+    public class ViewportFitter : MonoBehaviour
+    {
+        public Camera[] Cameras;
+        public UnityEvent ViewportRectChanged = new UnityEvent();
+        protected RectTransform m_viewport;
+        private readonly Vector3[] last = new Vector3[4];
+
+        private void Awake() => m_viewport = transform as RectTransform ?? GetComponent<RectTransform>();
+
+        private void Update()
+        {
+            var corners = new Vector3[4];
+            m_viewport.GetWorldCorners(corners);
+            if (corners.SequenceEqual(last)) return;
+            corners.CopyTo(last, 0);
+            UpdateViewport();
+        }
+
+        public virtual void UpdateViewport()
+        {
+            var corners = new Vector3[4];
+            m_viewport.GetWorldCorners(corners);
+            foreach (var camera in Cameras ?? new Camera[0])
+                if (camera != null) camera.pixelRect = new Rect(corners[0].x, corners[0].y, corners[2].x - corners[0].x, corners[2].y - corners[0].y);
+            ViewportRectChanged.Invoke();
+        }
+    }
+}
