@@ -380,7 +380,7 @@ public class DataManager : DataDownloadBase
                             // A fifth value of "false" leaves the command as it is. values[1] is
                             // the target vector and values[0] an optional start vector. Both are
                             // stored as "x,y,z".
-                            if(c.values[4] != "false")
+                            if(c.values.Count != 5 || c.values[4] != "false")
                             {
                                 string[] s = c.values[1].Split(',');
 
@@ -416,7 +416,7 @@ public class DataManager : DataDownloadBase
                             }
                             break;
                         case M4CmdType.rotate_object:
-                            if (c.values[4] != "false")
+                            if (c.values.Count != 5 || c.values[4] != "false")
                             {
                                 string[] s = c.values[1].Split(',');
 
@@ -984,7 +984,7 @@ public class DataManager : DataDownloadBase
         if(scene != null)
         {
             // The scene frame type has no scene object, so it is skipped.
-            if(scene.frame!=null && scene.frame.type != M4ModuleType.m4_scene_frame)
+            if(scene.frame!=null && scene.frame.type != M4FrameType.m4_scene_frame)
             {
                 if(scene.frame.SceneObj ==null)
                 {
@@ -1036,7 +1036,7 @@ public class DataManager : DataDownloadBase
         if (scene != null)
         {
             List<string> stack = new List<string>();
-            if (scene.frame != null && scene.frame.type != M4ModuleType.m4_scene_frame && scene.frame.transform_settings != null && scene.frame.transform_settings.parent_object == objID)
+            if (scene.frame != null && scene.frame.type != M4FrameType.m4_scene_frame && scene.frame.transform_settings != null && scene.frame.transform_settings.parent_object == objID)
                 stack.Add(scene.frame.object_id);
 
             if (scene.modules != null)
@@ -1064,7 +1064,7 @@ public class DataManager : DataDownloadBase
                 stack.RemoveAt(0);
             }
             //強制table清空
-            if (scene.frame != null && scene.frame.type != M4ModuleType.m4_scene_frame && scene.frame.object_id == objID)
+            if (scene.frame != null && scene.frame.type != M4FrameType.m4_scene_frame && scene.frame.object_id == objID)
             {
                 scene.frame = null;
 
@@ -1129,7 +1129,7 @@ public class DataManager : DataDownloadBase
     {
         if (scene != null)
         {
-            if (scene.frame != null && scene.frame.type != M4ModuleType.m4_scene_frame && scene.frame.SceneObj != null)
+            if (scene.frame != null && scene.frame.type != M4FrameType.m4_scene_frame && scene.frame.SceneObj != null)
             {
                 M4EditorManager.ins.DeleteObject(scene.frame.SceneObj);
             }

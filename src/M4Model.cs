@@ -262,7 +262,8 @@ public enum M4FrameType
 	xray,
 	xray_frame,
 	drawar,
-	surprise
+	surprise,
+	m4_scene_frame
 }
 
 /// <summary>

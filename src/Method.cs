@@ -1736,7 +1736,7 @@ public static class Method
     /// <summary>
     /// 此方法只能用來轉換已經訂義好的列舉型別
     /// </summary>
-    public static T IntToEnum<T>(int enumInt) where T : struct //此為C#2.0以上版本才能使用
+    public static T IntToEnum<T>(this int enumInt) where T : struct //此為C#2.0以上版本才能使用
     {
         if (!typeof(T).IsEnum)
             throw new ArgumentException("丟入Type必須為列舉Type");
@@ -1766,7 +1766,7 @@ public static class Method
     /// <summary>
     /// 此方法只能用來轉換已經訂義好的列舉型別
     /// </summary>
-    public static T StringToEnum<T>(string enumString) where T : struct //此為C#2.0以上版本才能使用
+    public static T StringToEnum<T>(this string enumString) where T : struct //此為C#2.0以上版本才能使用
     {
         if (!typeof(T).IsEnum)
             throw new ArgumentException("丟入Type必須為列舉Type");
@@ -2272,7 +2272,7 @@ public static class Method
             return false;
         return target.Count >= checkCount;
     }
-    public static bool CheckHasClassValue<T>(List<T> target, int checkCount = 1) where T : class
+    public static bool CheckHasClassValue<T>(this List<T> target, int checkCount = 1) where T : class
     {
         if (checkCount > 0 && target != null && target.Count >= checkCount)
         {
@@ -2309,7 +2309,7 @@ public static class Method
         return false;
 
     }
-    public static bool CheckHasClassValue<T>(T[] target, int checkCount = 1) where T : class
+    public static bool CheckHasClassValue<T>(this T[] target, int checkCount = 1) where T : class
     {
         if (checkCount > 0 && target != null && target.Length >= checkCount)
         {
@@ -4564,7 +4564,7 @@ public static class Method
         return script;
     }
     /// <summary>移除component</summary>
-    public static void RemoveComponent<T>(GameObject targetObject) where T : Component
+    public static void RemoveComponent<T>(this GameObject targetObject) where T : Component
     {
         T script = targetObject.GetComponent<T>();
         if (script)

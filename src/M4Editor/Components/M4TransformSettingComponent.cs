@@ -142,7 +142,7 @@ namespace M4Editor.Components
 					}
 					// An explicit parent_object always wins over the chosen panel. Lost-target
 					// view uses the plain position/rotation/scale set.
-					M4Editor.Method.SetTransform(gameObject, (targetObject == null) ? _parent : targetObject.transform, _tsData.position, _tsData.rotation, _tsData.scale);
+					Method.SetTransform(gameObject, (targetObject == null) ? _parent : targetObject.transform, _tsData.position, _tsData.rotation, _tsData.scale);
 					if (PivotObj)
 					{
 						// The pivot child is shifted by the negative pivot, so the element turns
@@ -165,7 +165,7 @@ namespace M4Editor.Components
 								_parent = M4SceneManager.ins._2DPanel;
 								_layerName = "M4UI";
 							}
-							M4Editor.Method.SetTransform(gameObject, (targetObject == null) ? _parent : targetObject.transform, _tsData.position, _tsData.rotation, _tsData.scale);
+							Method.SetTransform(gameObject, (targetObject == null) ? _parent : targetObject.transform, _tsData.position, _tsData.rotation, _tsData.scale);
 							if (PivotObj)
 							{
 								PivotObj.transform.localPosition = new Vector3(-_tsData.pivot.x, -_tsData.pivot.y, -_tsData.pivot.z);
@@ -177,7 +177,7 @@ namespace M4Editor.Components
 							// *_on_target values on the 3D panel.
 							_parent = M4SceneManager.ins._3DPanel;
 							_layerName = "3DObject";
-							M4Editor.Method.SetTransform(gameObject, (targetObject == null) ? _parent : targetObject.transform, _tsData.position_on_target, _tsData.rotation_on_target, _tsData.scale_on_target);
+							Method.SetTransform(gameObject, (targetObject == null) ? _parent : targetObject.transform, _tsData.position_on_target, _tsData.rotation_on_target, _tsData.scale_on_target);
 							if (PivotObj)
 							{
 								PivotObj.transform.localPosition = new Vector3(-_tsData.pivot_on_target.x, -_tsData.pivot_on_target.y, -_tsData.pivot_on_target.z);
@@ -188,7 +188,7 @@ namespace M4Editor.Components
 					{
 						// Hidden on-target elements still get their on-target transform; they stay
 						// on HidePanel with the HideObject layer.
-						M4Editor.Method.SetTransform(gameObject, (targetObject == null) ? _parent : targetObject.transform, _tsData.position_on_target, _tsData.rotation_on_target, _tsData.scale_on_target);
+						Method.SetTransform(gameObject, (targetObject == null) ? _parent : targetObject.transform, _tsData.position_on_target, _tsData.rotation_on_target, _tsData.scale_on_target);
 						if (PivotObj)
 						{
 							PivotObj.transform.localPosition = new Vector3(-_tsData.pivot_on_target.x, -_tsData.pivot_on_target.y, -_tsData.pivot_on_target.z);
@@ -211,9 +211,9 @@ namespace M4Editor.Components
 					}
 					// Without an AR engine, 360 view uses the plain transform set; otherwise it
 					// uses the on-target set.
-					if (DataManager.ins.EditM4.arEngine == ArEngine.None)
+					if (DataManager.ins.EditM4.arEngine == M4AREngine.None)
 					{
-						M4Editor.Method.SetTransform(gameObject, (targetObject == null) ? _parent : targetObject.transform, _tsData.position, _tsData.rotation, _tsData.scale);
+						Method.SetTransform(gameObject, (targetObject == null) ? _parent : targetObject.transform, _tsData.position, _tsData.rotation, _tsData.scale);
 						if (PivotObj)
 						{
 							PivotObj.transform.localPosition = new Vector3(-_tsData.pivot.x, -_tsData.pivot.y, -_tsData.pivot.z);
@@ -221,7 +221,7 @@ namespace M4Editor.Components
 					}
 					else
 					{
-						M4Editor.Method.SetTransform(gameObject, (targetObject == null) ? _parent : targetObject.transform, _tsData.position_on_target, _tsData.rotation_on_target, _tsData.scale_on_target);
+						Method.SetTransform(gameObject, (targetObject == null) ? _parent : targetObject.transform, _tsData.position_on_target, _tsData.rotation_on_target, _tsData.scale_on_target);
 						if (PivotObj)
 						{
 							PivotObj.transform.localPosition = new Vector3(-_tsData.pivot_on_target.x, -_tsData.pivot_on_target.y, -_tsData.pivot_on_target.z);
@@ -308,7 +308,7 @@ namespace M4Editor.Components
 					case ViewType.On360:
 						switch (DataManager.ins.EditM4.arEngine)
 						{
-							case ArEngine.None:
+							case M4AREngine.None:
 								// Only elements actually shown on the 360 layer record edits.
 								// Others are reset to the stored values.
 								if (transform.gameObject.layer == LayerMask.NameToLayer("360"))

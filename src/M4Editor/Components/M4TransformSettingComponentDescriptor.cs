@@ -103,7 +103,7 @@ namespace M4Editor.Components
                     {
                         // Only the CAVE engine edits the plain members in 360 mode. Every other
                         // engine falls through to the on-target members.
-                        if (DataManager.ins.EditM4.arEngine == AREngine.CAVE)
+                        if (DataManager.ins.EditM4.arEngine == M4AREngine.CAVE)
                         {
                             return new PropertyDescriptor[]
                             {

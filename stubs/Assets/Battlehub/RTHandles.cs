@@ -37,7 +37,8 @@ namespace Battlehub.RTHandles
 
 namespace Battlehub.RTGizmos
 {
-    public class BoxColliderGizmo : MonoBehaviour { }
+    public class BaseGizmo : MonoBehaviour { }
+    public class BoxColliderGizmo : BaseGizmo { }
 }
 
 namespace Battlehub.WindowManagement { }

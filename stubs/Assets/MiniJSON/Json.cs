@@ -18,7 +18,7 @@ namespace MiniJSON
             if (json == null) return null;
             try
             {
-                using (var doc = JsonDocument.Parse(json))
+                using (var doc = JsonDocument.Parse(json, new JsonDocumentOptions { AllowTrailingCommas = true }))
                     return ToObject(doc.RootElement);
             }
             catch (JsonException)
