@@ -262,15 +262,14 @@ public class ClassJsonParser : ClassJsonParserMethodBase
                         {
                             foreach (var item in tempList)
                             {
-                                // ConvertClassType already ends each item with "},"; the last
-                                // comma is stripped after the loop.
+                                // ConvertClassType already ends each item with "},", and here no
+                                // comma is stripped, so the array text may end in a comma.
                                 itemValue = ConvertClassType(item);
                                 if (!string.IsNullOrEmpty(itemValue))
                                 {
                                     arrayValue += CombineString(itemValue);
                                 }
                             }
-                            arrayValue = RemoveLastCommon(arrayValue);
                         }
                         else
                         {
