@@ -27,15 +27,19 @@ namespace UniWeb
             this.url = url;
         }
 
-        /// <summary>Connects and receives on a background task; the protocol, if given, is asked of the server.</summary>
+        /// <summary>Connects and receives on a background task; the protocol, if given, is asked of the server.
+        /// The next frame of the player loop waits for the connection to open or fail, as for a web request.</summary>
         public void Connect(string protocol)
         {
             if (!string.IsNullOrEmpty(protocol)) socket.Options.AddSubProtocol(protocol);
+            var opened = new TaskCompletionSource<bool>();
+            UnityEngine.StandIn.Player.Track(opened.Task);
             Task.Run(async () =>
             {
                 try
                 {
                     await socket.ConnectAsync(new Uri(UnityEngine.StandIn.Web.MapUrl(url)), CancellationToken.None);
+                    opened.SetResult(true);
                     var buffer = new byte[8192];
                     while (socket.State == WebSocketState.Open)
                     {
@@ -60,6 +64,7 @@ namespace UniWeb
                     Exception = e;
                     OnError?.Invoke(e);
                 }
+                opened.TrySetResult(false);
                 OnClose?.Invoke(this);
             });
         }
