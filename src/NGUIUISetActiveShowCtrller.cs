@@ -12,7 +12,7 @@ public class NGUIUISetActiveShowCtrller : MonoBehaviour
     public bool CallSetDeactiveManually;
     public bool AutoSetTargetOff = true;
     /// <summary>
-    /// ActiveCallBackOption==WithAniEnd 時，可自行決定在開啟插入時，會先回傳 True/ False
+    /// ActiveCallBackOption==WaitAllDone 時，可自行決定在開啟插入時，會先回傳 True/ False
     /// DeactiveCallBackOption==WithAniStart 時，可自行決定在關閉插入時，會先回傳 True/ False
     /// </summary>
     public NGUIUIShowCallBackSetting ActiveCallBackOption;
@@ -316,12 +316,12 @@ public class NGUIUISetActiveShowCtrller : MonoBehaviour
             }
             else
             {
-                if (OnDeactiveMove.ShowType == NGUIUIShowType.NotUse &&
-                    OnDeactiveScale.ShowType == NGUIUIShowType.NotUse &&
-                    OnDeactiveFade.ShowType == NGUIUIShowType.NotUse)
+                if (OnDeactiveMove.ShowType == NGUIUIShowType.Disable &&
+                    OnDeactiveScale.ShowType == NGUIUIShowType.Disable &&
+                    OnDeactiveFade.ShowType == NGUIUIShowType.Disable)
                 {
-                    // With every hide effect set to NotUse no copy is made and the slots are
-                    // marked done at once, so a WithAniEnd callback fires on its next frame.
+                    // With every hide effect set to Disable no copy is made and the slots are
+                    // marked done at once, so a WaitAllDone callback fires on its next frame.
                     Method.SetArrayBool(ExeDone, true);
                 }
                 else
@@ -385,7 +385,7 @@ public class NGUIUISetActiveShowCtrller : MonoBehaviour
     #region --- Fade Section ---
     protected IEnumerator ShowEnableFade()
     {
-        if (OnActiveFade.ShowType == NGUIUIShowType.NotUse)
+        if (OnActiveFade.ShowType == NGUIUIShowType.Disable)
         {
             ExeDone[0] = true;
         }
@@ -449,7 +449,7 @@ public class NGUIUISetActiveShowCtrller : MonoBehaviour
 
     protected IEnumerator ShowDisableFade()
     {
-        if (OnDeactiveFade.ShowType == NGUIUIShowType.NotUse)
+        if (OnDeactiveFade.ShowType == NGUIUIShowType.Disable)
         {
             ExeDone[0] = true;
         }
@@ -531,7 +531,7 @@ public class NGUIUISetActiveShowCtrller : MonoBehaviour
     #region --- Move Section ---
     protected IEnumerator ShowEnableMove()
     {
-        if (OnActiveMove.ShowType == NGUIUIShowType.NotUse)
+        if (OnActiveMove.ShowType == NGUIUIShowType.Disable)
         {
             ExeDone[1] = true;
         }
@@ -582,7 +582,7 @@ public class NGUIUISetActiveShowCtrller : MonoBehaviour
 
     protected IEnumerator ShowDisableMove()
     {
-        if (OnDeactiveMove.ShowType == NGUIUIShowType.NotUse)
+        if (OnDeactiveMove.ShowType == NGUIUIShowType.Disable)
         {
             ExeDone[1] = true;
         }
@@ -667,7 +667,7 @@ public class NGUIUISetActiveShowCtrller : MonoBehaviour
     #region --- Scale Section ---
     protected IEnumerator ShowEnableScale()
     {
-        if (OnActiveScale.ShowType == NGUIUIShowType.NotUse)
+        if (OnActiveScale.ShowType == NGUIUIShowType.Disable)
         {
             ExeDone[2] = true;
         }
@@ -725,7 +725,7 @@ public class NGUIUISetActiveShowCtrller : MonoBehaviour
 
     protected IEnumerator ShowDisableScale()
     {
-        if (OnDeactiveScale.ShowType == NGUIUIShowType.NotUse)
+        if (OnDeactiveScale.ShowType == NGUIUIShowType.Disable)
         {
             ExeDone[2] = true;
         }
@@ -832,12 +832,12 @@ public class NGUIUISetActiveShowCtrller : MonoBehaviour
     #endregion
 
     /// <summary>
-    /// Waits for all three animations with WithAniEnd, or a fixed time with BySec; with any other
+    /// Waits for all three animations with WaitAllDone, or a fixed time with BySec; with any other
     /// option the callback runs right away.
     /// </summary>
     protected IEnumerator CallBackHandle(bool callBackBool, NGUIUIShowCallBackSetting setting)
     {
-        if (setting.Option == NGUIUIShowCallBackOption.WithAniEnd)
+        if (setting.Option == NGUIUIShowCallBackOption.WaitAllDone)
         {
             while (!IsExeDone)
             {
@@ -914,17 +914,17 @@ public class NGUIUISetActiveShowCtrller : MonoBehaviour
             GetSelf();
         }
 
-        if (OnActiveFade.SetDefaultValueOnAwake && OnActiveFade.ShowType != NGUIUIShowType.NotUse)
+        if (OnActiveFade.SetDefaultValueOnAwake && OnActiveFade.ShowType != NGUIUIShowType.Disable)
         {
             Alpha = OnActiveFade.DefaultValue;
         }
 
-        if (OnActiveMove.SetDefaultValueOnAwake && OnActiveMove.ShowType != NGUIUIShowType.NotUse)
+        if (OnActiveMove.SetDefaultValueOnAwake && OnActiveMove.ShowType != NGUIUIShowType.Disable)
         {
             Target.transform.localPosition = OnActiveMove.DefaultValue;
         }
 
-        if (OnActiveScale.SetDefaultValueOnAwake && OnActiveScale.ShowType != NGUIUIShowType.NotUse)
+        if (OnActiveScale.SetDefaultValueOnAwake && OnActiveScale.ShowType != NGUIUIShowType.Disable)
         {
             Target.transform.localScale = OnActiveScale.DefaultValue;
         }

@@ -10,7 +10,7 @@ public class NGUIUISetActiveShowDefine
 public class NGUIUIShowCallBackSetting          //NGUIUISetActiveShowCtrller 開關關閉時, 可自行決定當動畫播畢或指定秒數後會先回傳 True / False
 {
     /// <summary>
-    /// WithAniEnd waits for all three parts, BySec waits Duration seconds, and any other value
+    /// WaitAllDone waits for all three parts, BySec waits Duration seconds, and any other value
     /// calls back at once.
     /// </summary>
     public NGUIUIShowCallBackOption Option;

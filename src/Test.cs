@@ -1,5 +1,4 @@
 using UnityEngine;
-using Connect;
 
 /// <summary>
 /// Polls the T key every frame without acting on it.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using STEP;
 
 public class TestCode_SBC : TestCodeBase
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TABLE;
 
 /// <summary>
 /// 触发事件通知器

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using TABLE;
 
 public class UILabelNumAniUpdateBase : MonoBehaviour, IUIStruct {
     
@@ -66,10 +65,10 @@ public class UILabelNumAniUpdateBase : MonoBehaviour, IUIStruct {
 
         if (Label) {
             if (DoFade) {
-                Label.gameObject.FadeGameObjectAlpha(UITweener.Method.EaseInOut, showDuration, 0f, 1f);
+                NGUIMethod.FadeGameObjectAlpha(Label.gameObject, UITweener.Method.EaseInOut, showDuration, 0f, 1f);
             }
             if (DoScale) {
-                Label.gameObject.ScaleGameObject(UITweener.Method.EaseInOut, showDuration, ScaleFrom, ScaleTo);
+                NGUIMethod.ScaleGameObject(Label.gameObject, UITweener.Method.EaseInOut, showDuration, ScaleFrom, ScaleTo);
             }
         }
     }

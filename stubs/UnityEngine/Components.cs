@@ -144,6 +144,51 @@ namespace UnityEngine
         public float length = 1f, frameRate = 60f;
         public WrapMode wrapMode;
         public bool legacy = true;
+        internal readonly List<(string path, Type type, string property, AnimationCurve curve)> curves = new List<(string, Type, string, AnimationCurve)>();
+
+        /// A legacy clip's curve: a Transform's localPosition/localScale/localEulerAngles axis ("localScale.x",
+        /// also "m_LocalScale.x") or a float field or property of a component, on the object at the relative path.
+        /// The clip's length becomes its last key's time.
+        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+        {
+            curves.RemoveAll(c => c.path == (relativePath ?? "") && c.type == type && c.property == propertyName);
+            if (curve != null) curves.Add((relativePath ?? "", type, propertyName, curve));
+            length = curves.Count == 0 ? 0f : curves.Max(c => c.curve.length == 0 ? 0f : c.curve[c.curve.length - 1].time);
+        }
+
+        public void ClearCurves() { curves.Clear(); length = 0f; }
+
+        internal void Sample(GameObject root, float t)
+        {
+            foreach (var (path, type, property, curve) in curves)
+            {
+                var target = string.IsNullOrEmpty(path) ? root.transform : root.transform.Find(path);
+                if (target == null) continue;
+                float v = curve.Evaluate(t);
+                string prop = property.StartsWith("m_") ? char.ToLowerInvariant(property[2]) + property.Substring(3) : property;
+                int dot = prop.LastIndexOf('.');
+                if (type == typeof(Transform) && dot > 0)
+                {
+                    string name = prop.Substring(0, dot);
+                    int axis = "xyz".IndexOf(prop[dot + 1]);
+                    if (axis < 0) continue;
+                    Vector3 vec = name == "localPosition" ? target.localPosition : name == "localScale" ? target.localScale
+                        : name.StartsWith("localEulerAngles") ? target.localEulerAngles : new Vector3(float.NaN, 0, 0);
+                    if (float.IsNaN(vec.x)) continue;
+                    vec[axis] = v;
+                    if (name == "localPosition") target.localPosition = vec;
+                    else if (name == "localScale") target.localScale = vec;
+                    else target.localEulerAngles = vec;
+                    continue;
+                }
+                var comp = target.GetComponent(type);
+                if (comp == null) continue;
+                const System.Reflection.BindingFlags all = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+                var field = type.GetField(property, all);
+                if (field != null && field.FieldType == typeof(float)) field.SetValue(comp, v);
+                else type.GetProperty(property, all)?.SetValue(comp, v);
+            }
+        }
     }
 
     public partial class AnimationState
@@ -205,8 +250,8 @@ namespace UnityEngine
             var s = State(animation);
             if (s == null) return false;
             foreach (var o in states.Values) o.enabled = false;
+            // A state plays on from the time set on it (0 once stopped), as Method.PlayLastFrameAnimation relies on.
             s.enabled = true;
-            s.time = 0;
             return true;
         }
 
@@ -218,11 +263,14 @@ namespace UnityEngine
 
         void Update()
         {
-            foreach (var s in states.Values.Where(x => x.enabled))
+            foreach (var s in states.Values.Where(x => x.enabled).ToArray())
             {
                 s.time += Time.deltaTime * s.speed;
                 var mode = s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode;
-                if (s.time >= s.length && mode != WrapMode.Loop && mode != WrapMode.PingPong && mode != WrapMode.ClampForever)
+                bool ends = s.time >= s.length && mode != WrapMode.Loop && mode != WrapMode.PingPong && mode != WrapMode.ClampForever;
+                float t = s.length <= 0 ? 0 : mode == WrapMode.Loop ? s.time % s.length : Mathf.Min(s.time, s.length);
+                s.clip?.Sample(gameObject, t);
+                if (ends)
                 {
                     s.enabled = false;
                     s.time = 0;
@@ -256,9 +304,10 @@ namespace UnityEngine
         public bool isPlaying => playing && !paused;
 
         void Awake() { }
-        void Start() { if (playOnAwake && clip != null) Play(); }
+        void Start() { if (playOnAwake && clip != null && !playing) Play(); }
 
-        public void Play() { playing = true; paused = false; time = 0; }
+        // A playing source restarts; a stopped or paused one plays on from its time (0 after Stop, or as set).
+        public void Play() { if (isPlaying) time = 0; playing = true; paused = false; }
         public void Play(ulong delay) => Play();
         public void PlayDelayed(float delay) => Play();
         public void PlayOneShot(AudioClip c) { }

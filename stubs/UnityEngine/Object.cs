@@ -141,6 +141,33 @@ namespace UnityEngine
                 }
         }
 
+        // Unity's serializer never leaves a serialized field of a script empty: a new component gets
+        // "" for strings, empty arrays and lists, and an instance of each [Serializable] class.
+        internal static void FillSerializedDefaults(object obj, int depth)
+        {
+            if (obj == null || depth > 7 || obj.GetType().Assembly == typeof(Object).Assembly) return;
+            for (var t = obj.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsNotSerialized || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
+                    var v = f.GetValue(obj);
+                    if (v == null) f.SetValue(obj, v = NewSerialized(f.FieldType));
+                    if (v != null && !(v is Object) && !(v is string) && !(v is IEnumerable) && !f.FieldType.IsValueType) FillSerializedDefaults(v, depth + 1);
+                }
+        }
+
+        static object NewSerialized(Type type)
+        {
+            if (type == typeof(string)) return "";
+            if (type.IsArray && type.GetArrayRank() == 1) return Array.CreateInstance(type.GetElementType(), 0);
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+            if (!type.IsClass || type.IsAbstract || type.IsGenericType || !type.IsSerializable || typeof(Object).IsAssignableFrom(type)
+                || typeof(Delegate).IsAssignableFrom(type) || typeof(IEnumerable).IsAssignableFrom(type)) return null;
+            return type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(type, true)
+                : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+        }
+
         static bool Serialized(FieldInfo f)
         {
             if (f.IsNotSerialized || f.IsInitOnly) return false;
@@ -267,6 +294,7 @@ namespace UnityEngine
                 foreach (var r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (r != null && GetComponent(r) == null) AddComponent(r);
             var c = (Component)Activator.CreateInstance(type, true);
+            Cloner.FillSerializedDefaults(c, 0);
             Attach(c);
             if (c is Behaviour b) b.RefreshLife();
             return c;

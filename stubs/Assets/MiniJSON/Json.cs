@@ -18,7 +18,8 @@ namespace MiniJSON
             if (json == null) return null;
             try
             {
-                using (var doc = JsonDocument.Parse(json))
+                // MiniJSON's parser skips commas, so a trailing one before "]" or "}" (as ClassJsonParser writes) is accepted.
+                using (var doc = JsonDocument.Parse(json, new JsonDocumentOptions { AllowTrailingCommas = true }))
                     return ToObject(doc.RootElement);
             }
             catch (JsonException)
