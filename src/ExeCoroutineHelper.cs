@@ -224,7 +224,9 @@ public class ExeCoroutineHelper : MonoBehaviour
         {
             try
             {
-                key = obj.GetHashCode().ToString();
+                // A delegate is keyed by its method and target, as Unity's runtime hashes it; .NET
+                // gives every delegate of one type and target the same hash.
+                key = (obj is Delegate d ? d.Method.GetHashCode() ^ System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(d.Target) : obj.GetHashCode()).ToString();
             }
             catch (Exception tEE)
             {

@@ -162,7 +162,7 @@ namespace UnityEngine
             if (type.IsArray && type.GetArrayRank() == 1) return Array.CreateInstance(type.GetElementType(), 0);
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
             if (!type.IsClass || type.IsAbstract || type.IsGenericType || !type.IsSerializable || typeof(Object).IsAssignableFrom(type)
-                || typeof(Delegate).IsAssignableFrom(type) || typeof(IEnumerable).IsAssignableFrom(type)) return null;
+                || typeof(Delegate).IsAssignableFrom(type) || type.Assembly == typeof(object).Assembly) return null;
             return type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
                 ? Activator.CreateInstance(type, true)
                 : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
