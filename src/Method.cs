@@ -4960,6 +4960,10 @@ public static class Method
         return sortedObjects;
     }
     /// <summary>
+    /// Two-digit form of GetNumberIndexNameRule(currentIndex, maxIndex): 7 gives "07".
+    /// </summary>
+    public static string GetNumberIndexNameRule(int currentIndex) => GetNumberIndexNameRule(currentIndex, 99);
+    /// <summary>
     /// 拿來組合編號名稱，傳入兩個數字，根據最大數字的位數，將當前的數字前面補0
     /// </summary>
     /// <param name="currentIndex">目前編號，若編號已超過最大編號則會直接回傳</param>

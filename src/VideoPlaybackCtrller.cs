@@ -165,6 +165,7 @@ public class VideoPlaybackCtrller : UIBtnLockBase
         VideoPlayer.m_ScaleValue = ScaleType;
         VideoPlayer.OnVideoFirstFrameReady = OnVideoReady;
         VideoPlayer.OnEnd = OnVideoEnd;
+        VideoPlayer.OnVideoError = (error, extra) => ChangeState(VideoStatus.Error);
 
         ChangeState(VideoStatus.Void);
     }

@@ -347,7 +347,44 @@ public class UIProgressBar : MonoBehaviour
     protected virtual void OnStart() { }
 }
 
-public class UISlider : UIProgressBar { }
+/// A bar the pointer sets: a press on the background takes the value under the pointer and a drag follows it; a press
+/// on the foreground (the thumb) keeps the value where it is and a drag moves it by as much as the pointer moves.
+public class UISlider : UIProgressBar
+{
+    float mOffset;
+
+    protected void OnPressBackground(GameObject go, bool isPressed)
+    {
+        if (isPressed) value = ScreenToValue(UICamera.lastEventPosition);
+    }
+
+    protected void OnDragBackground(GameObject go, Vector2 delta) => value = ScreenToValue(UICamera.lastEventPosition);
+
+    protected void OnPressForeground(GameObject go, bool isPressed)
+    {
+        if (isPressed) mOffset = value - ScreenToValue(UICamera.lastEventPosition);
+    }
+
+    protected void OnDragForeground(GameObject go, Vector2 delta) => value = mOffset + ScreenToValue(UICamera.lastEventPosition);
+
+    /// The UI camera's ray through the screen point meets the background's plane; the point's place across the
+    /// background's width, from its left edge, is the value (without a camera the screen point is taken as the world one).
+    protected float ScreenToValue(Vector2 screenPos)
+    {
+        var t = mBG != null ? mBG.cachedTransform : transform;
+        Vector3 world = screenPos;
+        var cam = UICamera.currentCamera;
+        if (cam != null)
+        {
+            var ray = cam.ScreenPointToRay(screenPos);
+            new Plane(t.rotation * Vector3.back, t.position).Raycast(ray, out float dist);
+            world = ray.GetPoint(dist);
+        }
+        float width = mBG != null ? mBG.width : 1f;
+        float left = mBG != null ? -width * ((int)mBG.pivot % 3) * 0.5f : 0f;
+        return (t.InverseTransformPoint(world).x - left) / width;
+    }
+}
 
 public static class NGUITools
 {
