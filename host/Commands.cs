@@ -85,17 +85,23 @@ public static class Commands
         return parts;
     }
 
-    /// Finds an object by its path from a root of the scene ("Root/Child/Grandchild"), active or not.
+    /// Finds an object by its path from a root of the scene ("Root/Child/Grandchild"), active or not;
+    /// "Name#2" is the second of the children that share that name, as `show` prints them.
     public static GameObject Find(string path)
     {
-        var names = path.Trim('/').Split(new[] { '/' }, 2);
-        foreach (var root in UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects())
-            if (root.name == names[0])
-            {
-                var t = names.Length > 1 ? root.transform.Find(names[1]) : root.transform;
-                if (t != null) return t.gameObject;
-            }
-        throw new ArgumentException("no object at " + path);
+        Transform current = null;
+        foreach (var part in path.Trim('/').Split('/'))
+        {
+            var hash = part.LastIndexOf('#');
+            var name = hash < 0 ? part : part.Substring(0, hash);
+            int nth = hash < 0 ? 1 : int.Parse(part.Substring(hash + 1));
+            var candidates = current == null
+                ? UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects().Select(g => g.transform)
+                : current.Cast<Transform>();
+            current = candidates.Where(t => t.name == name).Skip(nth - 1).FirstOrDefault();
+            if (current == null) throw new ArgumentException("no object at " + path);
+        }
+        return current.gameObject;
     }
 
     static T Find<T>(string path) where T : Component
@@ -165,5 +171,13 @@ public static class Commands
         if (Battlehub.UIControls.PopupWindow.IsOpen) output.AppendLine("popup: " + Battlehub.UIControls.PopupWindow.Current);
     }
 
-    public static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+    public static string Path(Transform t)
+    {
+        var siblings = t.parent == null
+            ? UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects().Select(g => g.transform).ToList()
+            : t.parent.Cast<Transform>().ToList();
+        var same = siblings.Where(s => s.name == t.name).ToList();
+        var name = same.Count > 1 ? t.name + "#" + (same.IndexOf(t) + 1) : t.name;
+        return t.parent == null ? name : Path(t.parent) + "/" + name;
+    }
 }

@@ -124,7 +124,7 @@ public class DataDownloadBase : MonoBehaviour, IDownloadComplete, IDownloadProgr
             string downloadSavePath = DataDefine.GetLocalPath(fileName);
 
             // Video and gif files are only saved to disk. Other files are also kept in memory.
-            DownloadHandleMethod downloadHandleMethod = fileType == AppFileType.mp4 || fileType == AppFileType.gif ? DownloadHandleMethod.StoreOnly : DownloadHandleMethod.FileAndInMemory;
+            DownloadHandleMethod downloadHandleMethod = fileType == AppFileType.mp4 || fileType == AppFileType.gif ? DownloadHandleMethod.StoreOnly : DownloadHandleMethod.CacheAndStore;
 
             //註冊下載任務
             DownloadFormat downloadTask = new DownloadFormat(this, key, url, downloadSavePath, fileTyp: DownloadType.WWWObject, handleMethod: downloadHandleMethod, completeCallBack: completeCallBack);

@@ -17,8 +17,7 @@ public enum DownloadHandleMethod
 {
     CacheOnly,
     StoreOnly,
-    CacheAndStore,
-    FileAndInMemory
+    CacheAndStore
 }
 
 public enum DonwloadStatus

@@ -122,7 +122,14 @@ namespace UnityEngine
     public partial class Renderer : Component
     {
         public bool enabled = true;
-        public Material material, sharedMaterial;
+        public Material sharedMaterial;
+        Material materialValue;
+        /// As in Unity, reading the material gives this renderer its own copy (of a default material if none is set).
+        public Material material
+        {
+            get => materialValue ?? (materialValue = sharedMaterial != null ? new Material(sharedMaterial) : new Material(Shader.Find("Standard")));
+            set => materialValue = value;
+        }
         public Material[] materials = new Material[0], sharedMaterials = new Material[0];
         public int sortingOrder;
         public Bounds bounds => new Bounds(transform.position, Vector3.zero);
