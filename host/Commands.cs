@@ -44,6 +44,7 @@ public static class Commands
                 Drag(Find(parts[1]), float.Parse(parts[2]), float.Parse(parts[3]));
                 break;
             case "popup":
+                if (!Battlehub.UIControls.PopupWindow.IsOpen) return "no popup is open\n";
                 if (int.TryParse(parts[1], out var index)) Battlehub.UIControls.PopupWindow.Press(index);
                 else Battlehub.UIControls.PopupWindow.Press(parts[1]);
                 break;
@@ -128,7 +129,10 @@ public static class Commands
 
     static void Drag(GameObject target, float dx, float dy)
     {
-        var start = new Vector3(Screen.width / 2f, Screen.height / 2f);
+        // The hand starts on the object: the middle of its rect (the screen's middle for an object without one).
+        var start = target.transform is RectTransform rt
+            ? rt.position + new Vector3((0.5f - rt.pivot.x) * rt.sizeDelta.x, (0.5f - rt.pivot.y) * rt.sizeDelta.y)
+            : new Vector3(Screen.width / 2f, Screen.height / 2f);
         Input.mousePosition = start;
         Player.PressKey(KeyCode.Mouse0);
         var data = Pointer(target, 0);

@@ -36,3 +36,62 @@ public class EditorHostTests : HostWorld
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "download", "next_arrow.png")));
     }
 }
+
+public class EditorSceneListTests : HostWorld
+{
+    const string Items = "EditorView/SceneWindow/Viewport/Panel/SceneItem(Clone)";
+
+    static string[] SceneIds() => DataManager.ins.EditM4?.scenes?.Select(s => s.scene_id).ToArray() ?? new string[0];
+
+    [Fact]
+    public void J3_ClosedInteractionIsListedAndReopensOnDoubleClick()
+    {
+        Open();
+        Run("click EditorView/Toolbar/CloseButton");
+        Run("popup 否");
+        Assert.Contains("RecentWindow/Panel/RecentItem(Clone)/Label: Poster AR", Screen("SelectInteractionWindow"));
+        Run("click SelectInteractionWindow/RecentWindow/Panel/RecentItem(Clone) 2");
+        Assert.True(Player.RunUntil(() => SceneIds().Contains("Scene_Detail") && !Battlehub.UIControls.PopupWindow.IsOpen, 3000));
+        Assert.False(M4Editor.SelectInteractionWindow.IsOpened);
+    }
+
+    [Fact]
+    public void J4_ScenesAreAddedDuplicatedReorderedRenamedAndDeleted()
+    {
+        Open();
+        Run("click EditorView/SceneWindow/AddButton");
+        Run("popup 最後方");
+        Assert.Equal(new[] { "Scene_Main", "Scene_Detail", "新場景 (0)" }, SceneIds());
+
+        Run("drag " + Items + "#3 -280 0");
+        Assert.Equal(new[] { "新場景 (0)", "Scene_Main", "Scene_Detail" }, SceneIds());
+
+        Run("click " + Items + "#3");
+        Run("click " + Items + "#3");
+        Run("type " + Items + "#3/Rename Scene_Info");
+        Run("click " + Items + "#3");
+        Assert.Equal(new[] { "新場景 (0)", "Scene_Main", "Scene_Info" }, SceneIds());
+        var next = DataManager.ins.EditM4.GetSceneData("Scene_Main").elements.First(e => e.object_id == "next_btn");
+        Assert.Equal("Scene_Info", next.events[0].commands.Last().values[0]);
+
+        Run("click EditorView/SceneWindow/DuplicateButton");
+        Assert.Equal(4, SceneIds().Distinct().Count());
+
+        Run("click EditorView/SceneWindow/DeleteButton");
+        Run("popup 確定");
+        Assert.Equal(3, SceneIds().Length);
+        Assert.True(File.Exists(Path.Combine(Application.dataPath, "..", "SceneImage", "101", "2001", "Scene_Main.png")));
+    }
+
+    [Fact]
+    public void J4_RenameToANameInUseIsRefused()
+    {
+        Open();
+        Run("click " + Items + "#2");
+        Run("click " + Items + "#2");
+        Run("type " + Items + "#2/Rename Scene_Main");
+        Run("click " + Items + "#2");
+        Assert.Contains("popup: [] 已有相同名稱場景 <確定>", Screen());
+        Assert.Equal(new[] { "Scene_Main", "Scene_Detail" }, SceneIds());
+    }
+}

@@ -434,9 +434,31 @@ namespace UnityEngine.UI
         public TextAnchor childAlignment;
     }
 
-    public class HorizontalOrVerticalLayoutGroup : LayoutGroup { public float spacing; public bool childForceExpandWidth = true, childForceExpandHeight = true, childControlWidth, childControlHeight; }
+    /// Lays its active children out in a row (or a column), each by its own size, every frame.
+    public class HorizontalOrVerticalLayoutGroup : LayoutGroup
+    {
+        public float spacing;
+        public bool childForceExpandWidth = true, childForceExpandHeight = true, childControlWidth, childControlHeight;
+        protected virtual bool Vertical => false;
+
+        void LateUpdate()
+        {
+            float offset = Vertical ? padding.top : padding.left;
+            foreach (Transform child in transform)
+            {
+                var rt = child as RectTransform;
+                if (rt == null || !child.gameObject.activeSelf || (child.GetComponent<LayoutElement>()?.ignoreLayout ?? false)) continue;
+                var size = rt.sizeDelta;
+                rt.anchoredPosition = Vertical
+                    ? new Vector2(padding.left + rt.pivot.x * size.x, -(offset + (1 - rt.pivot.y) * size.y))
+                    : new Vector2(offset + rt.pivot.x * size.x, -padding.top - (1 - rt.pivot.y) * size.y);
+                offset += (Vertical ? size.y : size.x) + spacing;
+            }
+        }
+    }
+
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { protected override bool Vertical => true; }
     public class GridLayoutGroup : LayoutGroup { public Vector2 cellSize = new Vector2(100, 100), spacing; }
     public class ContentSizeFitter : UIBehaviour { public enum FitMode { Unconstrained, MinSize, PreferredSize } public FitMode horizontalFit, verticalFit; }
     public class CanvasScaler : UIBehaviour { public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize } public ScaleMode uiScaleMode; public Vector2 referenceResolution = new Vector2(800, 600); public float matchWidthOrHeight; }
