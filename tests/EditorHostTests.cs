@@ -95,3 +95,32 @@ public class EditorSceneListTests : HostWorld
         Assert.Equal(new[] { "Scene_Main", "Scene_Detail" }, SceneIds());
     }
 }
+
+public class EditorObjectTests : HostWorld
+{
+    static M4SceneData Current => DataManager.ins.CurrentScene;
+
+    [Fact]
+    public void J5_AProjectItemDroppedOnTheSceneBecomesAnObjectWithItsRecord()
+    {
+        Open();
+        Run("click EditorView/ProjectTree/元件");
+        int before = Current.elements.Count;
+        Run("drag EditorView/ProjectFolderView/元件素材.prefab 0 500");
+        Run("drag EditorView/ProjectFolderView/元件素材.prefab 0 500");
+        var added = Current.elements.Skip(before).ToList();
+        Assert.Equal(2, added.Count);
+        Assert.NotEqual(added[0].object_id, added[1].object_id);
+        Assert.All(added, e => Assert.True(e.SceneObj != null && e.SceneObj.name == e.object_id));
+    }
+
+    [Fact]
+    public void J5_AnItemDroppedOutsideTheSceneViewIsNotPlaced()
+    {
+        Open();
+        Run("click EditorView/ProjectTree/元件");
+        int before = Current.elements.Count;
+        Run("drag EditorView/ProjectFolderView/元件素材.prefab 0 -50");
+        Assert.Equal(before, Current.elements.Count);
+    }
+}

@@ -209,7 +209,7 @@ namespace Battlehub.RTEditor
         public Color SelectedColor = Color.white;
     }
 
-    public class ProjectTreeWindow : RuntimeEditorWindow
+    public partial class ProjectTreeWindow : RuntimeEditorWindow
     {
         public ProjectItem SelectedFolder;
 
