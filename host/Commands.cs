@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 public static class Commands
 {
-    public const string Help = "commands: type <path> <text> | click <path> [clicks] | select <path> <index> | toggle <path> | key <KeyCode>[+<KeyCode>...] | drag <path> <dx> <dy> | popup <button> | frames <n> | show [path] | quit";
+    public const string Help = "commands: type <path> <text> | click <path> [clicks] | pick <scene object path> | select <path> <index> | toggle <path> | key <KeyCode>[+<KeyCode>...] | drag <path> <dx> <dy> | popup <button> | frames <n> | show [path] | quit";
 
     /// Runs one typed line, then lets the loop run a few frames; returns what the user would read.
     public static string Run(string line)
@@ -30,6 +30,12 @@ public static class Commands
                 break;
             case "select":
                 Find<Dropdown>(parts[1]).value = int.Parse(parts[2]);
+                break;
+            case "pick":
+                // A click on the object in the scene view: nothing is raycast here, so the view's own pick, Battlehub's selection, is made for it.
+                var picked = Find(parts[1]);
+                EventSystem.current?.SetSelectedGameObject(null);
+                Battlehub.RTCommon.RuntimeSelection.Select(picked, new UnityEngine.Object[] { picked });
                 break;
             case "toggle":
                 Click(Find<Toggle>(parts[1]).gameObject, 1);
@@ -118,6 +124,8 @@ public static class Commands
     static void Click(GameObject target, int clicks)
     {
         if (!target.activeInHierarchy) throw new InvalidOperationException(target.name + " is not shown");
+        // As the event system does on a press: the pressed selectable (or nothing) becomes the selected object.
+        EventSystem.current?.SetSelectedGameObject(target.GetComponentInParent<Selectable>()?.gameObject);
         for (int i = 1; i <= clicks; i++)
         {
             var data = Pointer(target, i);

@@ -123,4 +123,62 @@ public class EditorObjectTests : HostWorld
         Run("drag EditorView/ProjectFolderView/元件素材.prefab 0 -50");
         Assert.Equal(before, Current.elements.Count);
     }
+
+    [Fact]
+    public void J10_CopyAndPasteGivesTheSelectedObjectANewIdInTheCurrentScene()
+    {
+        Open();
+        Run("pick EditorView/HidePanel/welcome_text");
+        Run("key LeftControl+C");
+        Run("key LeftControl+V");
+        var ids = Current.elements.Select(e => e.object_id).ToList();
+        Assert.Contains("welcome_text", ids);
+        Assert.Contains("welcome_text(Clone)", ids);
+        Assert.Equal("Welcome to the Spring Fair", Current.elements.First(e => e.object_id == "welcome_text(Clone)").text.text);
+    }
+
+    [Fact]
+    public void J10_PasteWhileTypingInAFieldDoesNothing()
+    {
+        Open();
+        Run("pick EditorView/HidePanel/welcome_text");
+        Run("key LeftControl+C");
+        Run("type EditorView/SceneWindow/Viewport/Panel/SceneItem(Clone)#1/Rename x");
+        int before = Current.elements.Count;
+        Run("key LeftControl+V");
+        Assert.Equal(before, Current.elements.Count);
+    }
+}
+
+public class EditorViewTests : HostWorld
+{
+    [Fact]
+    public void J11_The360ViewTurnsItsCameraWithADragAndTheLostTargetViewIsFlat()
+    {
+        Open();
+        Run("select EditorView/SwitchEditorView/ViewDropdown 2");
+        Assert.Equal(M4Editor.ViewType.On360, M4Editor.SwitchEditorView.ViewState);
+        Run("drag EditorView/GameView 90 0");
+        Assert.Equal(270f, M4SceneManager.ins._360Camera.transform.localEulerAngles.y, 1);
+
+        Run("select EditorView/SwitchEditorView/ViewDropdown 1");
+        Assert.Equal(M4Editor.ViewType.OnLostTarget, M4Editor.SwitchEditorView.ViewState);
+        Assert.True(Battlehub.RTCommon.RuntimeEditorApplication.ActiveSceneCamera.orthographic);
+        Assert.Equal(Quaternion.identity, M4SceneManager.ins._360Camera.transform.rotation);
+    }
+
+    [Fact]
+    public void J12_TheRatioFitsTheGameCameraAndAnotherEngineConvertsSlamModules()
+    {
+        Open();
+        Run("select EditorView/RatioDropdown 1");
+        var rect = Battlehub.RTCommon.RuntimeEditorApplication.GameCameras[0].pixelRect;
+        Assert.Equal(GameViewRatio._3_4, M4SceneManager.ins.GameViewDisplayRatio);
+        Assert.Equal(0.75f, rect.width / rect.height, 2);
+
+        Assert.Contains(DataManager.ins.EditM4.scenes.SelectMany(s => s.modules ?? new System.Collections.Generic.List<M4ModuleData>()), m => m.type == M4ModuleType.slamvideo);
+        Run("select EditorView/EngineEditor/Input 1");
+        Assert.Equal(M4AREngine.None, DataManager.ins.EditM4.arEngine);
+        Assert.DoesNotContain(DataManager.ins.EditM4.scenes.SelectMany(s => s.modules ?? new System.Collections.Generic.List<M4ModuleData>()), m => m.type == M4ModuleType.slamvideo);
+    }
 }

@@ -19,7 +19,8 @@ namespace Battlehub.RTEditor
 
         private void Awake() => Instance = this;
 
-        /// Takes the object out of the selection before its owner destroys it.
+        /// Takes the object out of the selection and out of the scene (switched off, as the editor's
+        /// undoable delete leaves it) before its owner destroys it.
         public void Delete(GameObject go)
         {
             if (RuntimeSelection.objects.Contains(go))
@@ -27,6 +28,7 @@ namespace Battlehub.RTEditor
                 var rest = RuntimeSelection.objects.Where(o => o != go).ToArray();
                 RuntimeSelection.Select(rest.FirstOrDefault(), rest);
             }
+            go.SetActive(false);
         }
     }
 
@@ -194,7 +196,7 @@ namespace Battlehub.RTEditor
         protected virtual void ReloadOverride() => SetInputField(GetValue());
     }
 
-    public class EnumEditor : PropertyEditor<Enum> { }
+    public partial class EnumEditor : PropertyEditor<Enum> { }
     public class BoolEditor : PropertyEditor<bool> { }
     public class FloatEditor : PropertyEditor<float> { }
     public class Vector3Editor : PropertyEditor<Vector3> { }
