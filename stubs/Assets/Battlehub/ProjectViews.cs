@@ -69,20 +69,22 @@ namespace Battlehub.RTEditor
                 var row = new GameObject(folder.Name, typeof(RectTransform));
                 row.transform.SetParent(transform, false);
                 row.AddComponent<Text>().text = folder.Name;
-                row.AddComponent<ProjectFolderRow>().Folder = folder;
+                row.AddComponent<ProjectFolderRow>().FolderName = folder.Name;
             }
         }
     }
 
     public class ProjectFolderRow : MonoBehaviour, IPointerClickHandler
     {
-        public ProjectItem Folder;
+        public string FolderName;
 
+        /// The folder is looked up when clicked, as the project may have been loaded again since.
         public void OnPointerClick(PointerEventData eventData)
         {
             var tree = GetComponentInParent<ProjectTreeWindow>();
-            tree.SelectedFolder = Folder;
-            tree.FolderView.Show(Folder);
+            var assets = Dependencies.ProjectManager.Project.Children.First(c => c.NameExt == "Assets");
+            tree.SelectedFolder = assets.Children.FirstOrDefault(c => c.Name == FolderName);
+            tree.FolderView.Show(tree.SelectedFolder);
         }
     }
 }

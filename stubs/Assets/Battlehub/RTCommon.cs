@@ -12,7 +12,18 @@ namespace Battlehub.RTCommon
     {
         private static readonly List<RuntimeEditorWindow> windows = new List<RuntimeEditorWindow>();
 
-        public static bool IsOpened;
+        private static bool isOpened;
+
+        /// Opening the editor loads its project.
+        public static bool IsOpened
+        {
+            get => isOpened;
+            set
+            {
+                isOpened = value;
+                if (value) Object.FindObjectOfType<Battlehub.RTSaveLoad.ProjectManager>()?.LoadProject();
+            }
+        }
         public static Camera[] GameCameras = new Camera[0];
         public static Camera ActiveSceneCamera;
 

@@ -58,11 +58,31 @@ namespace Battlehub.RTSaveLoad
     {
         public ProjectItem Project { get; } = new ProjectItem { Name = "Assets", IsFolder = true, Children = new List<ProjectItem>() };
 
+        private readonly List<string[]> savedFolders = new List<string[]>();
+
         public void CreateFolder(string name, ProjectItem parent, ProjectManagerCallback<ProjectItem> callback)
         {
             var folder = new ProjectItem { Name = name, IsFolder = true, Children = new List<ProjectItem>() };
             parent.AddChild(folder);
+            var path = new List<string> { name };
+            for (var p = parent; p != Project; p = p.Parent) path.Insert(0, p.Name);
+            savedFolders.Add(path.ToArray());
             callback?.Invoke(folder);
+        }
+
+        /// Opening the editor loads the project: the folders it was saved with come back if they were deleted.
+        public void LoadProject()
+        {
+            foreach (var path in savedFolders)
+            {
+                var current = Project;
+                foreach (var name in path)
+                {
+                    var next = current.Children.FirstOrDefault(c => c.IsFolder && c.Name == name);
+                    if (next == null) current.AddChild(next = new ProjectItem { Name = name, IsFolder = true, Children = new List<ProjectItem>() });
+                    current = next;
+                }
+            }
         }
 
         public void AddM4ObjectResources(ProjectItem folder, Object[] objects, bool includingDependencies, Func<Object, bool> filter, ProjectManagerCallback<ProjectItem[]> callback)
