@@ -1,6 +1,7 @@
 // Replacement of the Battlehub runtime editor's Battlehub.RTEditor (editor, inspector, property editors, viewport), written from its callers.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using Battlehub.RTCommon;
@@ -137,6 +138,7 @@ namespace Battlehub.RTEditor
         private bool editing;
 
         public string Label { get; private set; }
+        [SerializeField] protected Text m_label;
 
         private void Awake() => AwakeOverride();
         private void OnDestroy() => OnDestroyOverride();
@@ -155,6 +157,7 @@ namespace Battlehub.RTEditor
             this.target = target;
             this.memberInfo = memberInfo;
             Label = label ?? memberInfo.Name;
+            if (m_label != null) m_label.text = Label;
             SetInputField(GetValue());
         }
 
@@ -196,8 +199,53 @@ namespace Battlehub.RTEditor
 
     public class EnumEditor : PropertyEditor<Enum> { }
     public class BoolEditor : PropertyEditor<bool> { }
-    public class FloatEditor : PropertyEditor<float> { }
-    public class Vector3Editor : PropertyEditor<Vector3> { }
+    /// A float field: the user's typing in its input, ended, is one edit.
+    public class FloatEditor : PropertyEditor<float>
+    {
+        [SerializeField] private InputField m_input;
+
+        protected override void AwakeOverride() { if (m_input != null) m_input.onEndEdit.AddListener(OnEndEdit); }
+
+        private void OnEndEdit(string text)
+        {
+            if (float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out var v)) Edit(v);
+            else SetInputField(GetValue());
+        }
+
+        protected override void SetInputField(float value) { if (m_input != null) m_input.text = value.ToString(CultureInfo.InvariantCulture); }
+    }
+
+    /// Three float fields (x, y, z); typing in one, ended, edits that part of the vector.
+    public class Vector3Editor : PropertyEditor<Vector3>
+    {
+        [SerializeField] private InputField m_xInput;
+        [SerializeField] private InputField m_yInput;
+        [SerializeField] private InputField m_zInput;
+
+        private InputField[] Inputs => new[] { m_xInput, m_yInput, m_zInput };
+
+        protected override void AwakeOverride()
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                int axis = i;
+                Inputs[i]?.onEndEdit.AddListener(text => OnEndEdit(axis, text));
+            }
+        }
+
+        private void OnEndEdit(int axis, string text)
+        {
+            var v = GetValue();
+            if (!float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out var f)) { SetInputField(v); return; }
+            v[axis] = f;
+            Edit(v);
+        }
+
+        protected override void SetInputField(Vector3 value)
+        {
+            for (int i = 0; i < 3; i++) if (Inputs[i] != null) Inputs[i].text = value[i].ToString(CultureInfo.InvariantCulture);
+        }
+    }
 
     public class DragField : MonoBehaviour
     {
