@@ -26,6 +26,26 @@ public class EditorHostTests : HostWorld
     }
 
     [Fact]
+    public void J1_AnEmptyFieldIsRefusedWithoutAsking()
+    {
+        LogIn(password: "");
+        Assert.Contains("popup: [登入失敗] 帳號密碼錯誤 <確認>", Screen());
+    }
+
+    [Fact]
+    public void J1_RememberMeFillsTheFieldsAtTheNextStart()
+    {
+        Run("toggle LoginWindow/RememberMe");
+        LogIn();
+        Player.Reset();
+        EditorScene.Build();
+        Player.Frames(Commands.SettleFrames);
+        var screen = Screen("LoginWindow");
+        Assert.Contains("LoginWindow/AccountID: [demo@example.com]", screen);
+        Assert.Contains("LoginWindow/RememberMe: [x]", screen);
+    }
+
+    [Fact]
     public void J2_OpeningAnInteractionShowsItsScenesAndObjects()
     {
         Open();
