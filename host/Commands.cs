@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 public static class Commands
 {
-    public const string Help = "commands: type <path> <text> | click <path> [clicks] | select <path> <index> | toggle <path> | key <KeyCode>[+<KeyCode>...] | drag <path> <dx> <dy> | popup <button> | frames <n> | show [path] | quit";
+    public const string Help = "commands: type <path> <text> | click <path> [clicks] | select <path> <index> | toggle <path> | pick <path> | key <KeyCode>[+<KeyCode>...] | drag <path> <dx> <dy> | popup <button> | frames <n> | show [path] | quit";
 
     /// Runs one typed line, then lets the loop run a few frames; returns what the user would read.
     public static string Run(string line)
@@ -33,6 +33,9 @@ public static class Commands
                 break;
             case "toggle":
                 Click(Find<Toggle>(parts[1]).gameObject, 1);
+                break;
+            case "pick":
+                Pick(Find(parts[1]));
                 break;
             case "key":
                 var keys = parts[1].Split('+').Select(k => (KeyCode)Enum.Parse(typeof(KeyCode), k, true)).ToArray();
@@ -124,6 +127,16 @@ public static class Commands
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler);
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerClickHandler);
         }
+    }
+
+    /// A click on an object in the scene view. Nothing is raycast: the path names the object under the pointer, and the
+    /// selection call is the one Battlehub's scene view makes for a hit, on the object that is exposed to the editor.
+    static void Pick(GameObject target)
+    {
+        if (!target.activeInHierarchy) throw new InvalidOperationException(target.name + " is not shown");
+        var exposed = target.GetComponentInParent<Battlehub.RTCommon.ExposeToEditor>();
+        if (exposed == null) throw new InvalidOperationException(target.name + " can't be selected in the scene");
+        Battlehub.RTCommon.RuntimeSelection.Select(exposed.gameObject, new UnityEngine.Object[] { exposed.gameObject });
     }
 
     static void Drag(GameObject target, float dx, float dy)
