@@ -20,6 +20,8 @@ public static partial class EditorScene
         Child<InspectorWindow>(root.transform, "Inspector");
 
         var window = Child<EventWindow>(root.transform, "EventWindow");
+        // The window's top left corner on the screen, right of the game view.
+        window.transform.localPosition = new Vector3(1420, 1000, 0);
         window.WindowType = Battlehub.RTCommon.RuntimeWindowType.Event;
         window.tabToggle = Toggle(window.transform, "EventTab", "事件");
         window.tabToggle.isOn = true;
@@ -74,7 +76,9 @@ public static partial class EditorScene
         Set(list, "addEventButton", Button(list.transform, "AddCommandButton", "新增指令", null));
         Set(list, "panel", Child<VerticalLayoutGroup>(list.transform, "Panel").transform);
         Set(list, "commandEditor", CommandEditorPrefab(commands));
-        Set(list, "insertPointer", Player.MakePrefab(new GameObject("InsertPointer", typeof(RectTransform))).transform);
+        var pointer = Player.MakePrefab(new GameObject("InsertPointer", typeof(RectTransform)));
+        Row(pointer, 10);
+        Set(list, "insertPointer", pointer.transform);
         editor.addCommandEditor = list;
         return editor;
     }
@@ -98,6 +102,7 @@ public static partial class EditorScene
     static CommandEditor CommandEditorPrefab(CommandOptionTree commands)
     {
         var go = Player.MakePrefab(new GameObject("CommandEditor", typeof(RectTransform)));
+        Row(go, 120);
         var editor = go.AddComponent<CommandEditor>();
         Set(editor, "dragEventHandler", Child<DragEventHandler>(go.transform, "DragHandle"));
         Set(editor, "commandName", Label(go.transform, "Name", ""));
@@ -107,6 +112,14 @@ public static partial class EditorScene
         Set(editor, "panel", Child(go.transform, "Body").transform);
         Set(editor, "commandOptionTree", commands);
         return editor;
+    }
+
+    /// A row of a list laid out from the top: its pivot at its top left corner.
+    static void Row(GameObject go, float height)
+    {
+        var rt = (RectTransform)go.transform;
+        rt.pivot = new Vector2(0, 1);
+        rt.sizeDelta = new Vector2(480, height);
     }
 
     // ---- option trees: a dropdown per level, the last level's choice sets the type and brings its field editors ----
@@ -119,17 +132,20 @@ public static partial class EditorScene
     {
         String, Float, PositiveFloat, RangeInt, Bool, Url, Vector, Time, SceneObject, ElementObject, ColliderObject,
         Scene, Audio, Bgm, Video, VideoUrl, Event, Digital, TextValue, TimeValue, AnimationObject, Animation, VideoObject,
-        PhotoState, FadeType, FadeColor, TakePhotoState, EventChances
+        PhotoState, FadeType, FadeColor, TakePhotoState, EventChances, Choice
     }
 
     struct F
     {
-        public string Label; public Kind Kind; public Slot Slot; public int Index;
-        public F(string label, Kind kind, Slot slot, int index) { Label = label; Kind = kind; Slot = slot; Index = index; }
+        public string Label; public Kind Kind; public Slot Slot; public int Index; public (string, string)[] Choices;
+        public F(string label, Kind kind, Slot slot, int index) { Label = label; Kind = kind; Slot = slot; Index = index; Choices = null; }
     }
 
     static F T(string label, Kind kind) => new F(label, kind, Slot.Target, 0);
     static F V(int index, string label, Kind kind) => new F(label, kind, Slot.Value, index);
+
+    /// A condition's yes/no value, stored as the "true"/"false" that the condition labels read.
+    static F YesNo(string label, string yes, string no) => new F(label, Kind.Choice, Slot.Value, 0) { Choices = new[] { (yes, "true"), (no, "false") } };
 
     static ConditionOptionTree ConditionTree()
     {
@@ -147,8 +163,8 @@ public static partial class EditorScene
             CCat("物件", CNode("物件",
                 C("點擊", M4ConditionType.click, self),
                 C("長按", M4ConditionType.longtap, self),
-                C("物件開啟/關閉", M4ConditionType.on_object_enable, self, V(0, "開啟", Kind.Bool)),
-                C("物件是否顯示", M4ConditionType.is_object_active, self, V(0, "顯示", Kind.Bool)),
+                C("物件開啟/關閉", M4ConditionType.on_object_enable, self, YesNo("狀態", "開啟", "關閉")),
+                C("物件是否顯示", M4ConditionType.is_object_active, self, YesNo("狀態", "顯示", "隱藏")),
                 C("進入碰撞器", M4ConditionType.on_trigger_enter, T("物件", Kind.ColliderObject)),
                 C("離開碰撞器", M4ConditionType.on_trigger_exit, T("物件", Kind.ColliderObject)))),
             CCat("動畫", CNode("動畫",
@@ -160,7 +176,7 @@ public static partial class EditorScene
                 C("影片播放", M4ConditionType.video_play, T("物件", Kind.VideoObject), V(0, "影片", Kind.Video)),
                 C("影片暫停", M4ConditionType.video_pause, T("物件", Kind.VideoObject)),
                 C("影片停止", M4ConditionType.video_stop, T("物件", Kind.VideoObject)),
-                C("影片是否播放", M4ConditionType.is_video_playing, T("物件", Kind.VideoObject), V(0, "播放", Kind.Bool)))),
+                C("影片是否播放", M4ConditionType.is_video_playing, T("物件", Kind.VideoObject), YesNo("狀態", "播放時", "停止時")))),
             CCat("數值變數", CNode("數值變數",
                 C(">", M4ConditionType.value_more_than, digital, number),
                 C("<", M4ConditionType.value_less_than, digital, number),
@@ -181,7 +197,7 @@ public static partial class EditorScene
                 C("> 當前時間", M4ConditionType.time_value_more_than_now, time),
                 C("< 當前時間", M4ConditionType.time_value_less_than_now, time))),
             CCat("事件", CNode("事件",
-                C("事件是否啟用", M4ConditionType.is_event_active, T("事件", Kind.Event), V(0, "啟用", Kind.Bool)),
+                C("事件是否啟用", M4ConditionType.is_event_active, T("事件", Kind.Event), YesNo("狀態", "啟用", "關閉")),
                 C("機率", M4ConditionType.probability, V(0, "機率(%)", Kind.RangeInt)))),
             CCat("拍照", CNode("拍照",
                 C("進入等待拍照畫面", M4ConditionType.on_take_photo_idle),
@@ -191,8 +207,8 @@ public static partial class EditorScene
                 C("按下結束錄影時", M4ConditionType.on_record_video_done),
                 C("拍照框狀態", M4ConditionType.photo_frame_state, V(0, "狀態", Kind.PhotoState)))),
             CCat("系統", CNode("系統",
-                C("掃描辨識物", M4ConditionType.on_scan_target, T("辨識物", Kind.String), V(0, "掃到", Kind.Bool)),
-                C("近場感應", M4ConditionType.on_proximity_open, V(0, "開啟", Kind.Bool)),
+                C("掃描辨識物", M4ConditionType.on_scan_target, T("辨識物", Kind.String), YesNo("狀態", "掃到", "沒掃到")),
+                C("近場感應", M4ConditionType.on_proximity_open, YesNo("狀態", "開啟時", "關閉時")),
                 C("APP暫停", M4ConditionType.on_pause_app),
                 C("APP恢復", M4ConditionType.on_resume_app),
                 C("點擊到遮罩內", M4ConditionType.xray_mask_touching),
@@ -362,11 +378,11 @@ public static partial class EditorScene
     static BaseEditor Editor(Transform parent, F f)
     {
         var name = f.Slot == Slot.Target ? "Target" : f.Slot == Slot.Targets ? "Targets" : f.Slot == Slot.Values ? "Values" : "Value" + f.Index;
-        return Editor(parent, name, f.Kind, f.Slot == Slot.Target);
+        return Editor(parent, name, f.Kind, f.Slot == Slot.Target, f.Choices);
     }
 
     /// A target that names an object may be left empty for the event's own object: its toggle says so.
-    static BaseEditor Editor(Transform parent, string name, Kind kind, bool target = false)
+    static BaseEditor Editor(Transform parent, string name, Kind kind, bool target = false, (string, string)[] choices = null)
     {
         var go = Child(parent, name);
         Label(go.transform, "Label", "");
@@ -412,7 +428,7 @@ public static partial class EditorScene
                 editor = pair;
                 break;
             default:
-                editor = Options(go, kind);
+                editor = Options(go, kind, choices);
                 break;
         }
         Set(editor, "labal", go.transform.Find("Label").GetComponent<Text>());
@@ -439,7 +455,7 @@ public static partial class EditorScene
         return editor;
     }
 
-    static OptionsEditor Options(GameObject go, Kind kind)
+    static OptionsEditor Options(GameObject go, Kind kind, (string, string)[] choices)
     {
         OptionsEditor editor;
         switch (kind)
@@ -465,6 +481,7 @@ public static partial class EditorScene
             case Kind.FadeType: editor = Choices(go, ("淡入", "0"), ("淡出", "1")); break;
             case Kind.FadeColor: editor = Choices(go, ("黑色", "0"), ("白色", "1")); break;
             case Kind.TakePhotoState: editor = Choices(go, ("拍照前", "before"), ("拍照後", "after")); break;
+            case Kind.Choice: editor = Choices(go, choices); break;
             default: throw new System.ArgumentException("no editor for " + kind);
         }
         Set(editor, "dropdown", Dropdown(go.transform, "Dropdown"));

@@ -1,21 +1,141 @@
 using System.Linq;
+using Battlehub.RTCommon;
+using Battlehub.RTEditor;
+using M4Editor.Components;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
+// J6 (inspect and edit an object) and J7 (events, conditions, commands) through the host's scene and typed commands.
 public class EditorWindowTests : HostWorld
 {
-    readonly ITestOutputHelper o;
-    public EditorWindowTests(ITestOutputHelper o) { this.o = o; }
+    public EditorWindowTests()
+    {
+        // A new start of the program: nothing selected, nothing to undo.
+        RuntimeSelection.Select(null);
+        RuntimeUndo.Purge();
+    }
+
+    const string Scene = "EditorView/HidePanel/";
+
+    static InspectorWindow Inspector => (InspectorWindow)RuntimeEditorApplication.GetWindow(RuntimeWindowType.Inspector);
+
+    static M4ElementData Element(string id) => DataManager.ins.CurrentScene.elements.First(e => e.object_id == id);
 
     [Fact]
-    public void Explore()
+    public void J6_SelectingAnElementBuildsTheInspectorAndEditsRedrawItsPreview()
     {
         Open();
-        o.WriteLine(Run("pick EditorView/HidePanel/next_btn"));
-        o.WriteLine(Screen("EditorWindows"));
-        var insp = (Battlehub.RTEditor.InspectorWindow)Battlehub.RTCommon.RuntimeEditorApplication.GetWindow(Battlehub.RTCommon.RuntimeWindowType.Inspector);
-        foreach (var e in insp.Editors) o.WriteLine(e.DisplayName + ": " + string.Join(", ", e.Properties.Select(p => p.Label + "=" + p.GetValue())));
+        Run("pick " + Scene + "welcome_text/M4ElementTemplate(Clone)/Text");
+        Assert.Equal(new[] { "Transform", "文字", "圖片", "碰撞器" }, Inspector.Editors.Select(e => e.DisplayName));
+
+        Inspector.GetProperty("顯示內容").SetValue(new M4Text { reference = M4TextReference.text, text = "Hello visitors" });
+        Inspector.GetProperty("大小").SetValue(40);
+        Run("frames 1");
+        Assert.Equal("Hello visitors", Element("welcome_text").text.text);
+        Assert.Contains("welcome_text/M4ElementTemplate(Clone)/Text: Hello visitors", Screen(Scene + "welcome_text"));
+        Assert.Equal(40, Commands.Find(Scene + "welcome_text/M4ElementTemplate(Clone)/Text").GetComponent<Text>().fontSize);
+
+        Run("key LeftControl+Z");
+        Assert.Equal(32, Element("welcome_text").text.font_size);
+        Assert.Equal(32, Commands.Find(Scene + "welcome_text/M4ElementTemplate(Clone)/Text").GetComponent<Text>().fontSize);
+
+        Run("pick " + Scene + "next_btn");
+        Inspector.GetProperty("自訂義大小").SetValue(new Vector3(200, 80, 1));
+        Assert.Equal(new Vector3(200, 80, 1), Element("next_btn").col.size);
+        Assert.Equal(new Vector3(200, 80, 1), Commands.Find(Scene + "next_btn/M4ElementTemplate(Clone)/Collider").GetComponent<BoxCollider>().size);
+
+        Run("pick " + Scene + "title_banner");
+        Inspector.GetProperty("圖片URL").SetValue("https://api.service.example/files/images/poster_target.png");
+        Run("click EditorWindows/Inspector/圖片/ResetButton");
+        var image = Commands.Find(Scene + "title_banner/M4ElementTemplate(Clone)/Image").GetComponent<Image>();
+        Assert.Equal((32, 32), (image.sprite.texture.width, image.sprite.texture.height));
+    }
+
+    const string Events = "EditorWindows/EventWindow/Viewport/Panel/AddEventEditor(Clone)/";
+    static string Event(int n) => Events + "Events/EventEditor(Clone)#" + n + "/";
+    static string Command(int e, int n) => Event(e) + "Body/Commands/Panel/CommandEditor(Clone)#" + n + "/";
+
+    const string Dialog = "PopupWindow/ConditionDialog(Clone)/";
+
+    static System.Collections.Generic.List<M4EventData> EventsOf(string id) => Element(id).events;
+
+    [Fact]
+    public void J7_ConditionsAndCommandsAreSetAndAnEventRenameFollowsEverywhere()
+    {
+        Open();
+        Run("pick " + Scene + "next_btn");
+        Run("click " + Event(1) + "Body/MainCondition/Button");
+        Run("select " + Dialog + "ConditionOption(Clone)#1/Dropdown 8");
+        Run("select " + Dialog + "ConditionOption(Clone)#2/Dropdown 1");
+        Run("type " + Dialog + "probabilityContent(Clone)/Value0/Input 30");
+        Run("popup 確定");
+        Assert.Contains("MainCondition/Button/Text: 30%機率", Screen(Event(1)));
+        Assert.Equal(M4ConditionType.probability, EventsOf("next_btn")[0].conditions[0].condition);
+        Run("key LeftControl+Z");
+        Assert.Contains("MainCondition/Button/Text: 點擊", Screen(Event(1)));
+        Run("key LeftControl+Y");
+        Assert.Equal("30", EventsOf("next_btn")[0].conditions[0].values[0]);
+
+        Run("click " + Event(1) + "Body/SubConditions/AddConditionButton");
+        Run("select " + Dialog + "ConditionOption(Clone)#1/Dropdown 8");
+        Run("select " + Dialog + "is_event_activeContent(Clone)/Target/Dropdown 2");
+        Run("popup 確定");
+        Assert.Contains("ConditionButton(Clone)/Button/Text: Main_PlayBGM啟用", Screen(Event(1)));
+
+        Run("click " + Event(1) + "Body/Commands/AddCommandButton");
+        Run("select " + Command(1, 3) + "Body/CommandOption(Clone)#1/Dropdown 7");
+        Run("select " + Command(1, 3) + "Body/set_event_activeContent(Clone)/Target/Dropdown 2");
+        var command = EventsOf("next_btn")[0].commands[2];
+        Assert.Equal((M4CmdType.set_event_active, "Main_PlayBGM"), (command.cmd, command.targets[0]));
+
+        Run("pick " + Scene + "BackgroundMusic");
+        Run("type " + Event(1) + "EventName Main_PauseBGM");
+        Assert.Contains("EventName: [Main_PlayBGM]", Screen(Event(1)));
+        Run("type " + Event(1) + "EventName Main_StartBGM");
+        Assert.Equal("Main_StartBGM", EventsOf("BackgroundMusic")[0].event_id);
+        Assert.Equal("Main_StartBGM", EventsOf("next_btn")[0].commands[2].targets[0]);
+        Run("pick " + Scene + "next_btn");
+        Assert.Contains("ConditionButton(Clone)/Button/Text: Main_StartBGM啟用", Screen(Event(1)));
+    }
+
+    [Fact]
+    public void J7_CommandsAreReorderedDeletedAndUndone()
+    {
+        Open();
+        Run("pick " + Scene + "next_btn");
+        var first = (RectTransform)Commands.Find(Command(1, 1)).transform;
+        // Drag the first command by its handle to below the second.
+        Run("drag " + Command(1, 1) + "DragHandle " + (first.position.x + 20 - UnityEngine.Screen.width / 2f) + " " + (first.position.y - 150 - UnityEngine.Screen.height / 2f));
+        Assert.Equal(new[] { M4CmdType.change_scene, M4CmdType.add_global_value }, EventsOf("next_btn")[0].commands.Select(c => c.cmd));
+
+        Run("click " + Command(1, 1) + "DeleteButton");
+        Assert.Equal(new[] { M4CmdType.add_global_value }, EventsOf("next_btn")[0].commands.Select(c => c.cmd));
+        Run("key LeftControl+Z");
+        Assert.Equal(2, EventsOf("next_btn")[0].commands.Count);
+        Assert.Contains("Dropdown: <跳轉場景>", Screen(Command(1, 1)));
+
+        Run("click " + Events + "AddEventButton");
+        Assert.Equal(new[] { "Main_GoDetail", "next_btn事件1" }, EventsOf("next_btn").Select(e => e.event_id));
+        Run("click " + Event(1) + "DeleteButton");
+        Assert.Equal(new[] { "next_btn事件1" }, EventsOf("next_btn").Select(e => e.event_id));
+        Run("key LeftControl+Z");
+        Assert.Equal(new[] { "Main_GoDetail", "next_btn事件1" }, EventsOf("next_btn").Select(e => e.event_id));
+        Assert.Contains("EventName: [Main_GoDetail]", Screen(Event(1)));
+        Run("key LeftControl+Z");
+        Assert.Single(EventsOf("next_btn"));
+    }
+
+    [Fact]
+    public void J7_ACollapsedCommandStillTakesATypedValueWhenOpenedAgain()
+    {
+        Open();
+        Run("pick " + Scene + "next_btn");
+        Run("click " + Events + "CollapseButton");
+        Run("toggle " + Event(1) + "Expand");
+        Run("toggle " + Command(1, 1) + "Expand");
+        Run("type " + Command(1, 1) + "Body/add_global_valueContent(Clone)/Value0/Input 5");
+        Assert.Equal("5", EventsOf("next_btn")[0].commands[0].values[0]);
     }
 }

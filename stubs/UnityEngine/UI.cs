@@ -436,7 +436,23 @@ namespace UnityEngine.UI
 
     public class HorizontalOrVerticalLayoutGroup : LayoutGroup { public float spacing; public bool childForceExpandWidth = true, childForceExpandHeight = true, childControlWidth, childControlHeight; }
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+    /// Places its active children from its top down, each below the one before, at its left edge (the layout pass).
+    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
+        void LateUpdate()
+        {
+            float y = padding.top;
+            foreach (Transform child in transform)
+            {
+                if (!(child is RectTransform rt) || !child.gameObject.activeSelf) continue;
+                var element = child.GetComponent<LayoutElement>();
+                if (element != null && element.ignoreLayout) continue;
+                var size = rt.sizeDelta;
+                rt.anchoredPosition = new Vector2(padding.left + rt.pivot.x * size.x, -y - (1 - rt.pivot.y) * size.y);
+                y += size.y + spacing;
+            }
+        }
+    }
     public class GridLayoutGroup : LayoutGroup { public Vector2 cellSize = new Vector2(100, 100), spacing; }
     public class ContentSizeFitter : UIBehaviour { public enum FitMode { Unconstrained, MinSize, PreferredSize } public FitMode horizontalFit, verticalFit; }
     public class CanvasScaler : UIBehaviour { public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize } public ScaleMode uiScaleMode; public Vector2 referenceResolution = new Vector2(800, 600); public float matchWidthOrHeight; }

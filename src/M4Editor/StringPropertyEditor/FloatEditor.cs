@@ -69,7 +69,7 @@ namespace M4Editor.StringPropertyEditor
             inputField.text = dataValue;
 
         }
-        private void OnDisable()
+        private void OnDestroy()
         {
             inputField.onEndEdit.RemoveListener(OnEndEdit);
             dragField.EndDrag.RemoveListener(OnEndDrag);

@@ -16,8 +16,17 @@ namespace Battlehub.RTEditor
         public static RuntimeEditor Instance { get; private set; }
 
         public bool IsOn = true;
+        public KeyCode ModifierKey = KeyCode.LeftControl, UndoKey = KeyCode.Z, RedoKey = KeyCode.Y;
 
         private void Awake() => Instance = this;
+
+        /// The editor's own keys: undo and redo with the modifier held.
+        private void Update()
+        {
+            if (!IsOn || !(Input.GetKey(ModifierKey) || Input.GetKey(KeyCode.RightControl))) return;
+            if (InputController.GetKeyDown(UndoKey)) RuntimeUndo.Undo();
+            else if (InputController.GetKeyDown(RedoKey)) RuntimeUndo.Redo();
+        }
 
         /// Takes the object out of the selection before its owner destroys it.
         public void Delete(GameObject go)
