@@ -31,14 +31,11 @@ public static class Commands
             case "select":
                 Find<Dropdown>(parts[1]).value = int.Parse(parts[2]);
                 break;
-            case "pick":
-                // A click on the object in the scene view: nothing is raycast here, so the view's own pick, Battlehub's selection, is made for it.
-                var picked = Find(parts[1]);
-                EventSystem.current?.SetSelectedGameObject(null);
-                Battlehub.RTCommon.RuntimeSelection.Select(picked, new UnityEngine.Object[] { picked });
-                break;
             case "toggle":
                 Click(Find<Toggle>(parts[1]).gameObject, 1);
+                break;
+            case "pick":
+                Pick(Find(parts[1]));
                 break;
             case "key":
                 var keys = parts[1].Split('+').Select(k => (KeyCode)Enum.Parse(typeof(KeyCode), k, true)).ToArray();
@@ -133,6 +130,17 @@ public static class Commands
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler);
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerClickHandler);
         }
+    }
+
+    /// A click on an object in the scene view. Nothing is raycast: the path names the object under the pointer, and the
+    /// selection call is the one Battlehub's scene view makes for a hit, on the object that is exposed to the editor.
+    static void Pick(GameObject target)
+    {
+        if (!target.activeInHierarchy) throw new InvalidOperationException(target.name + " is not shown");
+        var exposed = target.GetComponentInParent<Battlehub.RTCommon.ExposeToEditor>();
+        if (exposed == null) throw new InvalidOperationException(target.name + " can't be selected in the scene");
+        EventSystem.current?.SetSelectedGameObject(null);
+        Battlehub.RTCommon.RuntimeSelection.Select(exposed.gameObject, new UnityEngine.Object[] { exposed.gameObject });
     }
 
     static void Drag(GameObject target, float dx, float dy)
