@@ -145,6 +145,19 @@ public class EditorObjectTests : HostWorld
     }
 
     [Fact]
+    public void J7_RenamingAnObjectInTheHierarchyRenamesItsRecordAndRefusesANameInUse()
+    {
+        Open();
+        Current.elements.First(e => e.object_id == "welcome_text").transform_settings.parent_object = "next_btn";
+        Run("type EditorView/Hierarchy/Item:next_btn next_button");
+        Assert.Contains(Current.elements, e => e.object_id == "next_button" && e.SceneObj.name == "next_button");
+        Assert.Equal("next_button", Current.elements.First(e => e.object_id == "welcome_text").transform_settings.parent_object);
+
+        Run("type EditorView/Hierarchy/Item:next_button welcome_text");
+        Assert.Contains("EditorView/Hierarchy/Item:next_button: [next_button]", Screen("EditorView/Hierarchy"));
+    }
+
+    [Fact]
     public void J10_CopyAndPasteGivesTheSelectedObjectANewIdInTheCurrentScene()
     {
         Open();
