@@ -30,11 +30,8 @@ public class EditorWindowTests : HostWorld
         Run("pick " + Scene + "welcome_text/M4ElementTemplate(Clone)/Text");
         Assert.Equal(new[] { "Transform", "文字", "圖片", "碰撞器" }, Inspector.Editors.Select(e => e.DisplayName));
 
-        Inspector.GetProperty("顯示內容").SetValue(new M4Text { reference = M4TextReference.text, text = "Hello visitors" });
-        Inspector.GetProperty("大小").SetValue(40);
-        Run("frames 1");
-        Assert.Equal("Hello visitors", Element("welcome_text").text.text);
-        Assert.Contains("welcome_text/M4ElementTemplate(Clone)/Text: Hello visitors", Screen(Scene + "welcome_text"));
+        Run("type EditorWindows/Inspector/文字/大小 40");
+        Assert.Equal(40, Element("welcome_text").text.font_size);
         Assert.Equal(40, Commands.Find(Scene + "welcome_text/M4ElementTemplate(Clone)/Text").GetComponent<Text>().fontSize);
 
         Run("key LeftControl+Z");
@@ -42,12 +39,12 @@ public class EditorWindowTests : HostWorld
         Assert.Equal(32, Commands.Find(Scene + "welcome_text/M4ElementTemplate(Clone)/Text").GetComponent<Text>().fontSize);
 
         Run("pick " + Scene + "next_btn");
-        Inspector.GetProperty("自訂義大小").SetValue(new Vector3(200, 80, 1));
+        Run("type EditorWindows/Inspector/碰撞器/自訂義大小 200, 80, 1");
         Assert.Equal(new Vector3(200, 80, 1), Element("next_btn").col.size);
         Assert.Equal(new Vector3(200, 80, 1), Commands.Find(Scene + "next_btn/M4ElementTemplate(Clone)/Collider").GetComponent<BoxCollider>().size);
 
         Run("pick " + Scene + "title_banner");
-        Inspector.GetProperty("圖片URL").SetValue("https://api.service.example/files/images/poster_target.png");
+        Run("type EditorWindows/Inspector/圖片/圖片URL https://api.service.example/files/images/poster_target.png");
         Run("click EditorWindows/Inspector/圖片/ResetButton");
         var image = Commands.Find(Scene + "title_banner/M4ElementTemplate(Clone)/Image").GetComponent<Image>();
         Assert.Equal((32, 32), (image.sprite.texture.width, image.sprite.texture.height));

@@ -74,7 +74,7 @@ namespace Battlehub.RTEditor
     }
 
     /// The inspector's part for one component, its rows taken from the component's IComponentDescriptor.
-    public class ComponentEditor : MonoBehaviour
+    public partial class ComponentEditor : MonoBehaviour
     {
         public Component Component;
         public Button ResetButton;
@@ -90,6 +90,7 @@ namespace Battlehub.RTEditor
             ResetButton = reset.AddComponent<Button>();
             reset.SetActive(false);
             Properties = descriptor.GetProperties(this, descriptor.CreateConverter(this));
+            foreach (var property in Properties) AddField(property);
             if (descriptor.GizmoType != null && component.GetComponent(descriptor.GizmoType) == null)
                 component.gameObject.AddComponent(descriptor.GizmoType);
         }
