@@ -17,7 +17,7 @@ public static partial class EditorScene
     static GameObject EditorWindows()
     {
         var root = Root("EditorWindows");
-        Child<InspectorWindow>(root.transform, "Inspector");
+        Child<InspectorWindow>(root.transform, "Inspector").EditorPrefabs.Add(M4TextEditorPrefab());
 
         var window = Child<EventWindow>(root.transform, "EventWindow");
         // The window's top left corner on the screen, right of the game view.
@@ -28,6 +28,21 @@ public static partial class EditorScene
         window.Panel = Child(Child(window.transform, "Viewport").transform, "Panel").transform;
         window.EventEditor = AddEventEditorPrefab(ConditionTree(), CommandTree());
         return root;
+    }
+
+    /// The inspector's editor for an element's text: plain text or the name of a global value.
+    static GameObject M4TextEditorPrefab()
+    {
+        var go = Player.MakePrefab(new GameObject("M4TextEditor", typeof(RectTransform)));
+        var editor = go.AddComponent<M4TextEditor>();
+        var labels = new Battlehub.RTEditor.StringOptionDictionary();
+        labels.Add(M4TextReference.text, "文字");
+        labels.Add(M4TextReference.value, "變數");
+        Set(editor, "m_ref_keyValue", labels);
+        Set(editor, "m_ref", Dropdown(go.transform, "Reference"));
+        Set(editor, "m_input", Field(go.transform, "Text", false));
+        Set(editor, "m_value", Dropdown(go.transform, "Value"));
+        return go;
     }
 
     // ---- the event window's prefabs ----

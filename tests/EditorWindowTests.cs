@@ -30,6 +30,9 @@ public class EditorWindowTests : HostWorld
         Run("pick " + Scene + "welcome_text/M4ElementTemplate(Clone)/Text");
         Assert.Equal(new[] { "Transform", "文字", "圖片", "碰撞器" }, Inspector.Editors.Select(e => e.DisplayName));
 
+        Run("type EditorWindows/Inspector/文字/顯示內容/M4TextEditor(Clone)/Text Hello visitors");
+        Assert.Equal("Hello visitors", Element("welcome_text").text.text);
+        Assert.Contains("welcome_text/M4ElementTemplate(Clone)/Text: Hello visitors", Screen(Scene + "welcome_text"));
         Run("type EditorWindows/Inspector/文字/大小 40");
         Assert.Equal(40, Element("welcome_text").text.font_size);
         Assert.Equal(40, Commands.Find(Scene + "welcome_text/M4ElementTemplate(Clone)/Text").GetComponent<Text>().fontSize);

@@ -1,6 +1,7 @@
 // Replacement of the Battlehub runtime editor's inspector fields (Battlehub.RTEditor), written from their callers: each row of a
 // component editor gets the field its value type calls for, and the user's edit in it is the row's SetValue (one undo step).
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -8,6 +9,21 @@ using UnityEngine.UI;
 
 namespace Battlehub.RTEditor
 {
+    public partial class InspectorWindow
+    {
+        /// The editors map: prefabs holding a PropertyEditor<T>, each used for the rows of its T.
+        public List<GameObject> EditorPrefabs = new List<GameObject>();
+
+        internal GameObject EditorFor(Type type) => EditorPrefabs.FirstOrDefault(p => p.GetComponents<MonoBehaviour>().Any(c => EditedType(c.GetType()) == type));
+
+        internal static Type EditedType(Type t)
+        {
+            for (; t != null; t = t.BaseType)
+                if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(PropertyEditor<>)) return t.GetGenericArguments()[0];
+            return null;
+        }
+    }
+
     public partial class ComponentEditor
     {
         private void AddField(PropertyDescriptor property)
@@ -16,7 +32,13 @@ namespace Battlehub.RTEditor
             row.transform.SetParent(transform, false);
             var type = property.MemberType;
             var value = property.GetValue();
-            if (type == typeof(bool))
+            var prefab = GetComponentInParent<InspectorWindow>()?.EditorFor(type);
+            if (prefab != null)
+            {
+                var editor = Instantiate(prefab, row.transform).GetComponents<MonoBehaviour>().First(c => InspectorWindow.EditedType(c.GetType()) == type);
+                editor.GetType().GetMethod("Init").Invoke(editor, new object[] { property.Target, property.MemberInfo, property.Label, null, null });
+            }
+            else if (type == typeof(bool))
             {
                 var toggle = row.AddComponent<Toggle>();
                 toggle.SetIsOnWithoutNotify((bool)value);

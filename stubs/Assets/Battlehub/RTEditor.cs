@@ -97,7 +97,7 @@ namespace Battlehub.RTEditor
     }
 
     /// Shows a ComponentEditor for each component of the selected object that has a descriptor.
-    public class InspectorWindow : RuntimeEditorWindow
+    public partial class InspectorWindow : RuntimeEditorWindow
     {
         private static Dictionary<Type, IComponentDescriptor> descriptors;
         private readonly List<ComponentEditor> editors = new List<ComponentEditor>();
