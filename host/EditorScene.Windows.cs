@@ -530,6 +530,7 @@ public static partial class EditorScene
             (SPE.PropertyEditor)Editor(go.transform, "Event", Kind.Event)
         };
         row.deleteButton = Button(go.transform, "DeleteButton", "x", null);
+        row.deleteButton.onClick.AddPersistentListener(row.Delete);
         row.penal = go.transform;
         return row;
     }

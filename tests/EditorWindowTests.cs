@@ -101,6 +101,24 @@ public class EditorWindowTests : HostWorld
     }
 
     [Fact]
+    public void J7_AChanceRowOfAProbabilityCommandIsAddedAndDeleted()
+    {
+        Open();
+        Run("pick " + Scene + "next_btn");
+        Run("click " + Event(1) + "Body/Commands/AddCommandButton");
+        Run("select " + Command(1, 3) + "Body/CommandOption(Clone)#1/Dropdown 7");
+        Run("select " + Command(1, 3) + "Body/CommandOption(Clone)#2/Dropdown 2");
+        var chances = Command(1, 3) + "Body/probability_exe_eventContent(Clone)/Values/";
+        Run("click " + chances + "AddButton");
+        Run("click " + chances + "AddButton");
+        Run("type " + chances + "Panel/ChanceRow(Clone)#1/Chance/Input 30");
+        Run("click " + chances + "Panel/ChanceRow(Clone)#2/DeleteButton");
+        var command = EventsOf("next_btn")[0].commands[2];
+        Assert.Equal(M4CmdType.probability_exe_event, command.cmd);
+        Assert.Equal(new[] { "30", "Main_PlayVideo" }, command.values);
+    }
+
+    [Fact]
     public void J7_CommandsAreReorderedDeletedAndUndone()
     {
         Open();

@@ -12,12 +12,31 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
+    /// A listener saved with a scene or prefab: a method of an object, kept by Instantiate and pointed at the copy.
+    [Serializable]
+    public class PersistentCall
+    {
+        public UnityEngine.Object target;
+        public string methodName;
+    }
+
     public abstract class UnityEventBase
     {
         protected readonly List<Delegate> listeners = new List<Delegate>();
+        [SerializeField] List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
         public void RemoveAllListeners() => listeners.Clear();
-        public int GetPersistentEventCount() => 0;
+        public int GetPersistentEventCount() => m_PersistentCalls.Count;
         protected void Call(params object[] args) { foreach (var l in listeners.ToArray()) l.DynamicInvoke(args); }
+
+        /// What the editor's event tools save into a scene or prefab (UnityEventTools.AddPersistentListener).
+        protected void AddPersistent(Delegate call) => m_PersistentCalls.Add(new PersistentCall { target = (UnityEngine.Object)call.Target, methodName = call.Method.Name });
+
+        protected void CallPersistent(object[] args)
+        {
+            foreach (var call in m_PersistentCalls.ToArray())
+                if (call.target != null)
+                    call.target.GetType().GetMethod(call.methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)?.Invoke(call.target, args);
+        }
     }
 
     [Serializable]
@@ -25,7 +44,8 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void Invoke() { foreach (var l in listeners.ToArray()) ((UnityAction)l)(); }
+        public void AddPersistentListener(UnityAction call) => AddPersistent(call);
+        public void Invoke() { CallPersistent(null); foreach (var l in listeners.ToArray()) ((UnityAction)l)(); }
     }
 
     [Serializable]
