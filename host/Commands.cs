@@ -73,12 +73,14 @@ public static class Commands
     {
         var parts = new List<string>();
         var rest = line.Trim();
-        // The command and its path are words; a text or button label is the rest of the line.
+        // The command and its path are words (a path with spaces is written in double quotes); a text or
+        // button label is the rest of the line.
         for (int i = 0; i < 2 && rest.Length > 0; i++)
         {
-            int space = rest.IndexOf(' ');
-            parts.Add(space < 0 ? rest : rest.Substring(0, space));
-            rest = space < 0 ? "" : rest.Substring(space + 1).Trim();
+            bool quoted = rest[0] == '"' && rest.IndexOf('"', 1) > 0;
+            int end = quoted ? rest.IndexOf('"', 1) : rest.IndexOf(' ');
+            parts.Add(quoted ? rest.Substring(1, end - 1) : end < 0 ? rest : rest.Substring(0, end));
+            rest = end < 0 ? "" : rest.Substring(end + 1).Trim();
             if (parts[0] == "popup" || parts[0] == "frames" || parts[0] == "key") break;
         }
         if (rest.Length > 0)

@@ -19,6 +19,7 @@ public static class Program
             try { Console.Write(Commands.Run(line)); }
             catch (ArgumentException e) { Console.WriteLine(e.Message); }
             catch (InvalidOperationException e) { Console.WriteLine(e.Message); }
+            catch (Exception e) { Debug.LogException(e); }
         }
         return 0;
     }

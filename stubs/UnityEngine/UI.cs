@@ -143,7 +143,10 @@ namespace UnityEngine.EventSystems
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
             var handlers = target.GetComponents<T>().Where(h => !(h is Behaviour b) || b.isActiveAndEnabled).ToArray();
-            foreach (var h in handlers) functor(h, eventData);
+            // As Unity's event system does, a handler's exception is logged and the others still run.
+            foreach (var h in handlers)
+                try { functor(h, eventData); }
+                catch (Exception e) { Debug.LogException(e); }
             return handlers.Length > 0;
         }
 
