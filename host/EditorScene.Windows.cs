@@ -534,14 +534,4 @@ public static partial class EditorScene
         row.penal = go.transform;
         return row;
     }
-
-    static object Get(object target, string field)
-    {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-            if (f != null) return f.GetValue(target);
-        }
-        throw new System.MissingFieldException(target.GetType().Name, field);
-    }
 }

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
-using System.Text;
 using UnityEngine;
 
 /// <summary>
@@ -16,12 +15,7 @@ public class ClassJsonParserMethodBase
 
     protected static string CombineString(params object[] items)
     {
-        StringBuilder builder = new StringBuilder();
-        foreach (object item in items)
-        {
-            builder.Append(item is IFormattable f ? f.ToString(null, CultureInfo.InvariantCulture) : item);
-        }
-        return builder.ToString();
+        return Method.CombineString(items);
     }
 
     protected static FieldInfo[] GetAllFieldInfo(object data)

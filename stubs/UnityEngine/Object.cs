@@ -109,8 +109,8 @@ namespace UnityEngine
             {
                 clone.transform.localPosition = root.transform.position;
                 clone.transform.localRotation = root.transform.rotation;
+                clone.RefreshLifecycle();
             }
-            clone.RefreshLifecycle();
             return original is GameObject ? clone : map[original];
         }
 
@@ -119,13 +119,7 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
 
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            var found = World.AllObjects(type, false).ToArray();
-            var typed = (Object[])Array.CreateInstance(type, found.Length);
-            Array.Copy(found, typed, found.Length);
-            return typed;
-        }
+        public static Object[] FindObjectsOfType(Type type) => World.Typed(type, false);
     }
 
     static class Cloner

@@ -27,6 +27,15 @@ namespace UnityEngine
                 .SelectMany(g => g.components).Where(c => !c.destroyed && type.IsInstanceOfType(c)).Cast<Object>();
         }
 
+        /// The objects found, in an array of the type asked for, as Unity gives them (so `as T[]` works).
+        public static Object[] Typed(Type type, bool includeInactive)
+        {
+            var found = AllObjects(type, includeInactive).ToArray();
+            var typed = (Object[])Array.CreateInstance(type, found.Length);
+            Array.Copy(found, typed, found.Length);
+            return typed;
+        }
+
         public static void Clear()
         {
             foreach (var g in objects.ToArray()) if (g.transform.parent == null) g.DestroyNow();
@@ -39,13 +48,7 @@ namespace UnityEngine
     {
         public static T[] FindObjectsOfTypeAll<T>() where T : Object => FindObjectsOfTypeAll(typeof(T)).Cast<T>().ToArray();
 
-        public static Object[] FindObjectsOfTypeAll(Type type)
-        {
-            var found = World.AllObjects(type, true).ToArray();
-            var typed = (Object[])Array.CreateInstance(type, found.Length);
-            Array.Copy(found, typed, found.Length);
-            return typed;
-        }
+        public static Object[] FindObjectsOfTypeAll(Type type) => World.Typed(type, true);
     }
 
     public class YieldInstruction { }
