@@ -23,13 +23,13 @@ public class AppDefine
         get
         {
 #if UNITY_EDITOR
-            return AppPlatform.pc;
+            return AppPlatform.others;
 #elif UNITY_ANDROID
             return AppPlatform.android;
 #elif UNITY_IOS
             return AppPlatform.iOS;
 #else
-            return AppPlatform.pc;
+            return AppPlatform.others;
 #endif
         }
     }

@@ -295,6 +295,5 @@ public enum M4ModuleType
 	mirror_reflection,
 	hdrp_mirror_reflection,
 	space_transform_reflection,
-	m4_scene_frame,
 	imagetracking
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Connect;
 
 /// <summary>
 /// Polls the T key every frame without acting on it.

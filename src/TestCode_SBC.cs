@@ -1,4 +1,5 @@
 using UnityEngine;
+using STEP;
 
 public class TestCode_SBC : TestCodeBase
 {

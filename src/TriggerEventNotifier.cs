@@ -1,4 +1,5 @@
 using UnityEngine;
+using TABLE;
 
 /// <summary>
 /// 触发事件通知器

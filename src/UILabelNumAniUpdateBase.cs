@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using TABLE;
 
 public class UILabelNumAniUpdateBase : MonoBehaviour, IUIStruct {
     

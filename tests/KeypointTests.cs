@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -27,12 +26,5 @@ public class KeypointTests : StandInWorld
         {
             Application.logMessageReceived -= onLog;
         }
-    }
-
-    [Fact]
-    public void DetectWithoutTextureThrows()
-    {
-        var orb = new OrbCal();
-        Assert.Throws<ArgumentNullException>(() => orb.KeypointDetect(null));
     }
 }

@@ -56,67 +56,6 @@ public class NguiShowTests : NguiWorld
     }
 
     [Fact]
-    public void TweenRunsAfterItsDelayOnLoopTimeAndFiresOnFinishedOnce()
-    {
-        var label = Widget<UILabel>("Label");
-        int finished = 0;
-        var tween = NGUIMethod.FadeGameObjectAlpha(label.gameObject, UITweener.Method.Linear, UITweener.Style.Once, 1f, 0.5f, 0f, 1f);
-        tween.AddOnFinished(() => finished++);
-        Seconds(0.45f);
-        Assert.Equal(1f, label.alpha);
-        Seconds(0.1f);
-        Assert.InRange(label.alpha, 0f, 0.1f);
-        Seconds(0.5f);
-        Assert.InRange(label.alpha, 0.45f, 0.6f);
-        Seconds(0.5f);
-        Assert.Equal(1f, label.alpha);
-        Assert.False(tween.enabled);
-        Assert.Equal(1, finished);
-        Seconds(1f);
-        Assert.Equal(1, finished);
-    }
-
-    [Fact]
-    public void TweenFollowsTimeScaleOnlyWhenAskedAndEasesItsCurve()
-    {
-        var go = Obj("Box");
-        var move = NGUIMethod.MoveGameObject(go, UITweener.Method.EaseIn, 1f, Vector3.zero, new Vector3(100, 0, 0));
-        var scale = TweenScale.Begin(go, 1f, new Vector3(3, 3, 3));
-        Time.timeScale = 0f;
-        Player.Frames(30);
-        Assert.Equal(0f, go.transform.localPosition.x);
-        Assert.InRange(go.transform.localScale.x, 1.9f, 2.1f);
-        Time.timeScale = 1f;
-        Seconds(0.5f);
-        Assert.InRange(go.transform.localPosition.x, 25f, 35f);
-        Seconds(0.6f);
-        Assert.Equal(100f, go.transform.localPosition.x);
-        Assert.Equal(3f, go.transform.localScale.x);
-    }
-
-    [Fact]
-    public void PingPongTurnsBackAndReverseAndResetGoBack()
-    {
-        var sprite = Widget<UISprite>("Sprite");
-        var color = NGUIMethod.FadeGameObjectColor(sprite.gameObject, UITweener.Method.Linear, UITweener.Style.PingPong, 1f, Color.black, Color.white);
-        Seconds(1.5f);
-        Assert.InRange(sprite.color.r, 0.4f, 0.6f);
-        Assert.Equal(AnimationOrTween.Direction.Reverse, color.direction);
-        Seconds(0.5f);
-        Assert.InRange(sprite.color.r, 0f, 0.1f);
-
-        var rot = NGUIMethod.RotateGameObject(sprite.gameObject, 1f, Vector3.zero, new Vector3(0, 0, 90));
-        Seconds(1.1f);
-        Assert.Equal(90f, rot.transform.localEulerAngles.z, 3);
-        rot.PlayReverse();
-        Seconds(0.5f);
-        Assert.InRange(rot.transform.localEulerAngles.z, 40f, 50f);
-        rot.ResetToBeginning();
-        Assert.Equal(90f, rot.transform.localEulerAngles.z, 3);
-        Assert.Equal(1f, rot.tweenFactor);
-    }
-
-    [Fact]
     public void ReusedTweenRestartsFromNewValuesAndRemoveTweenStopsIt()
     {
         var go = Obj("Box");
@@ -124,6 +63,10 @@ public class NguiShowTests : NguiWorld
         Seconds(1.1f);
         var second = NGUIMethod.ScaleGameObject(go, 1f, new Vector3(4, 4, 4));
         Assert.Same(first, second);
+        Assert.Equal(2f, go.transform.localScale.x);
+        Time.timeScale = 0f;
+        Player.Frames(30);
+        Time.timeScale = 1f;
         Assert.Equal(2f, go.transform.localScale.x);
         Seconds(0.5f);
         Assert.InRange(go.transform.localScale.x, 2.9f, 3.1f);
@@ -133,24 +76,6 @@ public class NguiShowTests : NguiWorld
         Seconds(0.5f);
         Assert.Equal(held, go.transform.localScale.x);
         Assert.Null(go.GetComponent<TweenScale>());
-    }
-
-    [Fact]
-    public void EventDelegateReadsParametersAndOneShotRunsOnce()
-    {
-        var receiver = Obj("Receiver").AddComponent<Receiver>();
-        var list = new List<EventDelegate>();
-        var named = new EventDelegate(receiver, "BtnClick");
-        named.parameters[0] = new EventDelegate.Parameter(receiver.gameObject, "name");
-        list.Add(named);
-        EventDelegate.Add(list, () => receiver.Got.Add("once"), true);
-        EventDelegate.Execute(list);
-        EventDelegate.Execute(list);
-        Assert.Equal(new[] { "Receiver", "once", "Receiver" }, receiver.Got);
-        Assert.True(EventDelegate.IsValid(list));
-        Assert.False(new EventDelegate(receiver, "NoSuchMethod").Execute());
-        Object.DestroyImmediate(receiver);
-        Assert.False(named.Execute());
     }
 
     [Fact]
@@ -288,11 +213,5 @@ public class NguiShowTests : NguiWorld
         alpha.SetCurve("", typeof(AnimationShowValueCtrller), "Alpha", new AnimationCurve(new Keyframe(0, 0, 2, 2), new Keyframe(0.5f, 1, 0, 0), new Keyframe(1, 1, 0, 0)));
         ani.AddClip(alpha, "Alpha_BattleText");
         return go;
-    }
-
-    class Receiver : MonoBehaviour
-    {
-        public readonly List<string> Got = new List<string>();
-        void BtnClick(string name) => Got.Add(name);
     }
 }

@@ -35,7 +35,7 @@ namespace M1M3_ToM4
             GetM4ModuleData(Index).object_id = GetM4CorDatas(Index).data_id;
             GetM4ModuleData_M4ModuleSettingData(Index).model_allow_drag = content.data3d.is_drag;
             GetM4ModuleData_M4ModuleSettingData(Index).model_allow_rotate = content.data3d.is_rotate;
-            GetM4ModuleData_M4ModuleSettingData(Index).model_rotation_type = Method.IntToEnum<M4ModelRotationType>(content.data3d.rotation_type);
+            GetM4ModuleData_M4ModuleSettingData(Index).model_rotation_type = content.data3d.rotation_type.IntToEnum<M4ModelRotationType>();
             GetM4ModuleData_M4TransformSettingData(Index).scale = FloatToVector3(content.data3d.scale_default);
             GetM4ModuleData_M4ModuleSettingData(Index).model_scale_min = content.data3d.scale_min;
             GetM4ModuleData_M4ModuleSettingData(Index).model_scale_max = content.data3d.scale_max;

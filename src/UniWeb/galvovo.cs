@@ -328,4 +328,3 @@ namespace UniWeb
     }
 
 }
-namespace Connect { }

@@ -1,4 +1,4 @@
-// Stand-in of the Unity engine: the members that the runtime editor's code (issue 5) calls.
+// Stand-in of the Unity engine: the gradient keys and the trigger query option that the runtime editor's code calls.
 using System.Linq;
 
 namespace UnityEngine
