@@ -72,6 +72,17 @@ public class EditorDialogTests : HostWorld
     }
 
     [Fact]
+    public void J9_AnImageAddedAndDeletedInOneDialogIsGone()
+    {
+        Open();
+        Run("click EditorView/Toolbar/NaviDataButton");
+        Run("popup 新增辨識圖");
+        Run("click " + Images + "#2/DeleteButton");
+        Run("popup 結束編輯");
+        Assert.Equal(new[] { "poster_target" }, M4.naviImageDatas.Select(i => i.imageName));
+    }
+
+    [Fact]
     public void J9_AnImageWithoutKeypointsIsDownloadedAndRefused()
     {
         Open();
@@ -93,8 +104,7 @@ public class EditorDialogTests : HostWorld
         Run("type " + Images + "#2/Name/Input poster_target");
         Assert.Contains(Images + "#2/Name/Input: [新辨識圖1]", Screen("PopupWindow"));
         Run("type " + Images + "#2/Url/Input https://api.service.example/files/images/missing.png");
-        // The request reports its error only to its error callbacks, so the image's callback never hears of it: nothing changes.
-        Assert.Contains("popup: [Navi Image Tracking]", Screen());
+        Assert.Contains("popup: [訊息] 圖片下載失敗 <確認>", Screen());
         Assert.Null(M4.GetCorData("M4_NaviImage_missing"));
         Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "download", "missing.png")));
         Assert.Equal(new[] { "poster_target", "新辨識圖1" }, M4.naviImageDatas.Select(i => i.imageName));

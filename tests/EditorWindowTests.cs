@@ -39,6 +39,7 @@ public class EditorWindowTests : HostWorld
 
         Run("key LeftControl+Z");
         Assert.Equal(32, Element("welcome_text").text.font_size);
+        Assert.Contains("Inspector/文字/大小: [32]", Screen("EditorWindows/Inspector"));
         Assert.Equal(32, Commands.Find(Scene + "welcome_text/M4ElementTemplate(Clone)/Text").GetComponent<Text>().fontSize);
 
         Run("pick " + Scene + "next_btn");
@@ -98,6 +99,28 @@ public class EditorWindowTests : HostWorld
         Assert.Equal("Main_StartBGM", EventsOf("next_btn")[0].commands[2].targets[0]);
         Run("pick " + Scene + "next_btn");
         Assert.Contains("ConditionButton(Clone)/Button/Text: Main_StartBGM啟用", Screen(Event(1)));
+    }
+
+    [Fact]
+    public void J7_AnUndoneSubConditionEditIsShownAndEditedAgain()
+    {
+        Open();
+        Run("pick " + Scene + "next_btn");
+        var row = Event(1) + "Body/SubConditions/ConditionButton(Clone)/Button";
+        Run("click " + Event(1) + "Body/SubConditions/AddConditionButton");
+        Run("select " + Dialog + "ConditionOption(Clone)#1/Dropdown 8");
+        Run("select " + Dialog + "ConditionOption(Clone)#2/Dropdown 1");
+        Run("type " + Dialog + "probabilityContent(Clone)/Value0/Input 30");
+        Run("popup 確定");
+        Run("click " + row);
+        Run("type " + Dialog + "probabilityContent(Clone)/Value0/Input 50");
+        Run("popup 確定");
+        Run("key LeftControl+Z");
+        Assert.Contains("Button/Text: 30%機率", Screen(row));
+        Run("click " + row);
+        Run("type " + Dialog + "probabilityContent(Clone)/Value0/Input 70");
+        Run("popup 確定");
+        Assert.Equal("70", EventsOf("next_btn")[0].conditions[1].values[0]);
     }
 
     [Fact]

@@ -118,8 +118,8 @@ namespace M4Editor
         /// <param name="naviImageData"></param>
         public static void Clear(M4NaviImageData naviImageData)
         {
-            // Needs a quad already created for this data, because the dictionary indexer throws
-            // otherwise.
+            // An image added in the open dialog has no quad yet: only its data goes.
+            if (NaviImage.ContainsKey(naviImageData))
             GameObject.Destroy(NaviImage[naviImageData].transform.parent.gameObject);
             NaviImage.Remove(naviImageData);
         }

@@ -67,8 +67,7 @@ namespace M4Editor
 
         void DeleteData(NaviImageDataEditor editor)
         {
-            // The scene quad is cleared first, while the data still keys it. A quad must exist for
-            // this data.
+            // The scene quad is cleared first, while the data still keys it.
             DisplayNaviImage.Clear(editor.naviImageData);
             imageDatas.Remove(editor.naviImageData);
             Editors.Remove(editor);

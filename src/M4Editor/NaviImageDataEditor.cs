@@ -100,7 +100,9 @@ namespace M4Editor
                 return;
             }
             string path = DataDefine.GetLocalPath(DataDefine.GetFileNameByURL(url, DataDefine.GetFileTypeByURL(url)));
-            WWWMethod.NewRequest(url).SaveToPath(path).GetImage((Texture2D value) => {
+            // A failed download reaches only the error callbacks: they hand the image callback null.
+            System.Action<Texture2D> onImage = null;
+            WWWMethod.NewRequest(url).SaveToPath(path).RegisterErrorCallBack(request => onImage(null)).GetImage(onImage = (Texture2D value) => {
                 if (value != null)
                 {
                     // The image needs more than 30 keypoints to count as recognisable. Anything

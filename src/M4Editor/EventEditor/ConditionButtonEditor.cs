@@ -62,8 +62,7 @@ namespace M4Editor.EventEditor
                     // The list is replaced with a copy that holds the new condition object, so
                     // undo can restore the old list and the old object.
                     System.Collections.Generic.List<M4ConditionData> conditions = new System.Collections.Generic.List<M4ConditionData>(eventData.conditions);
-                    // The position is found by reference. If conditionData is no longer in the
-                    // list, FindIndex returns -1 and the assignment throws.
+                    // The position is found by reference.
                     conditions[eventData.conditions.FindIndex(x => x == conditionData)] = dialog.conditionData;
 
                     // The local reference is updated to the new object, so later edits and deletes

@@ -112,6 +112,7 @@ namespace M4Editor.EventEditor
             {
                 foreach (var con in conditionButtonEditors)
                 {
+                    con.conditionData = eventData.conditions[conditionButtonEditors.IndexOf(con) + 1];
                     con.Reload();
                 }
             }

@@ -96,7 +96,7 @@ namespace Battlehub.RTEditor
         }
     }
 
-    /// Shows a ComponentEditor for each component of the selected object that has a descriptor.
+    /// Shows a ComponentEditor for each component of the selected object that has a descriptor; undo and redo rebuild them.
     public partial class InspectorWindow : RuntimeEditorWindow
     {
         private static Dictionary<Type, IComponentDescriptor> descriptors;
@@ -108,9 +108,11 @@ namespace Battlehub.RTEditor
         {
             WindowType = RuntimeWindowType.Inspector;
             RuntimeSelection.SelectionChanged += OnSelectionChanged;
+            RuntimeUndo.UndoCompleted += Reload;
+            RuntimeUndo.RedoCompleted += Reload;
         }
 
-        protected override void OnDestroyOverride() => RuntimeSelection.SelectionChanged -= OnSelectionChanged;
+        protected override void OnDestroyOverride() { RuntimeSelection.SelectionChanged -= OnSelectionChanged; RuntimeUndo.UndoCompleted -= Reload; RuntimeUndo.RedoCompleted -= Reload; }
 
         private void OnSelectionChanged(UnityEngine.Object[] unselected) => Reload();
 
