@@ -534,7 +534,7 @@ public class ExeCoroutineHelper : MonoBehaviour
         {
             while (SeqExeList[seqIndex].Count > 0)
             {
-                CurExeSeqList = SeqExeList[seqIndex][0];
+                SeqListFormat CurExeSeqList = SeqExeList[seqIndex][0];
                 if (CurExeSeqList != null)
                 {
                     if (CurExeSeqList.Coroutine != null)
@@ -609,8 +609,6 @@ public class ExeCoroutineHelper : MonoBehaviour
             WaitDuration = 0f;
         }
     }
-
-    SeqListFormat CurExeSeqList;
 
     /// <summary>
     /// Empties the list but keeps its index entry, so the same index can be filled again.

@@ -55,7 +55,7 @@ public static class Method
     {
         StringBuilder resultBuilder = new StringBuilder();
 
-        char[] chars = source.ToCharArray();
+        char[] chars = source.Replace(" ", "").ToCharArray();
         for (int i = 0, count = chars.Length; i < count; i++)
         {
             if (chars[i] == '-')
@@ -1497,7 +1497,7 @@ public static class Method
         string moneyTemp = string.Format("{0:0,0}", (int)money);
 
         // Avoids the leading zero that "0,0" gives for 0 to 9 (5 would print as "05").
-        if (((int)money).ToString().Length == 1)
+        if (Math.Abs((int)money).ToString().Length == 1)
         {
             moneyTemp = ((int)money).ToString();
         }

@@ -234,6 +234,14 @@ public class ReflectionMethod : ReflectionMethodBase
                     outputValue = iValue;
                 }
             }
+            else if (elementTypeName == "Single")
+            {
+                float fValue = 0;
+                if (ParseValueToFloat(value, out fValue))
+                {
+                    outputValue = fValue;
+                }
+            }
             else if (elementTypeName == "Double")
             {
                 double dValue = 0;

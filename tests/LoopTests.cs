@@ -41,6 +41,15 @@ public class LoopTests : StandInWorld
         Assert.Equal(new[] { "a@0", "b@10", "c@11" }, log);
     }
 
+    [Fact]
+    public void TwoSequencesAtOnceEachKeepItsOwnStep()
+    {
+        ExeMethod.NewSeq(Step("c")).SeqExe(() => log.Add("after c@" + Tenths()));
+        ExeMethod.NewSeq(3f);
+        Player.RunFor(4f);
+        Assert.Equal(new[] { "c@0", "after c@1" }, log);
+    }
+
     static int Tenths() => (int)(Time.time * 10);
 
     IEnumerator Step(string name)

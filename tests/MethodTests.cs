@@ -24,6 +24,7 @@ public class MethodTests : StandInWorld
     [InlineData("-(1+2)", -3)]
     [InlineData("4-(1+2)", 1)]
     [InlineData("2*-3", -6)]
+    [InlineData("10 - 2 * 3", 4)]
     [InlineData("abc", 0)]
     [InlineData("1+", 0)]
     [InlineData("", 0)]
@@ -97,5 +98,11 @@ public class MethodTests : StandInWorld
         Assert.Equal(new[] { 1, 2, 3 }, arr);
         Assert.Equal(Method.TimeType.Hour, Method.StringToEnum<Method.TimeType>("Hour"));
         Assert.Equal("cba", Method.ReverseString("abc"));
+    }
+
+    [Fact]
+    public void MoneyFormatOfANegativeOneDigitValueHasNoLeadingZero()
+    {
+        Assert.Equal("-5.5", Method.GetMoneyFormat(-5.5));
     }
 }

@@ -90,6 +90,12 @@ public class ReflectionTests : StandInWorld
     }
 
     [Fact]
+    public void ArrayOfFloatsIsMadeFromText()
+    {
+        Assert.Equal(new[] { 1.5f, 2.5f }, ReflectionMethod.CreateNewArrayInstance(typeof(float), "1.5", "2.5"));
+    }
+
+    [Fact]
     public void EnumMethodsOnlyReachRegisteredComponents()
     {
         var example = new GameObject("example").AddComponent<CallEnumMethodToolExample>();
