@@ -329,6 +329,7 @@ public class BatchDownloadTool : BatchDownloadToolMethod
             {
                 format.DownloadProgress = www.progress;
                 UpdateDownloadProgress();
+                if (format.OnProgressHandle != null) format.OnProgressHandle(format);
 
                 yield return WaitForEOF;
             }
@@ -581,6 +582,7 @@ public class BatchDownloadTool : BatchDownloadToolMethod
                                     // stored again as DownloadFailure with the earlier info as its
                                     // message.
                                     info.SetErrorInfo(DownloadErrorType.DownloadFailure, info.ErrorInfo.ToString());
+                                    if (info.OnDownloadComplete != null) info.OnDownloadComplete(info);
                                 }
                                 else
                                 {

@@ -55,8 +55,8 @@ public class ListDownloadBase : StatePattenBase, IDownloadComplete {
     }
 
     /// <summary>
-    /// The callback is stored, but nothing in this class calls it. The actual start waits until
-    /// every pending list has been parsed.
+    /// The callback is called with the error type once the list has finished. The actual start
+    /// waits until every pending list has been parsed.
     /// </summary>
     public void StartDownload(Action<DownloadErrorType> completeCallBack = null) {
         IsDownloading = true;
@@ -337,6 +337,7 @@ public class ListDownloadBase : StatePattenBase, IDownloadComplete {
     public virtual void OnAllDownloadComplete() {
         IsDownloading = false;
         Debug.Log("所有任務下載完成");
+        if (CompleteCallBack != null) CompleteCallBack(ErrorType);
     }
 
     public virtual string GetLocalPath(string fileName) {

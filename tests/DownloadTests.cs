@@ -56,12 +56,33 @@ public class DownloadTests : StandInWorld
     public void AMissingFileReportsItsError()
     {
         var caller = new Caller();
-        var missing = new DownloadFormat(caller, "gone", "https://api.service.example/files/images/none.png", "");
-        BatchDownloadTool.ins.AddDownloadTask(missing);
+        BatchDownloadTool.ins.AddDownloadTask(caller, "gone", "https://api.service.example/files/images/none.png", DownloadType.WWWObject);
         BatchDownloadTool.ins.StartDownload();
         Assert.True(Player.RunUntil(() => caller.AllDone, 600));
-        Assert.Empty(caller.Files);
+        var missing = Assert.Single(caller.Files);
         Assert.Equal(DonwloadStatus.HasError, missing.Status);
         Assert.Equal(DownloadErrorType.DownloadFailure, missing.ErrorInfo.ErrorType);
+    }
+
+    [Fact]
+    public void AVideoDownloadReportsItsProgress()
+    {
+        int progressCalls = 0;
+        DownloadFormat done = null;
+        new GameObject("data").AddComponent<DataDownloadBase>().DownloadVideo("promo", "https://api.service.example/files/video/promo.mp4", f => progressCalls++, f => done = f);
+        Assert.True(Player.RunUntil(() => done != null, 600));
+        Assert.Equal(DonwloadStatus.Success, done.Status);
+        Assert.True(progressCalls > 0);
+    }
+
+    [Fact]
+    public void AListCallsItsCallbackOnceFinished()
+    {
+        DownloadErrorType? result = null;
+        var list = new GameObject("list").AddComponent<ListDownloadBase>();
+        list.SetDownloadData("frame", "https://api.service.example/files/images/frame_a.png", list.GetLocalPath("frame_a.png"), 0, DownloadType.WWWObject, DownloadHandleMethod.StoreOnly);
+        list.StartDownload(e => result = e);
+        Assert.True(Player.RunUntil(() => result != null, 600));
+        Assert.Equal(DownloadErrorType.NoError, result);
     }
 }
