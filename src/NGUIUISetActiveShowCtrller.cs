@@ -421,6 +421,7 @@ public class NGUIUISetActiveShowCtrller : MonoBehaviour
                     FromValue = OnActiveFade.From;
                 }
 
+                JudgeFadeTargetType();
                 if (IsGetFadeTarget)
                 {
                     if (IsFadePanelType)

@@ -137,8 +137,7 @@ public class SelectButtonBase : MonoBehaviour
 
     protected virtual void Awake()
     {
-        // Only a Commander set before Awake registers here. One found on the parent in Start is
-        // never registered.
+        // A Commander set before Awake registers here; one found on the parent registers in Start.
         if (Commander != null && AutoRegister)
         {
             Commander.Register(this);
@@ -150,6 +149,7 @@ public class SelectButtonBase : MonoBehaviour
         if (Commander == null)
         {
             Commander = transform.parent.GetComponent<SelectButtonCommander>();
+            if (Commander != null && AutoRegister) Commander.Register(this);
         }
 
         // Without a commander the component removes itself, since the event handlers below call

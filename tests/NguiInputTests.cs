@@ -108,6 +108,18 @@ public class NguiInputTests : NguiWorld
     }
 
     [Fact]
+    public void SelectButtonsUnderACommanderRegisterThemselvesInStart()
+    {
+        var commander = Obj("Group").AddComponent<SelectButtonCommander>();
+        var a = Scripted<SelectButtonBase>("A", b => b.AutoRegister = true, commander.transform);
+        var b = Scripted<SelectButtonBase>("B", x => x.AutoRegister = true, commander.transform);
+        Player.Frame();
+        UICamera.StandInClick(a.gameObject);
+        UICamera.StandInClick(b.gameObject);
+        Assert.Equal((false, true), (a.IsToggled, b.IsToggled));
+    }
+
+    [Fact]
     public void TriggerNotifierIgnoresItsFirstMomentAndALongPressCancelsTheClick()
     {
         var log = NewLog();

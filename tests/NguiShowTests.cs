@@ -56,6 +56,23 @@ public class NguiShowTests : NguiWorld
     }
 
     [Fact]
+    public void ShowCtrllerFadesOnItsFirstShowWithoutADefaultOrCurrentValue()
+    {
+        var ctrl = Scripted<NGUIUISetActiveShowCtrller>("Window", c =>
+        {
+            c.gameObject.AddComponent<UISprite>();
+            c.CallSetActiveManually = true;
+            c.OnActiveFade.ShowType = NGUIUIShowType.ByValue;
+            c.OnActiveFade.To = 1f;
+            c.OnActiveFade.Duration = 0.5f;
+            c.OnActiveFade.TweenType = UITweener.Method.Linear;
+        });
+        ctrl.SetActive(true);
+        Seconds(0.25f);
+        Assert.InRange(ctrl.GetComponent<UISprite>().alpha, 0.3f, 0.7f);
+    }
+
+    [Fact]
     public void TweenRunsAfterItsDelayOnLoopTimeAndFiresOnFinishedOnce()
     {
         var label = Widget<UILabel>("Label");
