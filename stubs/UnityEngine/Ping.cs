@@ -1,4 +1,4 @@
-// Stand-in of the Unity engine: Ping, an ICMP echo sent on System.Net's Ping; done when the answer (or its failure) is in.
+// Stand-in of the Unity engine: Ping, an ICMP echo sent on System.Net's Ping to the address as UNITY_STANDIN_URLMAP maps it; done when the answer (or its failure) is in.
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -10,7 +10,7 @@ namespace UnityEngine
         public Ping(string address)
         {
             ip = address;
-            reply = new System.Net.NetworkInformation.Ping().SendPingAsync(address, 2000);
+            reply = new System.Net.NetworkInformation.Ping().SendPingAsync(StandIn.Web.MapUrl(address), 2000);
         }
 
         public string ip { get; }
