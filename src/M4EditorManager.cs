@@ -203,16 +203,10 @@ public class M4EditorManager : MonoBehaviour
     /// </summary>
     public void OpenInteractive(int eventID, int interactiveID, string interactiveTitle)
     {
-        // Creates the account selection objects if they are missing, so the IDs below can always
-        // be assigned.
-        if(M4Editor.Account.UserChooseActivity == null)
-        {
-            M4Editor.Account.UserChooseActivity = new M4Editor.Account.EventInfo();
-        }
-        if(M4Editor.Account.UserChooseInteractive == null)
-        {
-            M4Editor.Account.UserChooseInteractive = new UserActivityDatas.Interactive();
-        }
+        // New account selection objects take the IDs below, so the chooser's own list entries
+        // keep theirs.
+        M4Editor.Account.UserChooseActivity = new M4Editor.Account.EventInfo();
+        M4Editor.Account.UserChooseInteractive = new UserActivityDatas.Interactive();
         M4Editor.Account.UserChooseActivity.EventID = eventID;
         M4Editor.Account.UserChooseInteractive.interactive_id = interactiveID;
         // The data manager is initialised with the title before the module resource request. The

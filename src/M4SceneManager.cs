@@ -1057,6 +1057,8 @@ public class M4SceneManager : M4SceneManagerBase, INotification
 
     public override void Clear()
     {
+        // The next interaction opened takes no screenshot under the id of this one's scene.
+        CurSceneID = null;
         _SceneView.Clear();
     }
 
@@ -1225,7 +1227,12 @@ public class M4SceneManager : M4SceneManagerBase, INotification
 
         Debug.LogWarning("AddNewScene : " + id);
         DataManager.ins.AddScene(id, toIndex);
-        GetSceneScreenshot(UpdateData);
+        // The screenshot is taken a frame later, when CurSceneID names the scene the caller made
+        // current.
+        ExeMethod.DelayActionNextFrame(delegate
+        {
+            GetSceneScreenshot(UpdateData);
+        });
 
         return id;
     }

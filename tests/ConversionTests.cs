@@ -30,7 +30,7 @@ public class ConversionTests : StandInWorld
     public void AnImageOverlayBecomesAMainSceneWithAScenePerButtonModule()
     {
         var m4 = new ModuleToM4Format().ChangeToM4Format(Fetch("01"));
-        Assert.Equal(4, m4.scenes.Count);
+        Assert.Equal(new[] { "1_Poster AR", "2_photoframe", "3_tryout", "4_videoplayback" }, m4.scenes.Select(s => s.scene_id));
         var main = m4.GetSceneData("1_Poster AR");
         Assert.Equal(main.scene_id, m4.default_scene_id);
         Assert.Equal(M4FrameType.normal_frame, main.frame.type);
@@ -45,7 +45,7 @@ public class ConversionTests : StandInWorld
         var m4 = new ModuleToM4Format().ChangeToM4Format(Fetch("06"));
         Assert.Single(m4.cor_data);
         Assert.Equal(2, m4.cor_data[0].sound_urls.Count);
-        Assert.Equal(new[] { "/sound_urls[0]", "/sound_urls[1]" }, Commands(m4.scenes[0], M4CmdType.play_audio).Where(v => v.Contains("sound")).ToArray());
+        Assert.Equal(new[] { "Robot showcase/sound_urls[0]", "Robot showcase/sound_urls[1]" }, Commands(m4.scenes[0], M4CmdType.play_audio).Where(v => v.Contains("sound")).ToArray());
     }
 
     [Fact]

@@ -67,12 +67,46 @@ public class EditorSceneListTests : HostWorld
     public void J3_ClosedInteractionIsListedAndReopensOnDoubleClick()
     {
         Open();
+        Run("click " + Items + "#2");
         Run("click EditorView/Toolbar/CloseButton");
         Run("popup 否");
         Assert.Contains("RecentWindow/Panel/RecentItem(Clone)/Label: Poster AR", Screen("SelectInteractionWindow"));
+        var shots = Path.Combine(Application.dataPath, "..", "SceneImage", "101", "2001");
+        Directory.Delete(shots, true);
         Run("click SelectInteractionWindow/RecentWindow/Panel/RecentItem(Clone) 2");
         Assert.True(Player.RunUntil(() => SceneIds().Contains("Scene_Detail") && !Battlehub.UIControls.PopupWindow.IsOpen, 3000));
         Assert.False(M4Editor.SelectInteractionWindow.IsOpened);
+        Assert.Equal(("Spring Fair 2024", "Poster AR"), (M4Editor.SceneManager.CurrentEvent, M4Editor.SceneManager.CurrentInteraction));
+        Player.Frames(Commands.SettleFrames);
+        Assert.Equal(new[] { "Scene_Main.png" }, Directory.GetFiles(shots).Select(Path.GetFileName));
+    }
+
+    [Fact]
+    public void J3_ReopeningFromTheRecentListLeavesTheChoosersEntries()
+    {
+        Open();
+        Run("click EditorView/Toolbar/CloseButton");
+        Run("popup 否");
+        Run("select SelectInteractionWindow/Activity 1");
+        Run("select SelectInteractionWindow/Interaction 2");
+        Run("click SelectInteractionWindow/RecentWindow/Panel/RecentItem(Clone) 2");
+        Assert.True(Player.RunUntil(() => SceneIds().Contains("Scene_Detail") && !Battlehub.UIControls.PopupWindow.IsOpen, 3000));
+        Run("click EditorView/Toolbar/CloseButton");
+        Run("popup 否");
+        Run("select SelectInteractionWindow/Activity 1");
+        Run("select SelectInteractionWindow/Interaction 2");
+        Run("click SelectInteractionWindow/OpenButton");
+        Assert.True(Player.RunUntil(() => SceneIds().Length > 0, 3000));
+        Assert.Equal(new[] { "新場景 (0)" }, SceneIds());
+    }
+
+    [Fact]
+    public void J3_AnInteractionOpenedWithNoScenesGetsAThumbnail()
+    {
+        Open(1, 2);
+        Run("click EditorView/Toolbar/CloseButton");
+        Run("popup 否");
+        Assert.Equal("新場景 (0)", DataManager.ins.GetRecentSequence()[0].ViewImageScene);
     }
 
     [Fact]
@@ -142,6 +176,21 @@ public class EditorObjectTests : HostWorld
         int before = Current.elements.Count;
         Run("drag EditorView/ProjectFolderView/元件素材.prefab 0 -50");
         Assert.Equal(before, Current.elements.Count);
+    }
+
+    [Fact]
+    public void J5_ConvertedFramesAndModulesArePlacedWithTheirCorData()
+    {
+        Open();
+        Run("click EditorView/ProjectTree/拍照框");
+        Run("drag EditorView/ProjectFolderView/2_photoframe.prefab 0 500");
+        Assert.Equal("2_photoframe", Current.frame.cor_data_id);
+        Assert.NotNull(M4SceneManager.ins.SceneFrameCtrller.M4PhotoFrame[0].texture);
+
+        Run("click EditorView/ProjectTree/影片播放");
+        Run("drag EditorView/ProjectFolderView/4_videoplayback.prefab 0 500");
+        var video = DataManager.ins.EditM4.GetCorData(Current.modules.Last().cor_data_id);
+        Assert.EndsWith("promo.mp4", video.video_url);
     }
 
     [Fact]

@@ -39,29 +39,21 @@ namespace M1M3_ToM4
                 ? moduleType.ToString()
                 : m4Data.InteractiveData.interactive_title;
 
-            // Only imageoverlay scenes get the Index prefix, so each overlay gets its own id. For
-            // example, Index 2 with title "Home" gives "2_Home".
-            var scene_id = moduleType == ModuleType.imageoverlay ? Index.ToString() + "_" + sceneName : sceneName;
+            // Imageoverlay scenes get the Index prefix, so each overlay gets its own id. For
+            // example, Index 2 with title "Home" gives "2_Home". A scene that IsImageOverlay builds
+            // at a later Index takes the id its overlay button changes to, for example "2_photoframe".
+            var scene_id = moduleType == ModuleType.imageoverlay ? Index.ToString() + "_" + sceneName : Index > 1 ? Index + "_" + moduleType : sceneName;
 
 
-            // For these module types, the same id is written to the default scene, the cor data,
-            // the scene, the frame and the module. Other types keep whatever ids MainResource_Init
-            // set.
-            if (moduleType == ModuleType.imageoverlay || moduleType == ModuleType.channel ||
-                moduleType == ModuleType.shopping ||
-                moduleType == ModuleType.events || moduleType == ModuleType.couponcode ||
-                moduleType == ModuleType.raw_content ||
-                moduleType == ModuleType.exchange || moduleType == ModuleType.member ||
-                moduleType == ModuleType.webview)
-            {
-                GetM4Data.default_scene_id = scene_id;
-                GetM4CorDatas(Index).data_id = scene_id;
-                GetM4SceneDatas(Index).scene_id = scene_id;
-                GetM4FrameData(Index).object_id = scene_id;
-                GetM4FrameData(Index).cor_data_id = scene_id;
-                GetM4ModuleData(Index).object_id = scene_id;
-                GetM4ModuleData(Index).cor_data_id = scene_id;
-            }
+            // The same id is written to the default scene, the cor data, the scene, the frame and
+            // the module.
+            GetM4Data.default_scene_id = scene_id;
+            GetM4CorDatas(Index).data_id = scene_id;
+            GetM4SceneDatas(Index).scene_id = scene_id;
+            GetM4FrameData(Index).object_id = scene_id;
+            GetM4FrameData(Index).cor_data_id = scene_id;
+            GetM4ModuleData(Index).object_id = scene_id;
+            GetM4ModuleData(Index).cor_data_id = scene_id;
 
             Add_VideoPath(GetM4CorDatas(Index), content);
             SetM4Data(content);

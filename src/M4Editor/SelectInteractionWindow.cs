@@ -132,7 +132,7 @@ namespace M4Editor
         /// </summary>
         public void ShowEditScene()
         {
-            SceneManager.OpenScene(activityDropdown.captionText.text, interactionDropdown.captionText.text);
+            SceneManager.OpenScene(Account.EventList.Find(e => e.EventID == Account.UserChooseActivity.EventID)?.EventTitle, DataManager.ins.EditM4.InteractiveData.interactive_title);
 
             Storage.ClearRuntimeEditorAsset();
 
