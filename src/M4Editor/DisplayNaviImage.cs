@@ -120,7 +120,7 @@ namespace M4Editor
         {
             // An image added in the open dialog has no quad yet: only its data goes.
             if (NaviImage.ContainsKey(naviImageData))
-            GameObject.Destroy(NaviImage[naviImageData].transform.parent.gameObject);
+                GameObject.Destroy(NaviImage[naviImageData].transform.parent.gameObject);
             NaviImage.Remove(naviImageData);
         }
 
