@@ -14,10 +14,12 @@ public class ConversionTests : StandInWorld
         Player.Frame();
     }
 
+    const string Track = "5b3e0c1a9d2f4e6b8a7c1d0e2f3a4b";
+
     static InteractiveData Fetch(string track)
     {
         InteractiveData data = null;
-        ServerConnector.ins.GetInteractiveInfo("5b3e0c1a9d2f4e6b8a7c1d0e2f3a4b" + track, r => data = r);
+        ServerConnector.ins.GetInteractiveInfo(Track + track, r => data = r);
         Assert.True(Player.RunUntil(() => data != null, 600));
         return data;
     }
@@ -30,13 +32,35 @@ public class ConversionTests : StandInWorld
     public void AnImageOverlayBecomesAMainSceneWithAScenePerButtonModule()
     {
         var m4 = new ModuleToM4Format().ChangeToM4Format(Fetch("01"));
-        Assert.Equal(new[] { "1_Poster AR", "2_photoframe", "3_tryout", "4_videoplayback" }, m4.scenes.Select(s => s.scene_id));
-        var main = m4.GetSceneData("1_Poster AR");
+        Assert.Equal(new[] { "1_Poster AR_" + Track + "01", "2_photoframe", "3_tryout", "4_videoplayback" }, m4.scenes.Select(s => s.scene_id));
+        var main = m4.scenes[0];
         Assert.Equal(main.scene_id, m4.default_scene_id);
         Assert.Equal(M4FrameType.normal_frame, main.frame.type);
         Assert.Equal(new[] { "2_photoframe", "3_tryout", "4_videoplayback" }, Commands(main, M4CmdType.change_scene));
-        Assert.Contains("https://api.service.example/files/images/btn_mail.png", m4.GetCorData("1_Poster AR").image_urls);
+        Assert.Contains("https://api.service.example/files/images/btn_mail.png", m4.GetCorData(main.scene_id).image_urls);
         Assert.Equal(M4FrameType.tryout, m4.scenes[2].frame.type);
+    }
+
+    [Fact]
+    public void AnOverlaysMusicPlaysInItsMainSceneAndEachButtonSceneKeepsItsOwnVideo()
+    {
+        var m4 = new ModuleToM4Format().ChangeToM4Format(Fetch("01"));
+        var main = m4.scenes[0];
+        Assert.Equal(main.scene_id + "/bgm_urls[0]", main.elements.Single(e => e.object_id == "BackgroundMusic").cor_data_id);
+        Assert.DoesNotContain("promo.mp4", m4.GetCorData("3_tryout").video_url);
+        Assert.EndsWith("promo.mp4", m4.GetCorData("4_videoplayback").video_url);
+    }
+
+    [Fact]
+    public void AnXRayButtonBuildsItsInnerModuleInItsOwnScene()
+    {
+        var data = Fetch("01");
+        data.contents[0].buttons[1].type = ModuleType.xray;
+        data.contents[0].buttons[1].data.module_type = ModuleType.videoplayback;
+        var m4 = new ModuleToM4Format().ChangeToM4Format(data);
+        Assert.Equal(new[] { "1_Poster AR_" + Track + "01", "2_photoframe", "3_xray", "4_videoplayback" }, m4.scenes.Select(s => s.scene_id));
+        Assert.Equal(M4ModuleType.imageoverlay, m4.scenes[0].modules[0].type);
+        Assert.Equal(M4FrameType.xray, m4.scenes[2].frame.type);
     }
 
     [Fact]
@@ -45,7 +69,7 @@ public class ConversionTests : StandInWorld
         var m4 = new ModuleToM4Format().ChangeToM4Format(Fetch("06"));
         Assert.Single(m4.cor_data);
         Assert.Equal(2, m4.cor_data[0].sound_urls.Count);
-        Assert.Equal(new[] { "Robot showcase/sound_urls[0]", "Robot showcase/sound_urls[1]" }, Commands(m4.scenes[0], M4CmdType.play_audio).Where(v => v.Contains("sound")).ToArray());
+        Assert.Equal(new[] { "Robot showcase_" + Track + "06/sound_urls[0]", "Robot showcase_" + Track + "06/sound_urls[1]" }, Commands(m4.scenes[0], M4CmdType.play_audio).Where(v => v.Contains("sound")).ToArray());
     }
 
     [Fact]

@@ -194,6 +194,20 @@ public class EditorObjectTests : HostWorld
     }
 
     [Fact]
+    public void J5_ConvertedItemsOfTwoTracksKeepTheirOwnImages()
+    {
+        Open();
+        Run("click EditorView/ProjectTree/拍照框");
+        Run("drag \"EditorView/ProjectFolderView/Poster AR_5b3e0c1a9d2f4e6b8a7c1d0e2f3a4b02.prefab\" 0 500");
+        Run("click EditorView/SceneWindow/Viewport/Panel/SceneItem(Clone)#2");
+        Run("click EditorView/ProjectTree/試穿試戴");
+        Run("drag \"EditorView/ProjectFolderView/Poster AR_5b3e0c1a9d2f4e6b8a7c1d0e2f3a4b03.prefab\" 0 500");
+        Run("click EditorView/SceneWindow/Viewport/Panel/SceneItem(Clone)#1");
+        Assert.EndsWith("frame_a.png", DataManager.ins.EditM4.GetCorData(Current.frame.cor_data_id).photo_frame_urls[0]);
+        Assert.Equal("frame_a", M4SceneManager.ins.SceneFrameCtrller.M4PhotoFrame[0].texture.name);
+    }
+
+    [Fact]
     public void J7_RenamingAnObjectInTheHierarchyRenamesItsRecordAndRefusesANameInUse()
     {
         Open();

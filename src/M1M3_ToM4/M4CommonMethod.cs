@@ -12,7 +12,7 @@ namespace M1M3_ToM4
         /// Scene slot that all the Get*(Index) lookups write into. It starts at 1, and
         /// IsImageOverlay moves it to the next overlay slot before building.
         /// </summary>
-        protected int Index = 1;
+        protected internal int Index = 1;
         public InteractiveData Data;
 
         protected float Angle_X;
@@ -34,10 +34,11 @@ namespace M1M3_ToM4
 
             MainResource_Init(m4Data);
             // When there is no interactive data, the enum name of the module type is used as the
-            // scene name.
+            // scene name. Otherwise the title and the track id name it, so the tracks of one
+            // interaction keep their own ids and resources.
             var sceneName = m4Data.InteractiveData == null
                 ? moduleType.ToString()
-                : m4Data.InteractiveData.interactive_title;
+                : m4Data.InteractiveData.interactive_title + "_" + m4Data.InteractiveData.trackID;
 
             // Imageoverlay scenes get the Index prefix, so each overlay gets its own id. For
             // example, Index 2 with title "Home" gives "2_Home". A scene that IsImageOverlay builds
@@ -56,7 +57,11 @@ namespace M1M3_ToM4
             GetM4ModuleData(Index).cor_data_id = scene_id;
 
             Add_VideoPath(GetM4CorDatas(Index), content);
+            // SetM4Data of an imageoverlay moves Index on through its sub-scenes; the module's own
+            // buttons and music go to the scene it began with.
+            var index = Index;
             SetM4Data(content);
+            Index = index;
 
             // The buttons are added only when Data is present. AddBtn_PhotoFrame then skips them
             // again when the frame type is none.

@@ -431,8 +431,8 @@ namespace M1M3_ToM4
         }
         /// <summary>
         /// Adds a resource picked by the url's last dot-suffix, matched case-sensitively. Images
-        /// and sounds return their index, while mp4 goes to the current Index rather than the
-        /// default slot and, like other suffixes, returns -1.
+        /// and sounds return their index. An mp4 is left to the sub-scene that the button builds
+        /// from its own data and, like other suffixes, returns -1.
         /// </summary>
         int AddResourceBtn(string url)
         {
@@ -446,9 +446,6 @@ namespace M1M3_ToM4
                         return Add_Image(GetM4CorDatas(Index_Default), url);
                     case "mp3":
                         return Add_Sound(GetM4CorDatas(Index_Default), url);
-                    case "mp4":
-                        Add_VideoPath(GetM4CorDatas(Index), url);
-                        break;
                 }
             }
             return -1;

@@ -9,7 +9,7 @@ namespace M1M3_ToM4
 {
     /// <summary>
     /// An x-ray scene: it sets the frame type, then builds the inner video or model module on the
-    /// same data with x-ray as the parent type.
+    /// same data and scene slot with x-ray as the parent type.
     /// </summary>
     public class Module_XRay : M4CommonMethod
     {
@@ -25,13 +25,13 @@ namespace M1M3_ToM4
             {
                 case ModuleType.videoplayback:
                 case ModuleType.video:
-                    new Module_Videoplayback().InitModule(GetM4Data, content, ModuleType.xray);
+                    new Module_Videoplayback() { Index = Index }.InitModule(GetM4Data, content, ModuleType.xray);
                     break;
                 case ModuleType.keyframevideo:
-                    new Module_KeyFrameVideo().InitModule(GetM4Data, content, ModuleType.xray);
+                    new Module_KeyFrameVideo() { Index = Index }.InitModule(GetM4Data, content, ModuleType.xray);
                     break;
                 case ModuleType.model3d:
-                    new Module_Model3D().InitModule(GetM4Data, content, ModuleType.xray);
+                    new Module_Model3D() { Index = Index }.InitModule(GetM4Data, content, ModuleType.xray);
                     // Module_Model3D replaces image_urls with its own list, so the x-ray images
                     // are written again.
                     GetM4CorDatas(Index).image_urls = new List<string>() { content.data.intro, content.data.xray_url, content.data.mask_url, content.data.help_url };
