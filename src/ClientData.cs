@@ -116,6 +116,7 @@ public class ClientData : ClientDataMethodBase
 	{
 		string getPath = GetLocalPath(key);
 
+		Directory.CreateDirectory(Path.GetDirectoryName(getPath));
 		using (FileStream fs = new FileStream(getPath, FileMode.Create))
 		{
 			try

@@ -48,8 +48,8 @@ public static class Method
     /// <summary>
     /// Rewrites a minus sign so the later stages never see subtraction. A binary minus becomes " +
     /// -", so the digits after it read as one negative number: "5-3" becomes "5 + -3". A minus
-    /// before "(" becomes "-1 * " or " + -1 * ". A minus counts as unary only at the start or right
-    /// after + * x / or "(", so "2*-3" keeps "-3" as a literal.
+    /// before "(" becomes "-1 * " ("-1 / " after "/") or " + -1 * ". A minus counts as unary only
+    /// at the start or right after + * x / or "(", so "2*-3" keeps "-3" as a literal.
     /// </summary>
     private static string SortSourceString(string source)
     {
@@ -69,8 +69,9 @@ public static class Method
                     changeToPlus = true;
                 }
 
-                // A minus before "(" negates the whole group by multiplying it by -1. When a " +
-                // -" is already written, only "1 * " is added, which gives "a + -1 * (b)".
+                // A minus before "(" negates the whole group by multiplying it by -1 (by dividing
+                // by -1 after "/", so "a / -1 / (b)"). When a " + -" is already written, only
+                // "1 * " is added, which gives "a + -1 * (b)".
                 if (i + 1 < count && chars[i + 1] == '(')
                 {
                     if (changeToPlus)
@@ -78,7 +79,7 @@ public static class Method
                     else
                     {
                         changeToPlus = true;
-                        resultBuilder.Append("-1 * ");
+                        resultBuilder.Append(i != 0 && chars[i - 1] == '/' ? "-1 / " : "-1 * ");
                     }
                 }
 
@@ -1499,7 +1500,7 @@ public static class Method
         // Avoids the leading zero that "0,0" gives for 0 to 9 (5 would print as "05").
         if (Math.Abs((int)money).ToString().Length == 1)
         {
-            moneyTemp = ((int)money).ToString();
+            moneyTemp = (money < 0 ? "-" : "") + Math.Abs((int)money);
         }
 
         // The fraction is cut, not rounded, to at most two digits, and a single digit is not

@@ -131,6 +131,13 @@ public class DataTests : StandInWorld
     }
 
     [Fact]
+    public void J16_FirstSaveToPathOnAFreshDataFolderLoadsBack()
+    {
+        Assert.True(ClientData.SaveToPath("first", new Save { name = "Ya", score = 9999 }));
+        Assert.Equal(9999, ClientData.LoadFromPath<Save>("first").score);
+    }
+
+    [Fact]
     public void SaveRules_DeleteMissingCorruptAndStructs()
     {
         ClientData.Save("gone", new Save { name = "x" });

@@ -24,6 +24,7 @@ public class MethodTests : StandInWorld
     [InlineData("-(1+2)", -3)]
     [InlineData("4-(1+2)", 1)]
     [InlineData("2*-3", -6)]
+    [InlineData("6/-(1+2)", -2)]
     [InlineData("10 - 2 * 3", 4)]
     [InlineData("abc", 0)]
     [InlineData("1+", 0)]
@@ -104,5 +105,6 @@ public class MethodTests : StandInWorld
     public void MoneyFormatOfANegativeOneDigitValueHasNoLeadingZero()
     {
         Assert.Equal("-5.5", Method.GetMoneyFormat(-5.5));
+        Assert.Equal("-0.5", Method.GetMoneyFormat(-0.5));
     }
 }

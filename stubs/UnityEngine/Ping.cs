@@ -1,4 +1,4 @@
-// Stand-in of the Unity engine: Ping, an ICMP echo sent on System.Net's Ping to the address as UNITY_STANDIN_URLMAP maps it; done when the answer (or its failure) is in.
+// Stand-in of the Unity engine: Ping, an ICMP echo sent on System.Net's Ping to the address as UNITY_STANDIN_URLMAP maps it; done when the answer is in (a failed echo leaves it not done, time -1, as Unity's).
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -14,7 +14,7 @@ namespace UnityEngine
         }
 
         public string ip { get; }
-        public bool isDone => reply.IsCompleted;
-        public int time => reply.IsCompletedSuccessfully && reply.Result.Status == System.Net.NetworkInformation.IPStatus.Success ? (int)reply.Result.RoundtripTime : -1;
+        public bool isDone => reply.IsCompletedSuccessfully && reply.Result.Status == System.Net.NetworkInformation.IPStatus.Success;
+        public int time => isDone ? (int)reply.Result.RoundtripTime : -1;
     }
 }
