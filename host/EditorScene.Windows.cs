@@ -27,6 +27,7 @@ public static partial class EditorScene
         window.tabToggle.isOn = true;
         window.Panel = Child(Child(window.transform, "Viewport").transform, "Panel").transform;
         window.EventEditor = AddEventEditorPrefab(ConditionTree(), CommandTree());
+        FindManager<RuntimeEditor>().Views = FindManager<RuntimeEditor>().Views.Append(root).ToArray();
         return root;
     }
 

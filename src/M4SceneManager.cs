@@ -676,10 +676,10 @@ public class M4SceneManager : M4SceneManagerBase, INotification
                             var obj = GetPoolGameObj("360VideoTemplate", parentObj.transform);
                             setting.PivotObj = obj.transform.GetChild(0).gameObject;
                             var mediaPlayer = obj.GetComponent<MediaPlayerCtrl>();
-                            // The 360 player reads the video from the local Download folder, using
+                            // The 360 player reads the video from the local download folder, using
                             // the file name from video_url, so the file has to be downloaded
                             // before this point.
-                            mediaPlayer.m_strFileName = "file://" + Application.persistentDataPath + "/Download/" + Path.GetFileName(parentObj.GetComponent<M4ObjectDataBase>().CorData.video_url);
+                            mediaPlayer.m_strFileName = "file://" + Application.persistentDataPath + "/download/" + Path.GetFileName(parentObj.GetComponent<M4ObjectDataBase>().CorData.video_url);
                             mediaPlayer.Play();
                             var settingVRVedio = Method.GetComponent<M4ModuleSetting360VideoComponent>(parentObj);
 

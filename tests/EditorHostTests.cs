@@ -101,6 +101,16 @@ public class EditorSceneListTests : HostWorld
     }
 
     [Fact]
+    public void J3_AfterACloseTheChooserStartsOverAndAsksForAChoice()
+    {
+        Open();
+        Run("click EditorView/Toolbar/CloseButton");
+        Run("popup 否");
+        Run("click SelectInteractionWindow/OpenButton");
+        Assert.Contains("popup: [] 請選擇活動列表 <確定>", Screen());
+    }
+
+    [Fact]
     public void J3_AnInteractionOpenedWithNoScenesGetsAThumbnail()
     {
         Open(1, 2);
@@ -191,6 +201,16 @@ public class EditorObjectTests : HostWorld
         Run("drag EditorView/ProjectFolderView/4_videoplayback.prefab 0 500");
         var video = DataManager.ins.EditM4.GetCorData(Current.modules.Last().cor_data_id);
         Assert.EndsWith("promo.mp4", video.video_url);
+    }
+
+    [Fact]
+    public void J5_AConvertedModelDroppedTwiceIsPlacedTwice()
+    {
+        Open(1, 2);
+        Run("click EditorView/ProjectTree/3D模組");
+        Run("drag \"EditorView/ProjectFolderView/Robot showcase.prefab\" 0 500");
+        Run("drag \"EditorView/ProjectFolderView/Robot showcase.prefab\" 0 500");
+        Assert.Equal(2, Current.modules.Count(m => m.SceneObj.GetComponentsInChildren<Transform>().Any(t => t.name == "RotObj" && t.childCount == 1)));
     }
 
     [Fact]

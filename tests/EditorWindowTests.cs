@@ -54,6 +54,19 @@ public class EditorWindowTests : HostWorld
         Assert.Equal((32, 32), (image.sprite.texture.width, image.sprite.texture.height));
     }
 
+    [Fact]
+    public void J6_RedoAfterUndoGivesTheEditBack()
+    {
+        Open();
+        Run("pick " + Scene + "welcome_text/M4ElementTemplate(Clone)/Text");
+        Run("type EditorWindows/Inspector/文字/大小 48");
+        Run("key LeftControl+Z");
+        Run("key LeftControl+Y");
+        Assert.Equal(48, Element("welcome_text").text.font_size);
+        Assert.Contains("Inspector/文字/大小: [48]", Screen("EditorWindows/Inspector"));
+        Assert.Equal(48, Commands.Find(Scene + "welcome_text/M4ElementTemplate(Clone)/Text").GetComponent<Text>().fontSize);
+    }
+
     const string Events = "EditorWindows/EventWindow/Viewport/Panel/AddEventEditor(Clone)/";
     static string Event(int n) => Events + "Events/EventEditor(Clone)#" + n + "/";
     static string Command(int e, int n) => Event(e) + "Body/Commands/Panel/CommandEditor(Clone)#" + n + "/";

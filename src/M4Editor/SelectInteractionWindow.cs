@@ -79,6 +79,9 @@ namespace M4Editor
             signOutButton.onClick.AddListener(SignOut);
 
             SetActivityDropdown();
+            interactionDropdown.ClearOptions();
+            Account.UserChooseActivity = null;
+            Account.UserChooseInteractive = null;
             // Dropdown listeners are added here but not removed in OnDisable, so each re-enable
             // adds another copy of them.
             activityDropdown.onValueChanged.AddListener(SetEventDropdown);

@@ -14,7 +14,7 @@ namespace Battlehub.RTCommon
 
         private static bool isOpened;
 
-        /// Opening the editor loads its project.
+        /// Opening the editor loads its project; opening or closing it shows or hides its view.
         public static bool IsOpened
         {
             get => isOpened;
@@ -22,6 +22,7 @@ namespace Battlehub.RTCommon
             {
                 isOpened = value;
                 if (value) Object.FindObjectOfType<Battlehub.RTSaveLoad.ProjectManager>()?.LoadProject();
+                Object.FindObjectOfType<Battlehub.RTEditor.RuntimeEditor>()?.ShowViews();
             }
         }
         public static Camera[] GameCameras = new Camera[0];

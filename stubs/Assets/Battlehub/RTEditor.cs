@@ -16,10 +16,21 @@ namespace Battlehub.RTEditor
     {
         public static RuntimeEditor Instance { get; private set; }
 
-        public bool IsOn = true;
+        /// The editor's view (its windows, toolbar and controls): shown while the editor is open; a closed editor's view is hidden and takes no input.
+        public GameObject[] Views = new GameObject[0];
+
+        /// Whether the editor is open (RuntimeEditorApplication.IsOpened).
+        public bool IsOn { get => RuntimeEditorApplication.IsOpened; set => RuntimeEditorApplication.IsOpened = value; }
         public KeyCode ModifierKey = KeyCode.LeftControl, UndoKey = KeyCode.Z, RedoKey = KeyCode.Y;
 
         private void Awake() => Instance = this;
+
+        private void Start() => ShowViews();
+
+        internal void ShowViews()
+        {
+            foreach (var view in Views) view.SetActive(IsOn);
+        }
 
         /// The editor's own keys: undo and redo with the modifier held.
         private void Update()
@@ -149,7 +160,7 @@ namespace Battlehub.RTEditor
         private MemberInfo memberInfo;
         private PropertyEditorCallback valueChangedCallback;
         private Action endEditCallback;
-        private bool editing;
+        private bool editing, filling;
 
         public string Label { get; private set; }
         [SerializeField] protected Text m_label;
@@ -163,7 +174,9 @@ namespace Battlehub.RTEditor
         {
             this.valueChangedCallback = valueChangedCallback;
             this.endEditCallback = endEditCallback;
+            filling = true;
             InitOverride(target, memberInfo, label);
+            filling = false;
         }
 
         protected virtual void InitOverride(object target, MemberInfo memberInfo, string label = null)
@@ -179,8 +192,10 @@ namespace Battlehub.RTEditor
 
         protected T GetValue() => (T)(memberInfo is PropertyInfo p ? p.GetValue(target) : ((FieldInfo)memberInfo).GetValue(target));
 
+        /// Filling the row (Init, Reload) writes no value.
         protected void SetValue(T value)
         {
+            if (filling) return;
             if (!editing)
             {
                 editing = true;
@@ -206,7 +221,12 @@ namespace Battlehub.RTEditor
             EndEdit(true);
         }
 
-        public void Reload() => ReloadOverride();
+        public void Reload()
+        {
+            filling = true;
+            ReloadOverride();
+            filling = false;
+        }
 
         protected virtual void ReloadOverride() => SetInputField(GetValue());
     }
