@@ -101,6 +101,16 @@ public class EditorSceneListTests : HostWorld
     }
 
     [Fact]
+    public void J3_AfterACloseTheChooserStartsOverAndAsksForAChoice()
+    {
+        Open();
+        Run("click EditorView/Toolbar/CloseButton");
+        Run("popup 否");
+        Run("click SelectInteractionWindow/OpenButton");
+        Assert.Contains("popup: [] 請選擇活動列表 <確定>", Screen());
+    }
+
+    [Fact]
     public void J3_AnInteractionOpenedWithNoScenesGetsAThumbnail()
     {
         Open(1, 2);
@@ -205,6 +215,16 @@ public class EditorObjectTests : HostWorld
         Run("click EditorView/SceneWindow/Viewport/Panel/SceneItem(Clone)#1");
         Assert.EndsWith("frame_a.png", DataManager.ins.EditM4.GetCorData(Current.frame.cor_data_id).photo_frame_urls[0]);
         Assert.Equal("frame_a", M4SceneManager.ins.SceneFrameCtrller.M4PhotoFrame[0].texture.name);
+    }
+
+    [Fact]
+    public void J5_AConvertedModelDroppedTwiceIsPlacedTwice()
+    {
+        Open(1, 2);
+        Run("click EditorView/ProjectTree/3D模組");
+        Run("drag \"EditorView/ProjectFolderView/Robot showcase_5b3e0c1a9d2f4e6b8a7c1d0e2f3a4b06.prefab\" 0 500");
+        Run("drag \"EditorView/ProjectFolderView/Robot showcase_5b3e0c1a9d2f4e6b8a7c1d0e2f3a4b06.prefab\" 0 500");
+        Assert.Equal(2, Current.modules.Count(m => m.SceneObj.GetComponentsInChildren<Transform>().Any(t => t.name == "RotObj" && t.childCount == 1)));
     }
 
     [Fact]
