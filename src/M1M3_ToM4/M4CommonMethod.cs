@@ -41,7 +41,7 @@ namespace M1M3_ToM4
                 : m4Data.InteractiveData.interactive_title + "_" + m4Data.InteractiveData.trackID;
 
             // Imageoverlay scenes get the Index prefix, so each overlay gets its own id. For
-            // example, Index 2 with title "Home" gives "2_Home". A scene that IsImageOverlay builds
+            // example, Index 2 with scene name "Home_t1" gives "2_Home_t1". A scene that IsImageOverlay builds
             // at a later Index takes the id its overlay button changes to, for example "2_photoframe".
             var scene_id = moduleType == ModuleType.imageoverlay ? Index.ToString() + "_" + sceneName : Index > 1 ? Index + "_" + moduleType : sceneName;
 
