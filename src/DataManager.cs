@@ -799,7 +799,7 @@ public class DataManager : DataDownloadBase
         // recent list as a side effect.
         M4Data_Extension newData = Encode(data);
         List<string> downloadFileName = new List<string>();
-        foreach (M4CorData cor in newData.cor_data)
+        foreach (M4CorData cor in newData.cor_data ?? new List<M4CorData>())
         {
             if (cor.android_url != null && cor.android_url != "")
                 downloadFileName.Add(Path.GetFileName(cor.pc_url));

@@ -1495,12 +1495,12 @@ public static class Method
         // The integer part is truncated toward zero and grouped with "0,0". That pattern always
         // prints at least two digits, which is why a single-digit value is handled separately
         // below.
-        string moneyTemp = string.Format("{0:0,0}", (int)money);
+        string moneyTemp = string.Format("{0:0,0}", (long)money);
 
         // Avoids the leading zero that "0,0" gives for 0 to 9 (5 would print as "05").
-        if (Math.Abs((int)money).ToString().Length == 1)
+        if (Math.Abs((long)money).ToString().Length == 1)
         {
-            moneyTemp = (money < 0 ? "-" : "") + Math.Abs((int)money);
+            moneyTemp = (money < 0 ? "-" : "") + Math.Abs((long)money);
         }
 
         // The fraction is cut, not rounded, to at most two digits, and a single digit is not

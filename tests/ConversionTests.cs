@@ -15,6 +15,7 @@ public class ConversionTests : StandInWorld
     }
 
     const string Track = "5b3e0c1a9d2f4e6b8a7c1d0e2f3a4b";
+    const string Poster = "Poster AR_" + Track + "01";
 
     static InteractiveData Fetch(string track)
     {
@@ -32,11 +33,11 @@ public class ConversionTests : StandInWorld
     public void AnImageOverlayBecomesAMainSceneWithAScenePerButtonModule()
     {
         var m4 = new ModuleToM4Format().ChangeToM4Format(Fetch("01"));
-        Assert.Equal(new[] { "1_Poster AR_" + Track + "01", "2_photoframe", "3_tryout", "4_videoplayback" }, m4.scenes.Select(s => s.scene_id));
+        Assert.Equal(new[] { "1_" + Poster, "2_photoframe_" + Poster, "3_tryout_" + Poster, "4_videoplayback_" + Poster }, m4.scenes.Select(s => s.scene_id));
         var main = m4.scenes[0];
         Assert.Equal(main.scene_id, m4.default_scene_id);
         Assert.Equal(M4FrameType.normal_frame, main.frame.type);
-        Assert.Equal(new[] { "2_photoframe", "3_tryout", "4_videoplayback" }, Commands(main, M4CmdType.change_scene));
+        Assert.Equal(m4.scenes.Skip(1).Select(s => s.scene_id), Commands(main, M4CmdType.change_scene));
         Assert.Contains("https://api.service.example/files/images/btn_mail.png", m4.GetCorData(main.scene_id).image_urls);
         Assert.Equal(M4FrameType.tryout, m4.scenes[2].frame.type);
     }
@@ -47,20 +48,23 @@ public class ConversionTests : StandInWorld
         var m4 = new ModuleToM4Format().ChangeToM4Format(Fetch("01"));
         var main = m4.scenes[0];
         Assert.Equal(main.scene_id + "/bgm_urls[0]", main.elements.Single(e => e.object_id == "BackgroundMusic").cor_data_id);
-        Assert.DoesNotContain("promo.mp4", m4.GetCorData("3_tryout").video_url);
-        Assert.EndsWith("promo.mp4", m4.GetCorData("4_videoplayback").video_url);
+        Assert.DoesNotContain("promo.mp4", m4.GetCorData("3_tryout_" + Poster).video_url);
+        Assert.EndsWith("promo.mp4", m4.GetCorData("4_videoplayback_" + Poster).video_url);
     }
 
     [Fact]
-    public void AnXRayButtonBuildsItsInnerModuleInItsOwnScene()
+    public void AnXRayButtonBuildsItsInnerModuleAndItsMusicOnceInItsOwnScene()
     {
         var data = Fetch("01");
         data.contents[0].buttons[1].type = ModuleType.xray;
         data.contents[0].buttons[1].data.module_type = ModuleType.videoplayback;
+        data.contents[0].buttons[1].data.background_music_url = "https://api.service.example/files/audio/bgm_spring.mp3";
         var m4 = new ModuleToM4Format().ChangeToM4Format(data);
-        Assert.Equal(new[] { "1_Poster AR_" + Track + "01", "2_photoframe", "3_xray", "4_videoplayback" }, m4.scenes.Select(s => s.scene_id));
+        Assert.Equal(new[] { "1_" + Poster, "2_photoframe_" + Poster, "3_xray_" + Poster, "4_videoplayback_" + Poster }, m4.scenes.Select(s => s.scene_id));
         Assert.Equal(M4ModuleType.imageoverlay, m4.scenes[0].modules[0].type);
         Assert.Equal(M4FrameType.xray, m4.scenes[2].frame.type);
+        Assert.Single(m4.scenes[2].elements, e => e.object_id == "BackgroundMusic");
+        Assert.Single(m4.GetCorData(m4.scenes[2].scene_id).bgm_urls);
     }
 
     [Fact]

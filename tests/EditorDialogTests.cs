@@ -144,6 +144,14 @@ public class EditorDialogTests : HostWorld
     }
 
     [Fact]
+    public void J13_TheSizeReportOfAnInteractionWithNothingInUseShowsNoSize()
+    {
+        Open(1, 2);
+        Run("click EditorView/Toolbar/FileSizeButton");
+        Assert.Contains("Total......0.000 MB", Screen("PopupWindow"));
+    }
+
+    [Fact]
     public void J13_LoadReopensASavedFile()
     {
         Open();

@@ -193,12 +193,12 @@ public class EditorObjectTests : HostWorld
     {
         Open();
         Run("click EditorView/ProjectTree/拍照框");
-        Run("drag EditorView/ProjectFolderView/2_photoframe.prefab 0 500");
-        Assert.Equal("2_photoframe", Current.frame.cor_data_id);
+        Run("drag \"EditorView/ProjectFolderView/2_photoframe_Poster AR_5b3e0c1a9d2f4e6b8a7c1d0e2f3a4b01.prefab\" 0 500");
+        Assert.Equal("2_photoframe_Poster AR_5b3e0c1a9d2f4e6b8a7c1d0e2f3a4b01", Current.frame.cor_data_id);
         Assert.NotNull(M4SceneManager.ins.SceneFrameCtrller.M4PhotoFrame[0].texture);
 
         Run("click EditorView/ProjectTree/影片播放");
-        Run("drag EditorView/ProjectFolderView/4_videoplayback.prefab 0 500");
+        Run("drag \"EditorView/ProjectFolderView/4_videoplayback_Poster AR_5b3e0c1a9d2f4e6b8a7c1d0e2f3a4b01.prefab\" 0 500");
         var video = DataManager.ins.EditM4.GetCorData(Current.modules.Last().cor_data_id);
         Assert.EndsWith("promo.mp4", video.video_url);
     }

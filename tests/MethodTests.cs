@@ -107,4 +107,11 @@ public class MethodTests : StandInWorld
         Assert.Equal("-5.5", Method.GetMoneyFormat(-5.5));
         Assert.Equal("-0.5", Method.GetMoneyFormat(-0.5));
     }
+
+    [Fact]
+    public void MoneyFormatPastTheIntRangeKeepsItsValue()
+    {
+        Assert.Equal("-2,147,483,648.00", Method.GetMoneyFormat(-2147483648.0));
+        Assert.Equal("3,000,000,000.00", Method.GetMoneyFormat(3000000000.0));
+    }
 }

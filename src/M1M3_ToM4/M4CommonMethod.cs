@@ -42,8 +42,8 @@ namespace M1M3_ToM4
 
             // Imageoverlay scenes get the Index prefix, so each overlay gets its own id. For
             // example, Index 2 with scene name "Home_t1" gives "2_Home_t1". A scene that IsImageOverlay builds
-            // at a later Index takes the id its overlay button changes to, for example "2_photoframe".
-            var scene_id = moduleType == ModuleType.imageoverlay ? Index.ToString() + "_" + sceneName : Index > 1 ? Index + "_" + moduleType : sceneName;
+            // at a later Index takes the id its overlay button changes to, SubSceneID.
+            var scene_id = moduleType == ModuleType.imageoverlay ? Index.ToString() + "_" + sceneName : Index > 1 ? SubSceneID(moduleType) : sceneName;
 
 
             // The same id is written to the default scene, the cor data, the scene, the frame and
@@ -75,7 +75,8 @@ namespace M1M3_ToM4
                 AddBtn_PhotoFrame(Data.close_module, Index, M4PFDefaultBtnType.close_btn);
             }
 
-            if (content == null) return;
+            // An xray's inner module is built with the xray's type; the xray adds the music itself.
+            if (content == null || moduleType == ModuleType.xray && !(this is Module_XRay)) return;
 
             // If both the 2D and 3D music URLs are set, two BackgroundMusic elements are added to
             // the same scene.
@@ -104,6 +105,13 @@ namespace M1M3_ToM4
             // Adds a close button that returns to the overlay's default module.
             Add_GoBackImageoverlay(module_ImageOverlay.Get_Default_ModuleID);
         }
+
+        /// <summary>
+        /// Id of a scene built at a later Index, for example "2_photoframe", or "2_photoframe_Home_t1"
+        /// with the title and track id, so the overlays of two tracks keep their own sub-scenes.
+        /// </summary>
+        protected string SubSceneID(ModuleType moduleType) => Index + "_" + moduleType + (GetM4Data.InteractiveData == null
+            ? "" : "_" + GetM4Data.InteractiveData.interactive_title + "_" + GetM4Data.InteractiveData.trackID);
 
         #region interface
 

@@ -74,12 +74,12 @@ namespace M1M3_ToM4
         }
 
         /// <summary>
-        /// Scene ids combine the current Index and the module type, for example Index 2 with xray
-        /// gives "2_xray", so two buttons of the same type under one Index share one scene id.
+        /// Scene ids combine the current Index, the module type and the track, for example Index 2
+        /// with xray gives "2_xray_Home_t1", so two buttons of the same type under one Index share one scene id.
         /// </summary>
         string Get_ModuleSceneID(ModuleType moduleType)
         {
-            return Index + "_" + moduleType;
+            return SubSceneID(moduleType);
         }
         /// <summary>
         /// With no buttons the content is treated as a lone audio module, and only its url is kept

@@ -1,4 +1,4 @@
-// Stand-in of the Unity engine: Ping, an ICMP echo sent on System.Net's Ping to the address as UNITY_STANDIN_URLMAP maps it; done when the answer is in (a failed echo leaves it not done, time -1, as Unity's).
+// Stand-in of the Unity engine: Ping, an ICMP echo sent on System.Net's Ping to the address as UNITY_STANDIN_URLMAP maps it; tracked as outside work as a web request is, so the next frame waits for the answer; done when it is in (a failed echo leaves it not done, time -1, as Unity's).
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -11,6 +11,7 @@ namespace UnityEngine
         {
             ip = address;
             reply = new System.Net.NetworkInformation.Ping().SendPingAsync(StandIn.Web.MapUrl(address), 2000);
+            StandIn.Player.Track(reply);
         }
 
         public string ip { get; }

@@ -1,6 +1,6 @@
 // Replacement of the Battlehub runtime editor's hierarchy window (Battlehub.RTEditor), written from its callers: one row per
 // object exposed to the editor; a click on a row selects the object, and a name typed into its row renames it as the project's
-// change of Battlehub does: refused when ObjectReplaceName finds the name in use, else every reference follows.
+// change of Battlehub does: refused when ObjectReplaceName finds the name in use, else every reference follows and the event window is reloaded, as the project's event rename does.
 using System.Linq;
 using Battlehub.RTCommon;
 using M4Editor;
@@ -49,6 +49,7 @@ namespace Battlehub.RTEditor
             }
             ObjectReplaceName.ReplaceName(oldName, newName);
             M4EditorManager.ins.SetName(go, newName);
+            EventWindow.Reload();
         }
     }
 
