@@ -42,7 +42,7 @@ namespace M1M3_ToM4
 
             // Imageoverlay scenes get the Index prefix, so each overlay gets its own id. For
             // example, Index 2 with scene name "Home_t1" gives "2_Home_t1". A scene that IsImageOverlay builds
-            // at a later Index takes the id its overlay button changes to, SubSceneID.
+            // at a later Index takes the id its overlay button changes to (SubSceneID).
             var scene_id = moduleType == ModuleType.imageoverlay ? Index.ToString() + "_" + sceneName : Index > 1 ? SubSceneID(moduleType) : sceneName;
 
 
