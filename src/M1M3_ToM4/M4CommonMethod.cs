@@ -36,9 +36,7 @@ namespace M1M3_ToM4
             // When there is no interactive data, the enum name of the module type is used as the
             // scene name. Otherwise the title and the track id name it, so the tracks of one
             // interaction keep their own ids and resources.
-            var sceneName = m4Data.InteractiveData == null
-                ? moduleType.ToString()
-                : m4Data.InteractiveData.interactive_title + "_" + m4Data.InteractiveData.trackID;
+            var sceneName = TrackName ?? moduleType.ToString();
 
             // Imageoverlay scenes get the Index prefix, so each overlay gets its own id. For
             // example, Index 2 with scene name "Home_t1" gives "2_Home_t1". A scene that IsImageOverlay builds
@@ -110,8 +108,13 @@ namespace M1M3_ToM4
         /// Id of a scene built at a later Index, for example "2_photoframe", or "2_photoframe_Home_t1"
         /// with the title and track id, so the overlays of two tracks keep their own sub-scenes.
         /// </summary>
-        protected string SubSceneID(ModuleType moduleType) => Index + "_" + moduleType + (GetM4Data.InteractiveData == null
-            ? "" : "_" + GetM4Data.InteractiveData.interactive_title + "_" + GetM4Data.InteractiveData.trackID);
+        protected string SubSceneID(ModuleType moduleType) => Index + "_" + moduleType + (TrackName == null ? "" : "_" + TrackName);
+
+        /// <summary>
+        /// The interaction's title and track id, for example "Home_t1"; null without interactive data.
+        /// </summary>
+        string TrackName => GetM4Data.InteractiveData == null
+            ? null : GetM4Data.InteractiveData.interactive_title + "_" + GetM4Data.InteractiveData.trackID;
 
         #region interface
 
