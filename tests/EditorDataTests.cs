@@ -39,7 +39,7 @@ public class EditorDataTests : StandInWorld
             Event("關門", Condition(M4ConditionType.is_event_active, "開門", "true")),
             Event("掃到", Condition(M4ConditionType.on_scan_target, "門牌")),
             Event("換景", Condition(M4ConditionType.on_change_scene, null, "第二幕")),
-            Event("滿分", Condition(M4ConditionType.global_values_compare, "分數", "10")),
+            Event("滿分", Condition(M4ConditionType.value_more_than, "分數", "10")),
         } };
         DataManager.ins.EditM4 = new M4Data_Extension
         {

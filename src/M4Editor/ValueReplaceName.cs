@@ -68,6 +68,22 @@ namespace M4Editor
 						if(item.target == oldName)
 							item.target = newName;
 						break;
+					case M4ConditionType.value_more_than:
+					case M4ConditionType.value_less_than:
+					case M4ConditionType.value_equal:
+					case M4ConditionType.value_not_equal:
+					case M4ConditionType.value_is_ratio:
+					case M4ConditionType.value_is_not_ratio:
+					case M4ConditionType.string_value_equal:
+					case M4ConditionType.string_value_not_equal:
+					case M4ConditionType.time_value_more_than:
+					case M4ConditionType.time_value_less_than:
+					case M4ConditionType.time_value_equal:
+					case M4ConditionType.time_value_not_equal:
+					case M4ConditionType.time_value_equal_now:
+					case M4ConditionType.time_value_not_equal_now:
+					case M4ConditionType.time_value_more_than_now:
+					case M4ConditionType.time_value_less_than_now:
 					case M4ConditionType.global_values_comparator:
 					case M4ConditionType.global_values_compare:
 					case M4ConditionType.time_global_values_compare_comparator:
