@@ -180,6 +180,7 @@ public class AudioElemenetCtrller : MonoBehaviour, IClearStruct
         {
             Player.clip = Audio;
             Player.time = time;
+            PausedAudioTime = time;
             Player.Play();
 
             // A fade cut off by Pause picks up from the current volume toward the same target for
