@@ -123,7 +123,7 @@ public class BatchDownloadToolMethod : MonoBehaviour
             // already present.
             if(addStringToAvoidCache && !parse.Contains("?p="))
             {
-                parse = CombineString(localPathOrURL, "?p=", UnityEngine.Random.Range(1, 1000000));
+                parse = CombineString(localPathOrURL, parse.Contains("?") ? "&p=" : "?p=", UnityEngine.Random.Range(1, 1000000));
             }
         }
         return parse;
