@@ -74,7 +74,10 @@ namespace Battlehub.RTEditor
             }
 
 			// Gets the full, unfitted viewport rect.
-			OutRangeCamera.pixelRect = new Rect(corners [0], new Vector2 (corners [2].x - corners [0].x, corners [1].y - corners [0].y));
+			if (OutRangeCamera != null)
+			{
+				OutRangeCamera.pixelRect = new Rect(corners [0], new Vector2 (corners [2].x - corners [0].x, corners [1].y - corners [0].y));
+			}
             ViewportRectChanged.Invoke();
         }
     }
