@@ -176,6 +176,10 @@ namespace Battlehub.RTEditor
                     m4Text.reference = key;
                 }
             }
+            if (m4Text.reference == M4TextReference.text)
+            {
+                return;
+            }
             m4Text.text = m_value.options[m_value.value].text;
             SetValue(m4Text);
             EndEdit(true);
