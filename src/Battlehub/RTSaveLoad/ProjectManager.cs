@@ -131,6 +131,7 @@ namespace Battlehub.RTSaveLoad
             for (int i = 0; i < projectItems.Length; ++i)
             {
                 DeleteItem(manager, projectItems[i]);
+                manager.Delete(new[] { projectItems[i] }, null);
             }
         }
 
