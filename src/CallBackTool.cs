@@ -372,12 +372,11 @@ public class CallBackTool : MonoBehaviour
     /// <param name="callBackKey">Call back key.</param>
     public void DoCallBack(string callBackKey)
     {
-        // The count is read once before the loop; a handler that unregisters itself shrinks the
-        // list while later indices are still used, so handlers should not change their own key's
-        // list during a call.
+        // The list is copied before the loop, so a handler may unregister itself or its key
+        // during a call; changes made meanwhile take effect from the next call.
         if (CommonCB != null && CommonCB.ContainsKey(callBackKey))
-            for (int i = 0, max = CommonCB[callBackKey].Count; i < max; i++)
-                CommonCB[callBackKey][i]();
+            foreach (Action cb in new List<Action>(CommonCB[callBackKey]))
+                cb();
     }
 
     /// <summary>
@@ -399,8 +398,8 @@ public class CallBackTool : MonoBehaviour
     {
         // Same single pass as DoCallBack; an unknown key or empty dictionary calls nothing.
         if (IntCB != null && IntCB.ContainsKey(callBackKey))
-            for (int i = 0, max = IntCB[callBackKey].Count; i < max; i++)
-                IntCB[callBackKey][i](value);
+            foreach (Action<int> cb in new List<Action<int>>(IntCB[callBackKey]))
+                cb(value);
     }
 
     /// <summary>
@@ -421,8 +420,8 @@ public class CallBackTool : MonoBehaviour
     public void DoFloatCallBack(string callBackKey, float value)
     {
         if (FloatCB != null && FloatCB.ContainsKey(callBackKey))
-            for (int i = 0, max = FloatCB[callBackKey].Count; i < max; i++)
-                FloatCB[callBackKey][i](value);
+            foreach (Action<float> cb in new List<Action<float>>(FloatCB[callBackKey]))
+                cb(value);
     }
 
     /// <summary>
@@ -444,8 +443,8 @@ public class CallBackTool : MonoBehaviour
     {
         // A null value is passed through to each subscriber as is.
         if (StringCB != null && StringCB.ContainsKey(callBackKey))
-            for (int i = 0, max = StringCB[callBackKey].Count; i < max; i++)
-                StringCB[callBackKey][i](value);
+            foreach (Action<string> cb in new List<Action<string>>(StringCB[callBackKey]))
+                cb(value);
     }
 
     #endregion
