@@ -142,10 +142,10 @@ public abstract class CallJsonAPIBase : ParseAPIMethod {
                 }
                 else {
                     foreach (KeyValuePair<string, string> parameText in data.Get) {
-                        // Keys and values are appended without URL escaping. The first pair uses
+                        // Keys and values are URL-escaped and appended. The first pair uses
                         // "?", or "&" if the URL already has one, e.g. "a?x=1" becomes
                         // "a?x=1&k=v".
-                        data.CallAPIUrl += (data.CallAPIUrl.Contains("?") ? "&" : "?") + parameText.Key + "=" + parameText.Value;
+                        data.CallAPIUrl += (data.CallAPIUrl.Contains("?") ? "&" : "?") + Uri.EscapeDataString(parameText.Key) + "=" + Uri.EscapeDataString(parameText.Value);
                     }
                 }
             }
@@ -209,10 +209,10 @@ public abstract class CallJsonAPIBase : ParseAPIMethod {
                                     break;
                             }
                             data.ResponceJson = Json.Deserialize(data.Message) as Dictionary<string, object>;
-                            data.Status = RequestStatus.GetJasonSuccess;
+                            data.Status = data.ResponceJson != null ? RequestStatus.GetJasonSuccess : RequestStatus.FormatError;
                             // A reply that parses to something other than an object gives a null
                             // ResponceJson, which moves on to the next decoding. If all four fail,
-                            // the status from the last attempt remains.
+                            // the status ends as FormatError.
                             breakBool = data.ResponceJson == null;
                         }
                         catch (Exception ex) {
