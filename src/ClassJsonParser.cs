@@ -105,7 +105,7 @@ public class ClassJsonParser : ClassJsonParserMethodBase
             {
                 // Every plain value is quoted, so numbers and flags come out as JSON strings, for
                 // example "n": "5".
-                result += CombineString(Symbol, kvp.Key, Symbol, ": ", Symbol, kvp.Value, Symbol, ",");
+                result += CombineString(Symbol, kvp.Key, Symbol, ": ", Symbol, EscapeText(kvp.Value), Symbol, ",");
             }
 
         }
@@ -183,7 +183,7 @@ public class ClassJsonParser : ClassJsonParserMethodBase
                         {
                             foreach (var item in tempList)
                             {
-                                arrayValue += CombineString(Symbol, item, Symbol, ",");
+                                arrayValue += CombineString(Symbol, EscapeText(item), Symbol, ",");
                             }
                             arrayValue = RemoveLastCommon(arrayValue);
                         }
@@ -262,14 +262,15 @@ public class ClassJsonParser : ClassJsonParserMethodBase
                         {
                             foreach (var item in tempList)
                             {
-                                // ConvertClassType already ends each item with "},", and here no
-                                // comma is stripped, so the array text may end in a comma.
+                                // ConvertClassType already ends each item with "},", and the last
+                                // comma is stripped after the loop.
                                 itemValue = ConvertClassType(item);
                                 if (!string.IsNullOrEmpty(itemValue))
                                 {
                                     arrayValue += CombineString(itemValue);
                                 }
                             }
+                            arrayValue = RemoveLastCommon(arrayValue);
                         }
                         else
                         {
@@ -301,7 +302,7 @@ public class ClassJsonParser : ClassJsonParserMethodBase
                     || infoValue is double
                     || infoValue is string)
                 {
-                    result += CombineString(Symbol, info.Name, Symbol, ": ", Symbol, infoValue, Symbol, ",");
+                    result += CombineString(Symbol, info.Name, Symbol, ": ", Symbol, EscapeText(infoValue), Symbol, ",");
                 }
                 else if (infoValue is Vector2)
                 {
@@ -386,6 +387,16 @@ public class ClassJsonParser : ClassJsonParserMethodBase
             return "";
         }
         return convertDicStr;
+    }
+
+    private static object EscapeText(object value)
+    {
+        string text = value as string;
+        if (text == null)
+        {
+            return value;
+        }
+        return text.Replace("\\", "\\\\").Replace("\"", "\\\"");
     }
 
     private static string RemoveLastCommon(string str)
