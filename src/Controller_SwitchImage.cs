@@ -103,9 +103,9 @@ public class Controller_SwitchImage : MonoBehaviour {
 		ImageIndex = imageIndex;
 		delayDuration = (delayDuration < 0) ? 0 : delayDuration;
 		// The repeat interval must exceed the fade time or a new fade would start mid-fade; e.g.
-		// duration 2, rate 1 becomes rate 2.1. With duration 0 and rate 0 this is skipped and a
-		// single switch happens.
-		if (SwitchDuration > SwitchRate)
+		// duration 2, rate 1 becomes rate 2.1. With rate 0 this is skipped and a single switch
+		// happens, whatever the duration.
+		if (SwitchRate > 0 && SwitchDuration > SwitchRate)
 		{
 			SwitchRate = SwitchDuration + 0.1f;
 		}
