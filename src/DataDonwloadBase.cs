@@ -112,9 +112,10 @@ public class DataDonwloadBase : IClearStruct
         data.Resource = null;
 
         // Callbacks run after every completed file, not once after the whole set.
-        for (int i = 0, c = OnDownloadCompleteCallBack.Count; i < c; i++)
+        var callBacks = OnDownloadCompleteCallBack.ToArray();
+        for (int i = 0, c = callBacks.Length; i < c; i++)
         {
-            if (OnDownloadCompleteCallBack[i] != null) OnDownloadCompleteCallBack[i]();
+            if (callBacks[i] != null) callBacks[i]();
         }
     }
 
