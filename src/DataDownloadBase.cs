@@ -14,6 +14,8 @@ public class DataDownloadBase : MonoBehaviour, IDownloadComplete, IDownloadProgr
     protected float TimeCounter;
     protected IEnumerator ExeCoroutine;
     protected Action OnAllDownloadCompleteCallBack;
+    private Coroutine startCoroutine;
+    private Coroutine completeCoroutine;
 
     public void OnTotalProgress(float progress)
     {
@@ -31,8 +33,15 @@ public class DataDownloadBase : MonoBehaviour, IDownloadComplete, IDownloadProgr
     {
         // Also stops a pending _StartDownload or an earlier completion wait, so only one wait
         // runs.
-        StopAllCoroutines();
-        StartCoroutine(_OnAllDownloadComplete());
+        if (startCoroutine != null)
+        {
+            StopCoroutine(startCoroutine);
+        }
+        if (completeCoroutine != null)
+        {
+            StopCoroutine(completeCoroutine);
+        }
+        completeCoroutine = StartCoroutine(_OnAllDownloadComplete());
     }
     protected IEnumerator _OnAllDownloadComplete()
     {
@@ -57,7 +66,7 @@ public class DataDownloadBase : MonoBehaviour, IDownloadComplete, IDownloadProgr
     public void StartDownload(Action onAllDownloadCompleteCallBack)
     {
         StopAllCoroutines();
-        StartCoroutine(_StartDownload(onAllDownloadCompleteCallBack));
+        startCoroutine = StartCoroutine(_StartDownload(onAllDownloadCompleteCallBack));
     }
     protected virtual IEnumerator _StartDownload(Action onAllDownloadCompleteCallBack)
     {
