@@ -262,13 +262,22 @@ public class ListDownloadBase : StatePattenBase, IDownloadComplete {
             // DoNotDownload and ValueOnly rows are only recorded. They never reach
             // BatchDownloadTool and add nothing to TotalByteSize.
             if (currentDownlaodData.DownloadType == DownloadType.DoNotDownload) {
-                // Add throws if a key repeats, unlike SetDownloadData, which logs and skips the
-                // duplicate.
-                FileDataList.Add(name, currentDownlaodData);
+                // A repeated key is logged and skipped, as SetDownloadData does.
+                if (FileDataList.ContainsKey(name)) {
+                    Debug.LogError("ContainsSameKey : " + name);
+                }
+                else {
+                    FileDataList.Add(name, currentDownlaodData);
+                }
             }
             else if (currentDownlaodData.DownloadType == DownloadType.ValueOnly) {
                 currentDownlaodData.Value = gridInfo[y, 1];
-                FileDataList.Add(name, currentDownlaodData);
+                if (FileDataList.ContainsKey(name)) {
+                    Debug.LogError("ContainsSameKey : " + name);
+                }
+                else {
+                    FileDataList.Add(name, currentDownlaodData);
+                }
             }
             else {
                 //判斷要不要Check數量和Size
