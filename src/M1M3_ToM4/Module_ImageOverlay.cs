@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine.UI;
 using UnityEngine;
 using M1M3_Protocol;
@@ -284,7 +285,7 @@ namespace M1M3_ToM4
                 case ModuleType.address:
                     // double.Parse throws on a null or malformed lng or lat, which aborts the
                     // whole button.
-                    buttonData.events.Add(new EventCombination.Click().Open_Map(double.Parse(moduleDataClass.lng), double.Parse(moduleDataClass.lat), moduleDataClass.text));
+                    buttonData.events.Add(new EventCombination.Click().Open_Map(double.Parse(moduleDataClass.lng, CultureInfo.InvariantCulture), double.Parse(moduleDataClass.lat, CultureInfo.InvariantCulture), moduleDataClass.text));
                     break;
 
                 case ModuleType.form:
