@@ -73,7 +73,7 @@ public class M4Data : APIResponseDataBase
                     // Only URL fields and the flag are copied; downloaded assets and
                     // IsAlreadyDownloaded keep their old values, so a changed URL is not fetched
                     // again.
-                    cor_data[i].data_id = data.data_id;
+                    cor_data[i].data_id = targetDataID;
                     cor_data[i].download_on_start = data.download_on_start;
                     cor_data[i].android_url = data.android_url;
                     cor_data[i].ios_url = data.ios_url;
@@ -89,7 +89,7 @@ public class M4Data : APIResponseDataBase
                 }
             }
             // Appends the incoming object itself, so the caller's instance becomes the stored one.
-            if (!isFound) { cor_data.Add(data); }
+            if (!isFound) { data.data_id = targetDataID; cor_data.Add(data); }
         }
         else
         {
