@@ -117,8 +117,12 @@ namespace M4Editor
                         RuntimeUndo.RecordValue(data, memberInfo);
 
                     };
-                    // The multi editor sees only the tail starting at index. RemoveRange throws if
-                    // values has fewer than index entries, because this case does no padding.
+                    // The multi editor sees only the tail starting at index. Pads values to at
+                    // least index entries so RemoveRange has enough to remove.
+                    while (data.values.Count < content.index)
+                    {
+                        data.values.Add("");
+                    }
                     List<string> outData = new List<string>(data.values);
                     outData.RemoveRange(0, content.index);
                     ((StringPropertyEditor.BaseEditor<List<string>>)content.editor).Init(outData, content.labelName);
