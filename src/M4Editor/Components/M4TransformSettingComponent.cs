@@ -81,10 +81,10 @@ namespace M4Editor.Components
 			GameObject targetObject = null;
 			if (!string.IsNullOrEmpty(_tsData.parent_object))
 			{
-				// This assumes transform.parent is not null whenever parent_object is set. When
+				// An element without a parent counts as a name mismatch. When
 				// the name does not match, the first scene object found by name is used, and the
 				// world position is kept while re-parenting.
-				if (transform.parent.name == _tsData.parent_object)
+				if (transform.parent != null && transform.parent.name == _tsData.parent_object)
 				{
 					targetObject = transform.parent.gameObject;
 				}
