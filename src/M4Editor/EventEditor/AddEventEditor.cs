@@ -31,6 +31,10 @@ namespace M4Editor.EventEditor
 
         private void AddEvent()
         {
+            if (objectDataBase == null)
+            {
+                return;
+            }
             // The list is replaced with a copy rather than edited in place, so the recorded before
             // and after values are separate lists that undo can swap.
             System.Reflection.MemberInfo member = Strong.MemberInfo((M4ObjectDataBase x) => x.EventDatas);
@@ -98,7 +102,7 @@ namespace M4Editor.EventEditor
 
         /// <summary>
         /// Must be called with an active selection. If the object has no M4ObjectDataBase, no undo
-        /// listener is registered and the buttons still work without any data.
+        /// listener is registered, adding an event does nothing and collapse still works.
         /// </summary>
         public void Init()
         {
