@@ -364,6 +364,13 @@ namespace M4Editor
                 }
                 sceneData.elements.Add(dataComponent.Data);
             }
+            foreach (var go in PasteGONoExpose)
+            {
+                if (go.GetComponent<ExposeToEditor>() == null)
+                {
+                    go.AddComponent<ExposeToEditor>();
+                }
+            }
             // This variant does not reload the scene or select the pasted objects.
             return;
         }
