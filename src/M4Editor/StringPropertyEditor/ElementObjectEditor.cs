@@ -6,9 +6,8 @@ namespace M4Editor.StringPropertyEditor
     public class ElementObjectEditor : OptionsEditor
     {
         /// <summary>
-        /// Maps display names to object ids. It is never cleared, so a second rebuild adds names
-        /// already present and Add throws on a duplicate key. Two elements with the same name fail
-        /// the same way.
+        /// Maps display names to object ids. It is never cleared; a second rebuild or two elements
+        /// with the same name overwrite the earlier entry for that name.
         /// </summary>
         protected StringOption NameToId = new StringOption();
         protected override void AddOptions()
@@ -21,7 +20,7 @@ namespace M4Editor.StringPropertyEditor
                 {
                     foreach (M4ElementData element in sceneData.elements)
                     {
-                        NameToId.Add(element.SceneObj.name, element.object_id);
+                        NameToId[element.SceneObj.name] = element.object_id;
                         ObjsIDList.Add(element.SceneObj.name);
                     }
 
@@ -38,9 +37,8 @@ namespace M4Editor.StringPropertyEditor
             dropdown.value = 0;
             for (int i = 0; i < dropdown.options.Count; i++)
             {
-                // The stored value is an id but the options are names, so this match works only
-                // when a name equals the id.
-                if (dropdown.options[i].text == DataValue)
+                // The stored value is an id but the options are names, so the name is mapped to its id.
+                if (NameToId[dropdown.options[i].text] == DataValue)
                 {
                     dropdown.value = i;
                     return;
