@@ -9,7 +9,7 @@ namespace M4Editor.StringPropertyEditor
     {
 
         /// <summary>
-        /// Name-to-id map, cleared on every rebuild. Duplicate object names throw in Add.
+        /// Name-to-id map, cleared on every rebuild. A duplicate object name maps to the last id seen.
         /// </summary>
         Dictionary<String, String> name_ObjId = new Dictionary<String, String>();
 
@@ -41,7 +41,7 @@ namespace M4Editor.StringPropertyEditor
 
                     foreach (M4ModuleData module in sceneData.modules)
                     {
-                        name_ObjId.Add(module.SceneObj.name, module.object_id);
+                        name_ObjId[module.SceneObj.name] = module.object_id;
                         ObjsIDList.Add(module.SceneObj.name);
                     }
                 }
@@ -50,7 +50,7 @@ namespace M4Editor.StringPropertyEditor
 
                     foreach (M4ElementData element in sceneData.elements)
                     {
-                        name_ObjId.Add(element.SceneObj.name, element.object_id);
+                        name_ObjId[element.SceneObj.name] = element.object_id;
                         ObjsIDList.Add(element.SceneObj.name);
                     }
                 }
