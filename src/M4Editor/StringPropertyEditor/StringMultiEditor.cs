@@ -120,7 +120,7 @@ namespace M4Editor.StringPropertyEditor
         }
 
         /// <summary>
-        /// The editors are destroyed but the list still holds them until they are removed.
+        /// The editors are destroyed and removed from the list.
         /// </summary>
         public override void Clear()
         {
@@ -128,6 +128,7 @@ namespace M4Editor.StringPropertyEditor
             {
                 Destroy(item.gameObject);
             }
+            propertyEditors.Clear();
             OnValueChanged(new System.Collections.Generic.List<string>());
         }
     }
@@ -155,6 +156,10 @@ namespace M4Editor.StringPropertyEditor
             }
 
             keepEditorCount = editorPanels.Count;
+            for (int i = 0; i < keepEditorCount; i++)
+            {
+                editorPanels[i].OnDeleteEvent += OnDeleteChild;
+            }
             // Number of rows is values rounded up to whole rows. Example: 5 values with 2 per row
             // give 3 rows, and the last row's second field starts empty.
             int EditorPanelCount = Mathf.CeilToInt((float)values.Count / (float)propertyEditorPrefab.propertyEditors.Count);
@@ -187,10 +192,20 @@ namespace M4Editor.StringPropertyEditor
             OnChildValueChanged();
         }
         /// <summary>
-        /// Assumes enough rows already exist. Extra rows beyond the values keep their old contents.
+        /// Creates missing rows. Extra rows beyond the values keep their old contents.
         /// </summary>
         public override void Reload(System.Collections.Generic.List<string> values)
         {
+            int reloadPanelCount = Mathf.CeilToInt((float)values.Count / (float)propertyEditorPrefab.propertyEditors.Count);
+            for (int p = editorPanels.Count; p < reloadPanelCount; p++)
+            {
+                MuitiPropertyEditor newPanel = CreatePropertyEditor();
+                for (int j = 0; j < propertyEditorPrefab.propertyEditors.Count; j++)
+                {
+                    newPanel.propertyEditors[j].Init("", propertyLabels[j]);
+                    newPanel.propertyEditors[j].OnValueChangedEvent += OnChildValueChanged;
+                }
+            }
             for (int i = 0; i < values.Count; i++)
             {
                 int editorPanelsIndex = i / propertyEditorPrefab.propertyEditors.Count;
@@ -202,9 +217,9 @@ namespace M4Editor.StringPropertyEditor
         protected MuitiPropertyEditor CreatePropertyEditor()
         {
             MuitiPropertyEditor editorPanel = Instantiate<MuitiPropertyEditor>(propertyEditorPrefab);
-            // Unlike MultiEditor, no worldPositionStays false is passed, so the panel keeps its
-            // world transform when it is reparented.
-            editorPanel.transform.SetParent(panel);
+            // As in MultiEditor, worldPositionStays false is passed, so the panel keeps its
+            // local transform when it is reparented.
+            editorPanel.transform.SetParent(panel, false);
             editorPanel.OnDeleteEvent += OnDeleteChild;
             editorPanels.Add(editorPanel);
             return editorPanel;
@@ -251,6 +266,7 @@ namespace M4Editor.StringPropertyEditor
             {
                 Destroy(item.gameObject);
             }
+            editorPanels.Clear();
             OnValueChanged(new System.Collections.Generic.List<string>());
         }
     }
@@ -264,7 +280,7 @@ namespace M4Editor.StringPropertyEditor
 
         public void Delete()
         {
-            OnDeleteEvent(this);
+            OnDeleteEvent?.Invoke(this);
         }
     }
 }
