@@ -43,7 +43,7 @@ namespace M4Editor.StringPropertyEditor
         protected override void SetValue()
         {
             // Text that does not parse falls back to 0001-01-01 00:00:00, the smallest DateTime.
-            if (!DateTime.TryParse(DataValue, out inputValue))
+            if (!DateTime.TryParse(DataValue, CultureInfo.CreateSpecificCulture("en-US"), DateTimeStyles.None, out inputValue))
             {
                 inputValue = new DateTime(1, 1, 1, 0, 0, 0);
             }
