@@ -44,11 +44,12 @@ namespace M4Editor.StringPropertyEditor
         {
             // Both children get the same stored text. Each one then replaces anything it rejects
             // with its own fallback.
-            videoEditor.Init(dataValue);
-            urlEditor.Init(dataValue);
+            string storedValue = dataValue;
+            videoEditor.Init(storedValue);
+            urlEditor.Init(storedValue);
             // A well-formed absolute address turns on address mode, and anything else turns on
             // video mode.
-            if (System.Uri.IsWellFormedUriString(dataValue, System.UriKind.Absolute))
+            if (System.Uri.IsWellFormedUriString(storedValue, System.UriKind.Absolute))
             {
                 switchToggle.isOn = true;
             }
