@@ -123,16 +123,19 @@ public class M4EditorManager : MonoBehaviour
         CopyPasteLock = true;
         PopupWindow.Hide();
         PopupWindow.Show("", message, ok, new PopupWindowAction((args) => {
+            CopyPasteLock = false;
             if(okCallBack != null)
             {
                 okCallBack();
             }
         }), cancel, new PopupWindowAction((args2) => {
+            CopyPasteLock = false;
             if(cancelCallBack != null)
             {
                 cancelCallBack();
             }
         }), other, new PopupWindowAction((args) => {
+            CopyPasteLock = false;
             if(otherCallBack != null)
             {
                 otherCallBack();
@@ -440,6 +443,7 @@ public class M4EditorManager : MonoBehaviour
                 while (!exit)
                 {
                     int count = data.scenes.Count;
+                    if (count == 0) { exit = true; }
                     for (int i = 0, imax = count; i < imax; i++)
                     {
                         if (data.scenes[i] != null
