@@ -298,8 +298,9 @@ public class M4ElementInspector : MonoBehaviour
                             case M4TextReference.value:
                                 Label.text = "Unknow Value";
                                 string value_name = _Data.text.text;
-                                // Unlike the Unity UI path, this loop has no null check on
-                                // global_values.
+                                // As in the Unity UI path, the loop is skipped when
+                                // global_values is null.
+                                if (DataManager.ins.EditM4.global_values != null)
                                 foreach (M4GlobalValueData item in DataManager.ins.EditM4.global_values)
                                     if (item.value_name == value_name)
                                     {
