@@ -179,7 +179,10 @@ public class MessageWindowBase : UIBtnLockBase
         if (IsInvoking("Reset"))
         {
             CancelInvoke("Reset");
+            BtnLock = false;
         }
+
+        CancelInvoke("CloseWindow");
 
         /// 若有設定自動關閉時間, 則開啟自動關閉功能
         if (DisplayDuration > 0.0f)
@@ -273,19 +276,23 @@ public class MessageWindowBase : UIBtnLockBase
         // The result callback waits until the end of the frame, after closing has started.
         yield return WaitForEOF;
 
-        if (BtnCallBack != null)
+        // The callback is cleared before its one use, so one that opens another message keeps that
+        // message's callback. Button names not listed do not call it.
+        Action<bool> callBack = BtnCallBack;
+        BtnCallBack = null;
+        if (callBack != null)
         {
             switch(buttonName)
             {
                 case "Btn_OK":
                 case "Btn_Yes":
-                    BtnCallBack(true);
+                    callBack(true);
                     break;
 
                 case "Btn_No":
                 case "Btn_Back":
                 case "Btn_Cancel":
-                    BtnCallBack(false);
+                    callBack(false);
                     break;
 
                 default:
@@ -293,8 +300,6 @@ public class MessageWindowBase : UIBtnLockBase
                     break;
             }
         }
-        // The callback is cleared after one use, and button names not listed do not call it.
-        BtnCallBack = null;
     }
 
     /// <summary>
