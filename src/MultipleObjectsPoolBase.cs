@@ -318,6 +318,9 @@ public class MultipleObjectsPoolBase : ObjectPoolMethodBase.MixMethod {
             // The record's own ActiveParent wins; this pool's ActiveParent is the fallback, and
             // null leaves placement to SetTransform.
             poolObj = tempData.GetPoolGameObj( ( tempData.ActiveParent != null ) ? tempData.ActiveParent : ActiveParent, pos, rot, scale );
+            if ( poolObj != null ) {
+                AutoCycleFlag.Remove( poolObj );
+            }
         }
         return poolObj;
     }
@@ -356,6 +359,9 @@ public class MultipleObjectsPoolBase : ObjectPoolMethodBase.MixMethod {
         PoolObjectData tempData = GetPoolObjectData( templateName );
         if ( tempData != null ) {
             poolObj = tempData.GetPoolGameObj( parent, pos, rot, scale );
+            if ( poolObj != null ) {
+                AutoCycleFlag.Remove( poolObj );
+            }
         }
         return poolObj;
     }
