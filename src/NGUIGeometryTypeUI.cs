@@ -40,6 +40,8 @@ public class NGUIGeometryTypeUI : MonoBehaviour
     protected bool TempLock;
     protected bool EnableDrag;
     protected bool ExeDragChangePage;
+    protected bool RotateDragLocked;//旋轉中已鎖住拖曳
+    protected bool OriAllowDrag;//旋轉前的AllowDrag
     protected int Sign;
     protected int TempIndex;
     protected float Delta;
@@ -103,7 +105,7 @@ public class NGUIGeometryTypeUI : MonoBehaviour
                     Method.SetObjectsActive(true, DisplayObjs);
                 }
 
-                // Set by a drag-flip so the callbacks are skipped once for that change.
+                // When set, the callbacks are skipped once for this change.
                 if (TempLock)
                 {
                     TempLock = false;
@@ -282,9 +284,11 @@ public class NGUIGeometryTypeUI : MonoBehaviour
             if (Method.IsRuntime)
             {
                 // AllowDrag is restored to its value from before the rotation once the lerp ends.
-                bool oriBool = AllowDrag;
+                bool oriBool = RotateDragLocked ? OriAllowDrag : AllowDrag;
                 if (LockDragWhenRotate)
                 {
+                    OriAllowDrag = oriBool;
+                    RotateDragLocked = true;
                     AllowDrag = false;
                 }
 
@@ -296,6 +300,7 @@ public class NGUIGeometryTypeUI : MonoBehaviour
                     () =>
                     {
                         AllowDrag = oriBool;
+                        RotateDragLocked = false;
                         for (int i = 0, imax = CallBacks.Count; i < imax; i++)
                         {
                             if (CallBacks[i] != null)
@@ -359,20 +364,20 @@ public class NGUIGeometryTypeUI : MonoBehaviour
                     // A quick short drag (released before ChangePageDragMaxDuration, under half a
                     // page) flips one page in its direction; otherwise it snaps to the nearest
                     // page.
+                    int toIndex = CurIndex;
                     if (ChangePageWhenDrag && ExeDragChangePage && Mathf.Abs(Delta) < 0.5f)
                     {
                         if (Delta > 0)
                         {
-                            CurIndex++;
+                            toIndex++;
                         }
                         else if (Delta < 0)
                         {
-                            CurIndex--;
+                            toIndex--;
                         }
-                        TempLock = true;
                     }
                     EnableDrag = false;
-                    RotateToIndex(CurIndex);
+                    RotateToIndex(toIndex);
                     for (int i = 0, imax = CallBacks.Count; i < imax; i++)
                     {
                         if (CallBacks[i] != null)
