@@ -181,6 +181,7 @@ public class NGUITriggerNotifier : UIBtnLockBase
             // would be skipped whenever the pointer slid off the object.
             if (Input.GetMouseButtonUp(0))
             {
+                ExeMethod.StopDelayAction(OnDurationPressReady);
                 if (IsHited) OnPress(false);
                 else if (EnableOnDurationPressSend)
                 {
