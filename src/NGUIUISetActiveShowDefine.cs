@@ -276,11 +276,12 @@ public class CallBackListenerBase
     {
         if (UpdateListener != null)
         {
-            for (int Index = 0, Cnt = UpdateListener.Count; Index < Cnt; Index++)
+            System.Action[] Listeners = UpdateListener.ToArray();
+            for (int Index = 0, Cnt = Listeners.Length; Index < Cnt; Index++)
             {
-                if (UpdateListener[Index] != null)
+                if (Listeners[Index] != null)
                 {
-                    UpdateListener[Index]();
+                    Listeners[Index]();
                 }
             }
         }
