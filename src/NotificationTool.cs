@@ -76,13 +76,14 @@ public class NotificationTool : MonoBehaviour {
     /// <param name="data">資料</param>
     public void SendData( object sender, string action, object data ) {
         if ( NotifyList.ContainsKey( action ) ) {
-            // The count is read once before the loop, so listeners registered during dispatch are
-            // not notified in this pass.
-            for ( int i = 0,imax = NotifyList[action].Count; i < imax; i++ ) {
+            List<INotification> list = new List<INotification>( NotifyList[action] );
+            // The listeners are copied before the loop, so ones registered during dispatch wait for
+            // the next send, and ones unregistered during it are still called in this pass.
+            for ( int i = 0,imax = list.Count; i < imax; i++ ) {
                 // Null entries are skipped rather than removed, so a listener that registered null
                 // stays in the list.
-                if ( NotifyList[action][i] != null ) {
-                    NotifyList[action][i].OnNotifiaction( sender, action, data );
+                if ( list[i] != null ) {
+                    list[i].OnNotifiaction( sender, action, data );
                 }
             }
         }
