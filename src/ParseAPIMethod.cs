@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -197,7 +198,7 @@ public class ParseAPIMethod : MonoBehaviour
     /// <returns></returns>
     protected float ParseObjTextToFloat(object text)
     {
-        return ParseStringToFloat(text.ToString());
+        return ParseStringToFloat(Convert.ToString(text, CultureInfo.InvariantCulture));
     }
 
     /// <summary>
@@ -211,7 +212,7 @@ public class ParseAPIMethod : MonoBehaviour
         bool isParseSuccess = false;
 
         if (!string.IsNullOrEmpty(strValue))
-            isParseSuccess = float.TryParse(strValue, out value);
+            isParseSuccess = float.TryParse(strValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value);
         else
             isParseSuccess = true;
 
