@@ -105,10 +105,13 @@ public class PoolObjectData : ObjectPoolMethodBase.Method {
         if ( string.IsNullOrEmpty( www.error ) ) {
             // The template is an instance of the bundle's main asset under prefabParent, which is
             // why ClearTemplate destroys it for FromPath.
-            this.TemplateObj = GenerateObject( www.assetBundle.mainAsset, prefabParent );
+            AssetBundle bundle = www.assetBundle;
+            this.TemplateObj = GenerateObject( bundle.mainAsset, prefabParent );
+            bundle.Unload( false );
         } else {
             Debug.LogWarning( www.error );
         }
+        www.Dispose();
     }
 
     /// <summary>
