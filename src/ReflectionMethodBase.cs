@@ -4,14 +4,14 @@ using System;
 public class ReflectionMethodBase
 {
     /// <summary>
-    /// Returns the text between the first checkChar1 and the first checkChar2. A missing start char
+    /// Returns the text between the first checkChar1 and the first checkChar2 after it. A missing start char
     /// makes IndexOf return -1, so start becomes 0. A missing end char means the end is Length-1,
     /// which drops the last character.
     /// </summary>
     protected static string GetBetweenString(string checkString, char checkChar1, char checkChar2)
     {
         int startIndex = checkString.IndexOf(checkChar1) + 1;
-        int endIndex = checkString.IndexOf(checkChar2);
+        int endIndex = checkString.IndexOf(checkChar2, startIndex);
         if (startIndex < 0)
             startIndex = 0;
         if (endIndex < 0)
