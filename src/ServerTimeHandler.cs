@@ -49,11 +49,12 @@ public class ServerTimeHandler : MonoBehaviour
         {
             CurrentTime = CurrentTime.AddSeconds(1);
 
-            // The length is read once per tick, so a listener added during the loop waits until
-            // the next tick. Removing one during the loop can throw.
-            for (int i = 0, length = TickTimeList.Count; i < length; i++)
+            // The list is copied once per tick, so a listener added during the loop waits until
+            // the next tick. A listener removed during the loop is not called for the rest of it.
+            IServerTime[] snapshot = TickTimeList.ToArray();
+            for (int i = 0, length = snapshot.Length; i < length; i++)
             {
-                if (TickTimeList[i] != null) TickTimeList[i].OnTickTime(CurrentTime);
+                if (snapshot[i] != null && TickTimeList.Contains(snapshot[i])) snapshot[i].OnTickTime(CurrentTime);
             }
             yield return WaitFor1;
         }
