@@ -268,7 +268,7 @@ public class SimulateReaderData : SimulateReaderGeneratorBase
             if (target.Panel != null) if (this.DataPanel != null)
             {
                 target.Panel.Clear();
-                target.Panel.Init(this.DataPanel.gameObject);
+                target.Panel.Init(target.UIObj);
             }
         }
     }
