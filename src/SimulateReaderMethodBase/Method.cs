@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 
@@ -97,7 +98,8 @@ namespace SimulateReaderMethodBase {
         protected string GetBetweenString(string checkString, string checkString1, string checkString2) {
             // The end marker is searched only after the start marker. Example: "a[b]c" with "["
             // and "]" gives num = 2, num2 = 3, and returns "b".
-            int num = checkString.IndexOf(checkString1) + checkString1.Length;
+            int num = checkString.IndexOf(checkString1);
+            num = num < 0 ? 0 : num + checkString1.Length;
             int num2 = checkString.IndexOf(checkString2, num);
 
             if (num < 0) {
@@ -204,9 +206,9 @@ namespace SimulateReaderMethodBase {
             bool b = false;
 
             if (!string.IsNullOrEmpty(strValue)) {
-                // float.TryParse uses the current culture, so "1.5" can fail where the decimal
-                // separator is a comma.
-                b = float.TryParse(strValue, out value);
+                // Parsing uses the invariant culture, so "1.5" reads the same whatever the
+                // machine's decimal separator is.
+                b = float.TryParse(strValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value);
             } else {
                 b = true;
             }
