@@ -98,8 +98,8 @@ public class TipUIBase : MonoBehaviour {
 
     #region Public method
     /// <summary>
-    /// The tip is reparented next to the target, so the target's localPosition can be used directly
-    /// as a position in the tip's own space.
+    /// The tip is reparented next to the target, or beside a clipped panel above it; the target's
+    /// world position is converted into the tip parent's space before the offset is added.
     /// </summary>
     public virtual void SetTarget(GameObject target)
     {
@@ -117,10 +117,11 @@ public class TipUIBase : MonoBehaviour {
         CalcLimitPos();
 
         // 調整位置
+        Vector3 targetLocalPos = SelfTransform.parent != null ? SelfTransform.parent.InverseTransformPoint( target.transform.position ) : target.transform.position;
         Vector3 tempTarget = new Vector3(
-            target.transform.localPosition.x + OffsetFromTarget.x,
-            target.transform.localPosition.y + OffsetFromTarget.y,
-            target.transform.localPosition.z
+            targetLocalPos.x + OffsetFromTarget.x,
+            targetLocalPos.y + OffsetFromTarget.y,
+            targetLocalPos.z
             );
 
         // 檢查是否有大於規定寬度
@@ -140,7 +141,7 @@ public class TipUIBase : MonoBehaviour {
                 {
                     case OverflowHandle.Mirror:
                     {
-                        tempTarget.x = target.transform.localPosition.x - OffsetFromTarget.x;
+                        tempTarget.x = targetLocalPos.x - OffsetFromTarget.x;
                         if(tempTarget.x > LimitPos.ToRight )
                             tempTarget.x = LimitPos.ToRight -Mathf.Abs(OffsetWhenHitBorder);
                             
@@ -168,7 +169,7 @@ public class TipUIBase : MonoBehaviour {
                 {
                     case OverflowHandle.Mirror:
                     {
-                        tempTarget.x = target.transform.localPosition.x - OffsetFromTarget.x;
+                        tempTarget.x = targetLocalPos.x - OffsetFromTarget.x;
                         if(tempTarget.x < LimitPos.ToLeft)
                             tempTarget.x = LimitPos.ToLeft + Mathf.Abs(OffsetWhenHitBorder);
 
@@ -203,7 +204,7 @@ public class TipUIBase : MonoBehaviour {
                 {
                     case OverflowHandle.Mirror:
                     {
-                        tempTarget.y = target.transform.localPosition.y - OffsetFromTarget.y;
+                        tempTarget.y = targetLocalPos.y - OffsetFromTarget.y;
                         if(tempTarget.y > LimitPos.ToTop )
                             tempTarget.y = LimitPos.ToTop - Mathf.Abs(OffsetWhenHitBorder);
 
@@ -231,7 +232,7 @@ public class TipUIBase : MonoBehaviour {
                 {
                     case OverflowHandle.Mirror:
                     {
-                        tempTarget.y = target.transform.localPosition.y - OffsetFromTarget.y;
+                        tempTarget.y = targetLocalPos.y - OffsetFromTarget.y;
                         if(tempTarget.y < LimitPos.ToBottom)
                             tempTarget.y = LimitPos.ToBottom + Mathf.Abs(OffsetWhenHitBorder);
                         
@@ -307,8 +308,8 @@ public class TipUIBase : MonoBehaviour {
         float tempTop  = tempTransform.localPosition.x - largeRatioWidthOffsetHalf - BoardSize.ToRight;
         float tempRight = tempTransform.localPosition.y - largeRatioHeightOffsetHalf - BoardSize.ToTop;
         tempTransform.position = UICam.ViewportToWorldPoint( new Vector3( 0 , 0 , 0 ) );
-        float tempLeft = tempTransform.localPosition.x + largeRatioWidthOffsetHalf - BoardSize.ToLeft;
-        float tempBottom = tempTransform.localPosition.y + largeRatioHeightOffsetHalf - BoardSize.ToBottom;
+        float tempLeft = tempTransform.localPosition.x + largeRatioWidthOffsetHalf + BoardSize.ToLeft;
+        float tempBottom = tempTransform.localPosition.y + largeRatioHeightOffsetHalf + BoardSize.ToBottom;
         LimitPos = new DisFromCenter(tempRight,tempTop,tempBottom,tempLeft);
 
 
