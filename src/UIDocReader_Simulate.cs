@@ -414,7 +414,7 @@ public class SimulateReaderBase : SimulateReaderMethodBase.Method {
 
                     // 判斷用UISprite寫法 或是 UITexture寫法
                     // UISprite寫法
-                    if( content.Contains( AtlasIndexValueNode ) )
+                    if( content.Contains( AtlasIndexValueNode ) || !content.Contains( ImageIndexValueNode ) )
                     {
                         imgType = ImageType.UISprite;
                         // Use Sprite
