@@ -22,6 +22,7 @@ public class UIShowCtrller_Alpha : UIShowCtrllerBase {
 		// Instant mode jumps to the end alpha and toggles the object in the same frame. Nothing is
 		// started, so no coroutine is needed.
 		if (instant) {
+			this.StopAllCoroutines();
 			if (tf) {
 				if (this.OnActiveShow.Enable) {
 					OnActiveShow.OnInstant();
