@@ -247,7 +247,7 @@ namespace UniWeb
                     int l = length;
                     while (l > 0)
                     {
-                        int c = inputStream.Read(buf, 0, buf.Length);
+                        int c = inputStream.Read(buf, 0, buf.Length < l ? buf.Length : l);
                         if (c == 0) break;
                         l -= c;
                         output.Write(buf, 0, c);
