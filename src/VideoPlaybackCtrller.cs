@@ -66,6 +66,7 @@ public class VideoPlaybackCtrller : UIBtnLockBase
     protected bool IsAppPaused = false;
     protected bool IsFitHeightBase = false;
     protected bool IsStreamingAssetPath = false;
+    protected string LoadedVideoPath = null;//上次載入時組成的VideoPath
     protected int AssignVideoTime = 0;
     protected string PathFrontWord = "file://";
     
@@ -541,6 +542,8 @@ public class VideoPlaybackCtrller : UIBtnLockBase
             ChangeState(VideoStatus.Reloading);
         else
             ChangeState(VideoStatus.Loading);
+        if (path != LoadedVideoPath)
+            IsStreamingAssetPath = false;
         VideoPath = path;
         if (VideoPath.Contains(Application.streamingAssetsPath))
         {
@@ -560,6 +563,7 @@ public class VideoPlaybackCtrller : UIBtnLockBase
 
         // Backslashes are normalised so Windows-style paths form a valid URL.
         VideoPath = VideoPath.Replace("\\", "/");
+        LoadedVideoPath = VideoPath;
         Debug.Log("VideoPath = " + VideoPath);
         try
         {
