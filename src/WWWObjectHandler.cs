@@ -286,20 +286,27 @@ public class WWWObjectHandler : MonoBehaviour
                 {
                     if (dic_DownloadData[request.StoreName].error == null)
                     {
-                        request.CallBackObject.SendMessage(request.CallBackMethod, request.StoreName, SendMessageOptions.DontRequireReceiver);
                         list_WaitForCallBack.Remove(request);
+                        if (request.CallBackObject != null)
+                        {
+                            request.CallBackObject.SendMessage(request.CallBackMethod, request.StoreName, SendMessageOptions.DontRequireReceiver);
+                        }
                         return;
                     }
                     else
                     {
-                        // A 404 drops the request without any callback, since the failed-callback
-                        // method is not called here.
+                        // A 404 drops the request without retrying; only the failed-callback
+                        // method, if one is set, is called.
                         if (dic_DownloadData[request.StoreName].error.ToString().Contains("404"))
                         {
                             Debug.Log("檔案遺失");
                             list_WaitForCallBack.Remove(request);
                             list_Request.Remove(request);
                             dic_DownloadData.Remove(request.StoreName);
+                            if (!string.IsNullOrEmpty(request.FailedCallBackMethod) && request.CallBackObject != null)
+                            {
+                                request.CallBackObject.SendMessage(request.FailedCallBackMethod, request, SendMessageOptions.DontRequireReceiver);
+                            }
                             return;
                         }
                         Debug.Log(dic_DownloadData[request.StoreName].error.ToString());
