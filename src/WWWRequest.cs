@@ -480,9 +480,8 @@ public class WWWRequest : WWWRequestBase
                 return this;
             }
 
-            // Uses only the file name from the URL, not the full AutoDefaultPath that Save()
-            // builds.
-            Method.DeleteLocalFile(WWWMethod.GetFileNameFromURL(Url));
+            // Uses the same full AutoDefaultPath that Save() builds.
+            Method.DeleteLocalFile(AutoDefaultPath);
         }
         else
         {
@@ -819,7 +818,7 @@ public class WWWRequest : WWWRequestBase
                         }
 
                         if (!string.IsNullOrEmpty(Text) && RequestWWW != null)
-                            RequestWWW.Dispose();
+                            ClearWWW();
                     }
                     else
                     {
