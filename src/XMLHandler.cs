@@ -66,7 +66,7 @@ public class XMLHandler
         {
             XmlText += "<SingleLine>" + "\n";
             // Column 0 of every row becomes the key element.
-            XmlText += "\t" + "<" + keyName + ">" + FormInfoText[infoCount, 0] + "</" + keyName + ">" + "\n";
+            XmlText += "\t" + "<" + keyName + ">" + System.Security.SecurityElement.Escape(FormInfoText[infoCount, 0]) + "</" + keyName + ">" + "\n";
             int TmpToTypes_EnumLength = TmpToTypes_Enum.Count;
             for (int typeCount = 0; typeCount < TmpToTypes_EnumLength; typeCount++)
             {
@@ -78,9 +78,8 @@ public class XMLHandler
                 {
                     if (TmpToTypes_Enum[typeCount] == FormInfoText[0, FormInfoCount])
                     {
-                        // Cell text is written as-is with no escaping, so '<' or '&' in a cell
-                        // produces invalid XML.
-                        XmlText += FormInfoText[infoCount, FormInfoCount];
+                        // Cell text is escaped so '<' or '&' in a cell stays as text.
+                        XmlText += System.Security.SecurityElement.Escape(FormInfoText[infoCount, FormInfoCount]);
                         break;
                     }
                 }
