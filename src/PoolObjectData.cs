@@ -95,7 +95,7 @@ public class PoolObjectData : ObjectPoolMethodBase.Method {
             }
         } else {
             //若是http開頭則進行break cache
-            loadPath = loadPath + "?p=" + UnityEngine.Random.Range( 100000,1000000 ).ToString();
+            loadPath = loadPath + ( loadPath.Contains( "?" ) ? "&p=" : "?p=" ) + UnityEngine.Random.Range( 100000,1000000 ).ToString();
         }
         WWW www = new WWW( loadPath );
         yield return www;
