@@ -2433,10 +2433,10 @@ public static class Method
             result = localPathOrURL;
             if (addStringToAvoidCache)
             {
-                // Adds a random "?p=" query so repeated downloads skip caches. It is skipped when
-                // the URL already has one, and it does not account for an existing "?" query.
+                // Adds a random "p" query value so repeated downloads skip caches, after "&" when
+                // the URL already has a query. It is skipped when the URL already has "?p=".
                 if (!result.Contains("?p="))
-                    result = localPathOrURL + "?p=" + UnityEngine.Random.Range(1, 1000000);
+                    result = localPathOrURL + (result.Contains("?") ? "&p=" : "?p=") + UnityEngine.Random.Range(1, 1000000);
             }
         }
         return result;
