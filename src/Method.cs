@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
@@ -752,8 +753,8 @@ public static class Method
     /// <summary>自行判斷是否要送出log</summary>
     public static float ParseValueToFloat(params object[] objValue)
     {
-        // Parsing uses the current culture, so "1.5" may fail where the decimal separator is a
-        // comma. Failure is logged and gives 0.
+        // Parsing uses the invariant culture, so "1.5" reads the same whatever the machine's
+        // decimal separator is. Failure is logged and gives 0.
         string checkString = "";
         if (CheckParamObjsHasValue(objValue, 1))
             checkString = objValue[0].ToString();
@@ -764,7 +765,7 @@ public static class Method
         bool success = false;
 
         if (!string.IsNullOrEmpty(checkString))
-            success = float.TryParse(checkString, out returnValue);
+            success = float.TryParse(checkString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out returnValue);
         else
             success = true;
 
@@ -781,7 +782,7 @@ public static class Method
         float returnValue = 0;
         bool success = false;
         if (!string.IsNullOrEmpty(checkString))
-            success = float.TryParse(checkString, out returnValue);
+            success = float.TryParse(checkString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out returnValue);
         else
             success = true;
         outValue = returnValue;
@@ -3720,11 +3721,10 @@ public static class Method
     /// <summary>尋找有char char char char 的第一個char 與 char</summary>
     public static string GetBetweenString(string checkString, char checkChar1, char checkChar2)
     {
-        // A missing first char gives -1 + 1 = 0, so the text starts at the beginning. A missing
-        // second char ends one before the last character. If char2 comes before char1, Substring
-        // throws on the negative length.
+        // A missing first char gives -1 + 1 = 0, so the text starts at the beginning. The second
+        // char is searched only after the first; a missing one ends one before the last character.
         int index1 = checkString.IndexOf(checkChar1) + 1;
-        int index2 = checkString.IndexOf(checkChar2);
+        int index2 = checkString.IndexOf(checkChar2, index1);
         if (index1 < 0)
             index1 = 0;
         if (index2 < 0)
@@ -3735,11 +3735,10 @@ public static class Method
     public static string GetBetweenString(string checkString, string checkString1, string checkString2)
     {
         // The second marker is searched only after the end of the first. A missing first marker
-        // gives -1 + length instead of 0, so its check below fires only when that sum is negative.
-        int index1 = checkString.IndexOf(checkString1) + checkString1.Length;
+        // starts the text at the beginning.
+        int index1 = checkString.IndexOf(checkString1);
+        index1 = index1 < 0 ? 0 : index1 + checkString1.Length;
         int index2 = checkString.IndexOf(checkString2, index1);
-        if (index1 < 0)
-            index1 = 0;
         if (index2 < 0)
             index2 = checkString.Length - 1;
         return checkString.Substring(index1, (index2 - index1));
