@@ -80,9 +80,12 @@ namespace M4Editor
                         RuntimeUndo.RecordValue(data, memberInfo);
 
                     };
+                    // Pads values to at least index entries so RemoveRange has enough to remove.
+                    while (data.values.Count < content.index)
+                    {
+                        data.values.Add("");
+                    }
                     List<string> outData = new List<string>(data.values);
-                    // Throws if values has fewer than index entries, because MultiValue does no
-                    // padding.
                     outData.RemoveRange(0, content.index);
                     ((StringPropertyEditor.BaseEditor<List<string>>)content.editor).Init(outData, content.labelName);
                     break;
