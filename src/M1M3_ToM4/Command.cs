@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace M1M3_ToM4
@@ -546,7 +547,7 @@ namespace M1M3_ToM4
         {
             註解 = "開啟NATIVE地圖功能",
             cmd = M4CmdType.open_map,
-            values = new List<string> {values_0.ToString(), values_1.ToString(), values_2},
+            values = new List<string> {values_0.ToString(CultureInfo.InvariantCulture), values_1.ToString(CultureInfo.InvariantCulture), values_2},
         };
 
 
