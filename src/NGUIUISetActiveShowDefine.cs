@@ -160,16 +160,17 @@ public class CallBackDictionary<T1, T2> : Dictionary<T1, T2>
     }
 
     /// <summary>
-    /// The count is read once, so a listener that registers another during the loop is not called
-    /// this round.
+    /// The list is copied first, so a listener that registers another during the loop is not called
+    /// this round, and one that removes itself does not cut the loop short.
     /// </summary>
     public void DoCallBack()
     {
-        for (int Index = 0, Cnt = List.Count; Index < Cnt; Index++)
+        System.Action[] Calls = List.ToArray();
+        for (int Index = 0, Cnt = Calls.Length; Index < Cnt; Index++)
         {
-            if (List[Index] != null)
+            if (Calls[Index] != null)
             {
-                List[Index]();
+                Calls[Index]();
             }
         }
     }
@@ -233,11 +234,12 @@ public class CallBackList<T> : List<T>
 
     private void DoCallBack()
     {
-        for (int Index = 0, Cnt = List.Count; Index < Cnt; Index++)
+        System.Action[] Calls = List.ToArray();
+        for (int Index = 0, Cnt = Calls.Length; Index < Cnt; Index++)
         {
-            if (List[Index] != null)
+            if (Calls[Index] != null)
             {
-                List[Index]();
+                Calls[Index]();
             }
         }
     }
