@@ -118,9 +118,9 @@ public abstract class ServerConnectorMethodWithUniWebBase : ServerConnectorMetho
                 {
                     foreach (var get in data.Get)
                     {
-                        // The first parameter gets "?" and the rest get "&". Values are added as
-                        // they are, not URL-encoded.
-                        data.CallAPIUrl += ((!data.CallAPIUrl.Contains("?")) ? "?" : "&") + get.Key +"="+ get.Value;
+                        // The first parameter gets "?" and the rest get "&". Keys and values are
+                        // URL-encoded.
+                        data.CallAPIUrl += ((!data.CallAPIUrl.Contains("?")) ? "?" : "&") + Uri.EscapeDataString(get.Key) +"="+ Uri.EscapeDataString(get.Value);
                     }
                 }
             }
@@ -198,9 +198,7 @@ public abstract class ServerConnectorMethodWithUniWebBase : ServerConnectorMetho
                                         break;
                                 }
                                 data.ResponceJson = MiniJSON.Json.Deserialize(data.Message) as Dictionary<string, object>;
-                                // Status is set to success before the null check, so if a later
-                                // attempt throws, FormatError overwrites it.
-                                data.Status = RequestStatus.GetJasonSuccess;
+                                data.Status = data.ResponceJson != null ? RequestStatus.GetJasonSuccess : RequestStatus.FormatError;
                                 isBreak = data.ResponceJson != null ? true : false;
                             }
 
