@@ -76,6 +76,17 @@ public class DownloadTests : StandInWorld
     }
 
     [Fact]
+    public void AVideoStillDownloadingWhenAllCompleteRunsStillCallsBack()
+    {
+        DownloadFormat done = null;
+        var data = new GameObject("data").AddComponent<DataDownloadBase>();
+        data.DownloadVideo("promo", "https://api.service.example/files/video/promo.mp4", null, f => done = f);
+        data.OnAllDownloadComplete();
+        Assert.True(Player.RunUntil(() => done != null, 600));
+        Assert.Equal(DonwloadStatus.Success, done.Status);
+    }
+
+    [Fact]
     public void AListCallsItsCallbackOnceFinished()
     {
         DownloadErrorType? result = null;

@@ -150,6 +150,18 @@ public class LoopTests : StandInWorld
     }
 
     [Fact]
+    public void AHandlerMayUnregisterItselfDuringACall()
+    {
+        Action a = null, b = () => log.Add("b");
+        a = () => { log.Add("a"); CallBackTool.ins.UnregisterCallBack("k", a); };
+        CallBackTool.ins.RegisterCallBack("k", a);
+        CallBackTool.ins.RegisterCallBack("k", b);
+        CallBackTool.ins.DoCallBack("k");
+        CallBackTool.ins.DoCallBack("k");
+        Assert.Equal(new[] { "a", "b", "b" }, log);
+    }
+
+    [Fact]
     public void J30_FadeToolFadesOverItsDurationOnTheLoop()
     {
         FadeTool.FillColor(Color.red);

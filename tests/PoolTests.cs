@@ -95,6 +95,20 @@ public class PoolTests : NguiWorld
     }
 
     [Fact]
+    public void AnObjectTakenAgainAfterAHandRecycleIsNotRecycledByTheOldTimer()
+    {
+        var pool = Scripted<MultipleObjectsPoolBase>("Pools", null);
+        pool.SetTemplateDirectly("Coin", Template("Coin"));
+        var coin = pool.GetPoolGameObj("Coin");
+        pool.AutoRecycleObj("Coin", coin, 0.5f);
+        Seconds(0.2f);
+        pool.RecycleObj("Coin", coin);
+        Assert.Same(coin, pool.GetPoolGameObj("Coin"));
+        Seconds(0.5f);
+        Assert.Equal(new[] { coin }, pool.GetAllActiveObjs("Coin"));
+    }
+
+    [Fact]
     public void PoolWithoutTemplateLoadsItFromResourcesOrReportsIt()
     {
         Resources.StandInRegister("Pool/Star", Template("Star"));

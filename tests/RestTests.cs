@@ -97,6 +97,25 @@ public class RestTests : StandInWorld
         Assert.Equal(start.AddSeconds(3), handler.CurrentTime);
     }
 
+    class OneShot : IServerTime
+    {
+        public void OnTickTime(DateTime time) => ServerTimeHandler.ins.UnregisterListener(this);
+    }
+
+    [Fact]
+    public void AListenerThatUnregistersInItsTickDoesNotStopTheClock()
+    {
+        var start = new DateTime(2024, 5, 1, 12, 0, 0);
+        var handler = ServerTimeHandler.ins;
+        handler.CurrentTime = start;
+        var counter = new Listener();
+        handler.RegisterListener(new OneShot());
+        handler.RegisterListener(counter);
+        Player.RunFor(2.5f);
+        Assert.Equal(new[] { start.AddSeconds(1), start.AddSeconds(2), start.AddSeconds(3) }, counter.Ticks);
+        Assert.Equal(start.AddSeconds(3), handler.CurrentTime);
+    }
+
     [Fact]
     public void ActiveObjectOnOffTurnsTargetsOnAndOffAtAwakeOrAfterItsDelay()
     {
