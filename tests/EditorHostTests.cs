@@ -254,6 +254,25 @@ public class EditorObjectTests : HostWorld
     }
 
     [Fact]
+    public void CopyAndPasteWorkAfterAnAnsweredMessage()
+    {
+        Open();
+        // A scene renamed to a name in use is refused with a message, answered with OK.
+        const string Items = "EditorView/SceneWindow/Viewport/Panel/SceneItem(Clone)";
+        Run("click " + Items + "#2");
+        Run("click " + Items + "#2");
+        Run("type " + Items + "#2/Rename Scene_Main");
+        Run("click " + Items + "#2");
+        Assert.Contains("popup: [] 已有相同名稱場景 <確定>", Screen());
+        Run("popup 確定");
+        Run("click " + Items + "#1");
+        Run("pick EditorView/HidePanel/welcome_text");
+        Run("key LeftControl+C");
+        Run("key LeftControl+V");
+        Assert.Contains(Current.elements, e => e.object_id == "welcome_text(Clone)");
+    }
+
+    [Fact]
     public void J10_PasteWhileTypingInAFieldDoesNothing()
     {
         Open();

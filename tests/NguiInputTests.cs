@@ -220,6 +220,35 @@ public class NguiInputTests : NguiWorld
     }
 
     [Fact]
+    public void QuickShortDragFlipsAPageAndReportsIt()
+    {
+        var log = NewLog();
+        var geo = Scripted<NGUIGeometryTypeUI>("Pages", g =>
+        {
+            g.Edge = 4;
+            g.ScreenHeight = 1080;
+            g.ChangePageWhenDrag = true;
+            g.RotateDuration = 0;
+        });
+        geo.RegisterOnChangeIndexCallBack(log);
+        geo.Init();
+        log.Got.Clear();
+
+        // A fifth of a page, released at once, flips to the next page.
+        Input.mousePosition = new Vector3(1500, 500, 0);
+        Player.PressKey(KeyCode.Mouse0);
+        Player.Frame();
+        Input.mousePosition = new Vector3(1400, 500, 0);
+        Player.Frame();
+        Input.mousePosition = new Vector3(1400 - 384, 500, 0);
+        Player.Frame();
+        Player.ReleaseKey(KeyCode.Mouse0);
+        Player.Frame();
+        Assert.Equal(1, geo.CurIndex);
+        Assert.Equal(new[] { "drag start", "page 1 of 3", "rotated", "drag end" }, log.Got);
+    }
+
+    [Fact]
     public void ModelIsDraggedAfterALongPressAndTurnedByAMouseSwipe()
     {
         var model = Obj("Model");

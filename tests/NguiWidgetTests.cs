@@ -54,6 +54,41 @@ public class NguiWidgetTests : NguiWorld
     }
 
     [Fact]
+    public void MessageOpenedFromAnAnswerTakesItsOwnAnswer()
+    {
+        UIButton ok = null, cancel = null;
+        var results = new List<bool>();
+        var window = Scripted<MessageWindowBase>("MessageWindow", w =>
+        {
+            w.DisplayPanel = Obj("Display", w.transform);
+            w.Panel = w.DisplayPanel.AddComponent<UIPanel>();
+            w.Label_TextInfo = Widget<UILabel>("Info", w.DisplayPanel.transform);
+            w.Panel_OKOnly = Obj("OKOnly", w.DisplayPanel.transform);
+            w.Panel_YesNo = Obj("YesNo", w.DisplayPanel.transform);
+            w.Panel_OKCancel = Obj("OKCancel", w.DisplayPanel.transform);
+            ok = Button("Btn_OK", w, w.Panel_OKCancel.transform);
+            cancel = Button("Btn_Cancel", w, w.Panel_OKCancel.transform);
+            w.Label_ConfirmText = new UILabel[0];
+            w.Label_CancelText = new UILabel[0];
+        });
+        // The answer to the first message asks a second question in the same window.
+        window.ShowMsg(MsgShowType.FadeToFade, MsgBtnType.OKCancel, "", "Upload now?", "OK", "Later", r =>
+        {
+            results.Add(r);
+            window.ShowMsg(MsgShowType.FadeToFade, MsgBtnType.OKCancel, "", "Again?", "OK", "No", results.Add);
+        });
+        Seconds(0.15f);
+
+        UICamera.StandInClick(ok.gameObject);
+        Seconds(0.3f);
+        Assert.True(window.IsEnable);
+        Assert.Equal("Again?", window.Label_TextInfo.text);
+        UICamera.StandInClick(cancel.gameObject);
+        Seconds(0.3f);
+        Assert.Equal(new[] { true, false }, results);
+    }
+
+    [Fact]
     public void LoadingShowsProgressOnItsLabelsBarsAndSprites()
     {
         UILabel percent = null;

@@ -134,6 +134,21 @@ public class VideoTests : NguiWorld
     }
 
     [Fact]
+    public void ALocalVideoLoadedAfterAStreamingAssetIsOpenedAsAFile()
+    {
+        File.Copy(Promo, Application.streamingAssetsPath + "/promo.mp4");
+        Scene(Application.streamingAssetsPath + "/promo.mp4");
+        Assert.True(Player.RunUntil(() => ctrl.PlayerStatus == VideoPlaybackCtrller.VideoStatus.Playing, 10));
+        Assert.Equal("promo.mp4", ctrl.VideoPlayer.m_strFileName);
+
+        // The next video is a plain local file, loaded without clearing the player first.
+        ctrl.VideoPath = Promo;
+        UICamera.StandInClick(Plane("LoadBtn").gameObject);
+        Assert.True(Player.RunUntil(() => ctrl.PlayerStatus == VideoPlaybackCtrller.VideoStatus.Playing, 10));
+        Assert.Equal("file://" + Promo.Replace("\\", "/"), ctrl.VideoPlayer.m_strFileName);
+    }
+
+    [Fact]
     public void J28_MissingFileShowsTheErrorState()
     {
         Scene(Path.Combine(DataRoot, "missing.mp4"));
