@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using M1M3_ToM4;
 using UnityEngine;
@@ -40,6 +41,22 @@ public class ConversionTests : StandInWorld
         Assert.Equal(m4.scenes.Skip(1).Select(s => s.scene_id), Commands(main, M4CmdType.change_scene));
         Assert.Contains("https://api.service.example/files/images/btn_mail.png", m4.GetCorData(main.scene_id).image_urls);
         Assert.Equal(M4FrameType.tryout, m4.scenes[2].frame.type);
+    }
+
+    [Fact]
+    public void AnAddressButtonsMapCoordinatesKeepTheirDotsOnACommaDecimalCulture()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            var m4 = new ModuleToM4Format().ChangeToM4Format(Fetch("01"));
+            Assert.Equal(new[] { "121.5606,25.0438,Songshan Cultural Park" }, m4.scenes.SelectMany(s => Commands(s, M4CmdType.open_map)));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]

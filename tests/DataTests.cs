@@ -89,6 +89,22 @@ public class DataTests : StandInWorld
     }
 
     [Fact]
+    public void ObjectJsonEscapesQuotesAndBackslashesAndEndsAListWithoutAComma()
+    {
+        var a = new Sample
+        {
+            name = "say \"hi\" C:\\x", tags = new[] { "\"q\"", "a\\b" },
+            children = new List<Child> { new Child { id = "d" }, new Child { id = "e" } },
+        };
+        string json = ClassJsonParser.ConvertClassToJson(a);
+        System.Text.Json.JsonDocument.Parse(json).Dispose();
+        var b = new Sample();
+        Assert.True(ClassJsonParser.ParseText(json, ref b));
+        Assert.Equal(a.name, b.name);
+        Assert.Equal(a.tags, b.tags);
+    }
+
+    [Fact]
     public void XmlAndFileRules()
     {
         string[,] table = { { "ID", "Name" }, { "", "skip" }, { "3", "Pear" } };
@@ -112,6 +128,15 @@ public class DataTests : StandInWorld
         Assert.True(Directory.Exists(Application.persistentDataPath + "/Assets/a"));
         Assert.False(Directory.Exists(Application.persistentDataPath + "/Assets/a/b"));
         Assert.True(File.Exists(Application.persistentDataPath + "/Assets/loose"));
+    }
+
+    [Fact]
+    public void XmlCellAndKeyTextWithAmpersandsAndAngleBracketsReadsBack()
+    {
+        string[,] table = { { "ID", "Name" }, { "A&B", "x<y & z" } };
+        var rows = XMLHandler.method_GetXMLDictionary<Col>(new TextAsset(XMLHandler.method_GetXMLFormDocument<Col>(table, "ID")), "ID");
+        Assert.Equal(new[] { "A&B" }, rows.Keys);
+        Assert.Equal("x<y & z", rows["A&B"]["Name"]);
     }
 
     [Fact]

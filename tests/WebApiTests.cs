@@ -40,6 +40,18 @@ public class WebApiTests : StandInWorld
     }
 
     [Fact]
+    public void AGetWhoseReplyIsNotAJsonObjectEndsAsFormatError()
+    {
+        var api = new GameObject("api").AddComponent<CallJsonAPIExample>();
+        var call = new JsonAPIFormat { Url = ApiServerRunner.Root };
+        bool done = false;
+        api.StartCoroutine(api.CallAPI(call, () => done = true));
+        Assert.True(Player.RunUntil(() => done, 600));
+        Assert.Equal(RequestStatus.FormatError, call.Status);
+        Assert.Null(call.ResponceJson);
+    }
+
+    [Fact]
     public void LoginWithTheRightPasswordSucceeds()
     {
         Assert.True(Call<Login>(cb => ServerConnector.ins.Login("demo@example.com", "demo1234", cb)).Get_IsSuccess);
