@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// J22: music and sound on the pooled players.
+/// Music and sound on the pooled players.
 public class AudioTests : NguiWorld
 {
     readonly AudioClip song = AudioClip.Create("song", 44100 * 4, 1, 44100, false);
@@ -19,7 +19,7 @@ public class AudioTests : NguiWorld
     }
 
     [Fact]
-    public void J22_MusicPlaysPausesResumesFadesAndSoundsEndOnTheirOwn()
+    public void MusicPlaysPausesResumesFadesAndSoundsEndOnTheirOwn()
     {
         string key = "";
         var bgm = BGMPlayer.Play(song, ref key);

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// J29: the server's M1/M3 content of a track converted to M4 scenes, elements, events and cor-data URLs.
+/// The server's M1/M3 content of a track converted to M4 scenes, elements, events and cor-data URLs.
 public class ConversionTests : StandInWorld
 {
     public ConversionTests()

@@ -5,7 +5,7 @@ using MiniJSON;
 using UnityEngine;
 using Xunit;
 
-/// J15: JSON, XML and text files; J16: local saves.
+/// JSON, XML and text files; local saves.
 public class DataTests : StandInWorld
 {
     public enum Mode { A, B }
@@ -32,7 +32,7 @@ public class DataTests : StandInWorld
     public enum Col { Name, Price }
 
     [Fact]
-    public void J15_ObjectToJsonAndBack_TableToXmlAndBack_FilesSaveAndLoad()
+    public void ObjectToJsonAndBack_TableToXmlAndBack_FilesSaveAndLoad()
     {
         var a = new Sample
         {
@@ -140,7 +140,7 @@ public class DataTests : StandInWorld
     }
 
     [Fact]
-    public void J16_SavedObjectLoadsBackAfterRestartWithTimeDifferences()
+    public void SavedObjectLoadsBackAfterRestartWithTimeDifferences()
     {
         ClientData.Save("player", new Save { name = "Ya", score = 9999, marks = new List<int> { 1, 3 } }, "2020-01-01 08:00:00");
         PlayerPrefs.StandInReset();
@@ -156,7 +156,7 @@ public class DataTests : StandInWorld
     }
 
     [Fact]
-    public void J16_FirstSaveToPathOnAFreshDataFolderLoadsBack()
+    public void FirstSaveToPathOnAFreshDataFolderLoadsBack()
     {
         Assert.True(ClientData.SaveToPath("first", new Save { name = "Ya", score = 9999 }));
         Assert.Equal(9999, ClientData.LoadFromPath<Save>("first").score);

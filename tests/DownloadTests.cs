@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// J20: downloads from the API server stand-in and file://, stored, versioned and reported.
+/// Downloads from the API server stand-in and file://, stored, versioned and reported.
 public class DownloadTests : StandInWorld
 {
     class Caller : IDownloadComplete, IDownloadProgress

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// J8, J9 and J13 through the editor's start (host/): the global value and recognition image dialogs, save, load, close.
+// Through the editor's start (host/): the global value and recognition image dialogs, save, load, close.
 public class EditorDialogTests : HostWorld
 {
     const string Values = "PopupWindow/GlobalValueDialog(Clone)/Content/GlobalValueEditor(Clone)";
@@ -17,7 +17,7 @@ public class EditorDialogTests : HostWorld
     static M4Data_Extension M4 => DataManager.ins.EditM4;
 
     [Fact]
-    public void J8_GlobalValuesAreAddedTypedRenamedAndDeleted()
+    public void GlobalValuesAreAddedTypedRenamedAndDeleted()
     {
         Open();
         Run("click EditorView/Toolbar/GlobalValueButton");
@@ -37,7 +37,7 @@ public class EditorDialogTests : HostWorld
     }
 
     [Fact]
-    public void J8_ARenameToANameInUseOrToNothingIsRefused()
+    public void ARenameToANameInUseOrToNothingIsRefused()
     {
         Open();
         Run("click EditorView/Toolbar/GlobalValueButton");
@@ -50,7 +50,7 @@ public class EditorDialogTests : HostWorld
     }
 
     [Fact]
-    public void J9_RecognitionImagesAreAddedEditedRenamedAndDeleted()
+    public void RecognitionImagesAreAddedEditedRenamedAndDeleted()
     {
         Open();
         Run("click EditorView/Toolbar/NaviDataButton");
@@ -72,7 +72,7 @@ public class EditorDialogTests : HostWorld
     }
 
     [Fact]
-    public void J9_AnImageAddedAndDeletedInOneDialogIsGone()
+    public void AnImageAddedAndDeletedInOneDialogIsGone()
     {
         Open();
         Run("click EditorView/Toolbar/NaviDataButton");
@@ -83,7 +83,7 @@ public class EditorDialogTests : HostWorld
     }
 
     [Fact]
-    public void J9_AnImageWithoutKeypointsIsDownloadedAndRefused()
+    public void AnImageWithoutKeypointsIsDownloadedAndRefused()
     {
         Open();
         Run("click EditorView/Toolbar/NaviDataButton");
@@ -96,7 +96,7 @@ public class EditorDialogTests : HostWorld
     }
 
     [Fact]
-    public void J9_AMissingImageOrANameInUseIsRefused()
+    public void AMissingImageOrANameInUseIsRefused()
     {
         Open();
         Run("click EditorView/Toolbar/NaviDataButton");
@@ -111,7 +111,7 @@ public class EditorDialogTests : HostWorld
     }
 
     [Fact]
-    public void J13_SaveWritesTheFileTheServerKeepsItAndCloseReturnsToTheChooser()
+    public void SaveWritesTheFileTheServerKeepsItAndCloseReturnsToTheChooser()
     {
         Open();
         AddImage();
@@ -133,7 +133,7 @@ public class EditorDialogTests : HostWorld
     }
 
     [Fact]
-    public void J13_TheSizeReportListsTheResources()
+    public void TheSizeReportListsTheResources()
     {
         Open();
         Run("click EditorView/Toolbar/FileSizeButton");
@@ -144,7 +144,7 @@ public class EditorDialogTests : HostWorld
     }
 
     [Fact]
-    public void J13_TheSizeReportOfAnInteractionWithNothingInUseShowsNoSize()
+    public void TheSizeReportOfAnInteractionWithNothingInUseShowsNoSize()
     {
         Open(1, 2);
         Run("click EditorView/Toolbar/FileSizeButton");
@@ -152,7 +152,7 @@ public class EditorDialogTests : HostWorld
     }
 
     [Fact]
-    public void J13_LoadReopensASavedFile()
+    public void LoadReopensASavedFile()
     {
         Open();
         Run("click EditorView/Toolbar/SaveButton");
@@ -168,7 +168,7 @@ public class EditorDialogTests : HostWorld
     }
 
     [Fact]
-    public void J13_LoadingAMissingFileSaysSo()
+    public void LoadingAMissingFileSaysSo()
     {
         Open();
         Run("click EditorView/Toolbar/LoadButton");
@@ -178,7 +178,7 @@ public class EditorDialogTests : HostWorld
     }
 
     [Fact]
-    public void J13_TheAutosaveWritesAFileEveryThreeMinutes()
+    public void TheAutosaveWritesAFileEveryThreeMinutes()
     {
         Open();
         var folder = Path.Combine(DataRoot, "SaveFiles");

@@ -4,11 +4,11 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// J1-J13 through the editor's start (host/) and its typed commands, against the server stand-in.
+// The editor's jobs through its start (host/) and its typed commands, against the server stand-in.
 public class EditorHostTests : HostWorld
 {
     [Fact]
-    public void J1_LogInOpensTheChooserWithTheAccountsActivities()
+    public void LogInOpensTheChooserWithTheAccountsActivities()
     {
         LogIn();
         var screen = Screen("SelectInteractionWindow");
@@ -17,7 +17,7 @@ public class EditorHostTests : HostWorld
     }
 
     [Fact]
-    public void J1_WrongPasswordShowsTheServersAnswer()
+    public void WrongPasswordShowsTheServersAnswer()
     {
         LogIn(password: "nope");
         Assert.Contains("popup: [] 密碼錯誤 <確定>", Screen());
@@ -26,14 +26,14 @@ public class EditorHostTests : HostWorld
     }
 
     [Fact]
-    public void J1_AnEmptyFieldIsRefusedWithoutAsking()
+    public void AnEmptyFieldIsRefusedWithoutAsking()
     {
         LogIn(password: "");
         Assert.Contains("popup: [登入失敗] 帳號密碼錯誤 <確認>", Screen());
     }
 
     [Fact]
-    public void J1_RememberMeFillsTheFieldsAtTheNextStart()
+    public void RememberMeFillsTheFieldsAtTheNextStart()
     {
         Run("toggle LoginWindow/RememberMe");
         LogIn();
@@ -46,7 +46,7 @@ public class EditorHostTests : HostWorld
     }
 
     [Fact]
-    public void J2_OpeningAnInteractionShowsItsScenesAndObjects()
+    public void OpeningAnInteractionShowsItsScenesAndObjects()
     {
         Open();
         var screen = Screen("EditorView");
@@ -64,7 +64,7 @@ public class EditorSceneListTests : HostWorld
     static string[] SceneIds() => DataManager.ins.EditM4?.scenes?.Select(s => s.scene_id).ToArray() ?? new string[0];
 
     [Fact]
-    public void J3_ClosedInteractionIsListedAndReopensOnDoubleClick()
+    public void ClosedInteractionIsListedAndReopensOnDoubleClick()
     {
         Open();
         Run("click " + Items + "#2");
@@ -82,7 +82,7 @@ public class EditorSceneListTests : HostWorld
     }
 
     [Fact]
-    public void J3_ReopeningFromTheRecentListLeavesTheChoosersEntries()
+    public void ReopeningFromTheRecentListLeavesTheChoosersEntries()
     {
         Open();
         Run("click EditorView/Toolbar/CloseButton");
@@ -101,7 +101,7 @@ public class EditorSceneListTests : HostWorld
     }
 
     [Fact]
-    public void J3_AfterACloseTheChooserStartsOverAndAsksForAChoice()
+    public void AfterACloseTheChooserStartsOverAndAsksForAChoice()
     {
         Open();
         Run("click EditorView/Toolbar/CloseButton");
@@ -111,7 +111,7 @@ public class EditorSceneListTests : HostWorld
     }
 
     [Fact]
-    public void J3_AnInteractionOpenedWithNoScenesGetsAThumbnail()
+    public void AnInteractionOpenedWithNoScenesGetsAThumbnail()
     {
         Open(1, 2);
         Run("click EditorView/Toolbar/CloseButton");
@@ -120,7 +120,7 @@ public class EditorSceneListTests : HostWorld
     }
 
     [Fact]
-    public void J4_ScenesAreAddedDuplicatedReorderedRenamedAndDeleted()
+    public void ScenesAreAddedDuplicatedReorderedRenamedAndDeleted()
     {
         Open();
         Run("click EditorView/SceneWindow/AddButton");
@@ -148,7 +148,7 @@ public class EditorSceneListTests : HostWorld
     }
 
     [Fact]
-    public void J4_RenameToANameInUseIsRefused()
+    public void RenameToANameInUseIsRefused()
     {
         Open();
         Run("click " + Items + "#2");
@@ -165,7 +165,7 @@ public class EditorObjectTests : HostWorld
     static M4SceneData Current => DataManager.ins.CurrentScene;
 
     [Fact]
-    public void J5_AProjectItemDroppedOnTheSceneBecomesAnObjectWithItsRecord()
+    public void AProjectItemDroppedOnTheSceneBecomesAnObjectWithItsRecord()
     {
         Open();
         Run("click EditorView/ProjectTree/元件");
@@ -179,7 +179,7 @@ public class EditorObjectTests : HostWorld
     }
 
     [Fact]
-    public void J5_AnItemDroppedOutsideTheSceneViewIsNotPlaced()
+    public void AnItemDroppedOutsideTheSceneViewIsNotPlaced()
     {
         Open();
         Run("click EditorView/ProjectTree/元件");
@@ -189,7 +189,7 @@ public class EditorObjectTests : HostWorld
     }
 
     [Fact]
-    public void J5_ConvertedFramesAndModulesArePlacedWithTheirCorData()
+    public void ConvertedFramesAndModulesArePlacedWithTheirCorData()
     {
         Open();
         Run("click EditorView/ProjectTree/拍照框");
@@ -204,7 +204,7 @@ public class EditorObjectTests : HostWorld
     }
 
     [Fact]
-    public void J5_ConvertedItemsOfTwoTracksKeepTheirOwnImages()
+    public void ConvertedItemsOfTwoTracksKeepTheirOwnImages()
     {
         Open();
         Run("click EditorView/ProjectTree/拍照框");
@@ -218,7 +218,7 @@ public class EditorObjectTests : HostWorld
     }
 
     [Fact]
-    public void J5_AConvertedModelDroppedTwiceIsPlacedTwice()
+    public void AConvertedModelDroppedTwiceIsPlacedTwice()
     {
         Open(1, 2);
         Run("click EditorView/ProjectTree/3D模組");
@@ -228,7 +228,7 @@ public class EditorObjectTests : HostWorld
     }
 
     [Fact]
-    public void J7_RenamingAnObjectInTheHierarchyRenamesItsRecordAndRefusesANameInUse()
+    public void RenamingAnObjectInTheHierarchyRenamesItsRecordAndRefusesANameInUse()
     {
         Open();
         Current.elements.First(e => e.object_id == "welcome_text").transform_settings.parent_object = "next_btn";
@@ -241,7 +241,7 @@ public class EditorObjectTests : HostWorld
     }
 
     [Fact]
-    public void J10_CopyAndPasteGivesTheSelectedObjectANewIdInTheCurrentScene()
+    public void CopyAndPasteGivesTheSelectedObjectANewIdInTheCurrentScene()
     {
         Open();
         Run("pick EditorView/HidePanel/welcome_text");
@@ -273,7 +273,7 @@ public class EditorObjectTests : HostWorld
     }
 
     [Fact]
-    public void J10_PasteWhileTypingInAFieldDoesNothing()
+    public void PasteWhileTypingInAFieldDoesNothing()
     {
         Open();
         Run("pick EditorView/HidePanel/welcome_text");
@@ -288,7 +288,7 @@ public class EditorObjectTests : HostWorld
 public class EditorViewTests : HostWorld
 {
     [Fact]
-    public void J11_The360ViewTurnsItsCameraWithADragAndTheLostTargetViewIsFlat()
+    public void The360ViewTurnsItsCameraWithADragAndTheLostTargetViewIsFlat()
     {
         Open();
         Run("select EditorView/SwitchEditorView/ViewDropdown 2");
@@ -303,7 +303,7 @@ public class EditorViewTests : HostWorld
     }
 
     [Fact]
-    public void J12_TheRatioFitsTheGameCameraAndAnotherEngineConvertsSlamModules()
+    public void TheRatioFitsTheGameCameraAndAnotherEngineConvertsSlamModules()
     {
         Open();
         Run("select EditorView/RatioDropdown 1");

@@ -7,7 +7,7 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 
-// J6 (inspect and edit an object) and J7 (events, conditions, commands) through the host's scene and typed commands.
+// Inspecting and editing an object, and its events, conditions and commands, through the host's scene and typed commands.
 public class EditorWindowTests : HostWorld
 {
     public EditorWindowTests()
@@ -24,7 +24,7 @@ public class EditorWindowTests : HostWorld
     static M4ElementData Element(string id) => DataManager.ins.CurrentScene.elements.First(e => e.object_id == id);
 
     [Fact]
-    public void J6_SelectingAnElementBuildsTheInspectorAndEditsRedrawItsPreview()
+    public void SelectingAnElementBuildsTheInspectorAndEditsRedrawItsPreview()
     {
         Open();
         Run("pick " + Scene + "welcome_text/M4ElementTemplate(Clone)/Text");
@@ -55,7 +55,7 @@ public class EditorWindowTests : HostWorld
     }
 
     [Fact]
-    public void J6_RedoAfterUndoGivesTheEditBack()
+    public void RedoAfterUndoGivesTheEditBack()
     {
         Open();
         Run("pick " + Scene + "welcome_text/M4ElementTemplate(Clone)/Text");
@@ -76,7 +76,7 @@ public class EditorWindowTests : HostWorld
     static System.Collections.Generic.List<M4EventData> EventsOf(string id) => Element(id).events;
 
     [Fact]
-    public void J7_ConditionsAndCommandsAreSetAndAnEventRenameFollowsEverywhere()
+    public void ConditionsAndCommandsAreSetAndAnEventRenameFollowsEverywhere()
     {
         Open();
         Run("pick " + Scene + "next_btn");
@@ -115,7 +115,7 @@ public class EditorWindowTests : HostWorld
     }
 
     [Fact]
-    public void J7_AnUndoneSubConditionEditIsShownAndEditedAgain()
+    public void AnUndoneSubConditionEditIsShownAndEditedAgain()
     {
         Open();
         Run("pick " + Scene + "next_btn");
@@ -137,7 +137,7 @@ public class EditorWindowTests : HostWorld
     }
 
     [Fact]
-    public void J7_AChanceRowOfAProbabilityCommandIsAddedAndDeleted()
+    public void AChanceRowOfAProbabilityCommandIsAddedAndDeleted()
     {
         Open();
         Run("pick " + Scene + "next_btn");
@@ -155,7 +155,7 @@ public class EditorWindowTests : HostWorld
     }
 
     [Fact]
-    public void J7_CommandsAreReorderedDeletedAndUndone()
+    public void CommandsAreReorderedDeletedAndUndone()
     {
         Open();
         Run("pick " + Scene + "next_btn");
@@ -181,7 +181,7 @@ public class EditorWindowTests : HostWorld
     }
 
     [Fact]
-    public void J7_ACollapsedCommandStillTakesATypedValueWhenOpenedAgain()
+    public void ACollapsedCommandStillTakesATypedValueWhenOpenedAgain()
     {
         Open();
         Run("pick " + Scene + "next_btn");

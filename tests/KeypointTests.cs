@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// J30 (keypoints) and the check J9 rests on. The compute shader is the engine stand-in's: a dispatch
+// Keypoints, and the check that recognition images rest on. The compute shader is the engine stand-in's: a dispatch
 // leaves the buffers empty, so no level finds a keypoint; the native plugin is its stand-in in stubs/NativeCVWrapper.
 public class KeypointTests : StandInWorld
 {

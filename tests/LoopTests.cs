@@ -6,13 +6,13 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// J18 coroutines and value tweens, J19 callback bus and notifications, J30 FadeTool and CurveUtil.
+/// Coroutines and value tweens, the callback bus and notifications, FadeTool and CurveUtil.
 public class LoopTests : StandInWorld
 {
     readonly List<string> log = new List<string>();
 
     [Fact]
-    public void J18_CallbacksFireAtLoopTimeAndStoppedKeyFiresNothing()
+    public void CallbacksFireAtLoopTimeAndStoppedKeyFiresNothing()
     {
         float lerped = -1;
         ExeMethod.DelayAction(1f, () => log.Add("delay@" + Tenths()));
@@ -93,7 +93,7 @@ public class LoopTests : StandInWorld
     }
 
     [Fact]
-    public void J19_RegisteredListenersGetTheDataUnregisteredDoNot()
+    public void RegisteredListenersGetTheDataUnregisteredDoNot()
     {
         var ints = new List<int>();
         Action<int> keep = ints.Add, drop = i => ints.Add(-i);
@@ -162,7 +162,7 @@ public class LoopTests : StandInWorld
     }
 
     [Fact]
-    public void J30_FadeToolFadesOverItsDurationOnTheLoop()
+    public void FadeToolFadesOverItsDurationOnTheLoop()
     {
         FadeTool.FillColor(Color.red);
         Assert.True(FadeTool.IsFilled);
@@ -181,7 +181,7 @@ public class LoopTests : StandInWorld
     }
 
     [Fact]
-    public void J30_CurveUtilGivesLinearAndSteppedKeys()
+    public void CurveUtilGivesLinearAndSteppedKeys()
     {
         var curve = new AnimationCurve(KeyframeUtil.GetNew(0, 0, TangentMode.Linear), KeyframeUtil.GetNew(1, 2, TangentMode.Linear),
             KeyframeUtil.GetNew(2, 0, TangentMode.Linear, TangentMode.Stepped), KeyframeUtil.GetNew(3, 5, TangentMode.Smooth));

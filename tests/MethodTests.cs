@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// J14: text arithmetic and the value, date, format and collection helpers of Method.
+/// Text arithmetic and the value, date, format and collection helpers of Method.
 public class MethodTests : StandInWorld
 {
     [Fact]
-    public void J14_TextArithmeticKeepsPrecedenceParenthesesAndMinus()
+    public void TextArithmeticKeepsPrecedenceParenthesesAndMinus()
     {
         Assert.Equal(14 - 6 / 2.0 * (1 + 1), Method.CalcMathResultFromString("14-6/2*(1+1)"));
     }

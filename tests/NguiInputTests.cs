@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// J26: clicks, presses and drags reach their targets; groups stay exclusive; pages and states change.
+/// Clicks, presses and drags reach their targets; groups stay exclusive; pages and states change.
 public class NguiInputTests : NguiWorld
 {
     class Log : MonoBehaviour, IGeometryTypeUI
@@ -40,7 +40,7 @@ public class NguiInputTests : NguiWorld
     });
 
     [Fact]
-    public void J26_ToggleGroupStaysExclusiveAndSelectButtonsFollowTheirMode()
+    public void ToggleGroupStaysExclusiveAndSelectButtonsFollowTheirMode()
     {
         var log = NewLog();
         var b1 = Toggle("Btn_01", log);

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// J27: markup and JSON to NGUI layout.
+/// Markup and JSON to NGUI layout.
 public class NguiLayoutTests : NguiWorld
 {
     class Receiver : MonoBehaviour
@@ -33,7 +33,7 @@ public class NguiLayoutTests : NguiWorld
     });
 
     [Fact]
-    public void J27_MarkupBecomesWidgetsLaidOutDownThePage()
+    public void MarkupBecomesWidgetsLaidOutDownThePage()
     {
         var doc = Obj("Doc");
         var reader = Reader(doc.transform);

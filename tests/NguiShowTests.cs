@@ -3,11 +3,11 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// J24: NGUI show/hide and tweens.
+/// NGUI show/hide and tweens.
 public class NguiShowTests : NguiWorld
 {
     [Fact]
-    public void J24_ShowCtrllerFadesAndMovesInThenFadesACopyOut()
+    public void ShowCtrllerFadesAndMovesInThenFadesACopyOut()
     {
         var done = new List<bool>();
         var ctrl = Scripted<NGUIUISetActiveShowCtrller>("Window", c =>

@@ -3,11 +3,11 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// J25: NGUI widgets show what they are given and answer their buttons.
+/// NGUI widgets show what they are given and answer their buttons.
 public class NguiWidgetTests : NguiWorld
 {
     [Fact]
-    public void J25_MessageWindowShowsItsTextAndAnswersOk()
+    public void MessageWindowShowsItsTextAndAnswersOk()
     {
         UIButton ok = null, cancel = null;
         var results = new List<bool>();

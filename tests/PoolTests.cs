@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// J23: object pools.
+/// Object pools.
 public class PoolTests : NguiWorld
 {
     class Element : PoolElementBase
@@ -29,7 +29,7 @@ public class PoolTests : NguiWorld
     }
 
     [Fact]
-    public void J23_ObjectsAreHandedOutRecycledReusedAndCleared()
+    public void ObjectsAreHandedOutRecycledReusedAndCleared()
     {
         var shown = Obj("Shown");
         var pool = Scripted<ClickPool>("Pool", p =>

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// J17: reflection helpers, enum-named method calls and deep copies.
+/// Reflection helpers, enum-named method calls and deep copies.
 public class ReflectionTests : StandInWorld
 {
     public enum Mode { A, B }
@@ -31,7 +31,7 @@ public class ReflectionTests : StandInWorld
     public override void Dispose() { Application.logMessageReceived -= Log; base.Dispose(); }
 
     [Fact]
-    public void J17_FieldsFromText_EnumNamedMethodsOnKey_DeepCopiesIndependent()
+    public void FieldsFromText_EnumNamedMethodsOnKey_DeepCopiesIndependent()
     {
         var t = new Target();
         foreach (var (field, text) in new[] { ("count", "5"), ("ratio", "0.5"), ("on", "true"), ("mode", "B"), ("pos", "1,2,3"), ("tint", "0,1,0"), ("name", "n") })

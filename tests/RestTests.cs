@@ -11,7 +11,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// J30: UniWebSocket against a loopback echo server, ServerTimeHandler's ticks, ActiveObjectOnOff.
+/// UniWebSocket against a loopback echo server, ServerTimeHandler's ticks, ActiveObjectOnOff.
 public class RestTests : StandInWorld
 {
     static int FreePort()

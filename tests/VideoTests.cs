@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// J28: a local video loads, plays, pauses, seeks and ends on the loop; labels and bars follow; a missing file shows
+/// A local video loads, plays, pauses, seeks and ends on the loop; labels and bars follow; a missing file shows
 /// the error state.
 public class VideoTests : NguiWorld
 {
@@ -99,7 +99,7 @@ public class VideoTests : NguiWorld
     }
 
     [Fact]
-    public void J28_LocalVideoPlaysPausesSeeksAndEnds()
+    public void LocalVideoPlaysPausesSeeksAndEnds()
     {
         Scene(Promo);
         var play = Plane("PlayBtn");
@@ -149,7 +149,7 @@ public class VideoTests : NguiWorld
     }
 
     [Fact]
-    public void J28_MissingFileShowsTheErrorState()
+    public void MissingFileShowsTheErrorState()
     {
         Scene(Path.Combine(DataRoot, "missing.mp4"));
         Player.Frames(3);
@@ -159,7 +159,7 @@ public class VideoTests : NguiWorld
     }
 
     [Fact]
-    public void J28_AHeldBarIsNotMovedByPlaybackAndItsThumbDragSeeks()
+    public void AHeldBarIsNotMovedByPlaybackAndItsThumbDragSeeks()
     {
         Scene(Promo);
         Player.RunFor(1.05f);
@@ -176,7 +176,7 @@ public class VideoTests : NguiWorld
     }
 
     [Fact]
-    public void J28_WithoutAutoPlayTheFirstFrameShowsPausedAndAnEndedVideoPlaysAgainFromTheStart()
+    public void WithoutAutoPlayTheFirstFrameShowsPausedAndAnEndedVideoPlaysAgainFromTheStart()
     {
         Scene(Promo, autoPlay: false);
         Player.Frames(6);
@@ -194,7 +194,7 @@ public class VideoTests : NguiWorld
     }
 
     [Fact]
-    public void J28_ControlBarHidesAfterItsDurationOnlyWhilePlaying()
+    public void ControlBarHidesAfterItsDurationOnlyWhilePlaying()
     {
         var panel = Obj("Panel");
         var barCtrl = Scripted<VideoBarCtrller>("Bar", b =>

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-/// J21: JSON web API calls, and each ServerConnector call against the API server stand-in.
+/// JSON web API calls, and each ServerConnector call against the API server stand-in.
 public class WebApiTests : StandInWorld
 {
     const string Track3D = "5b3e0c1a9d2f4e6b8a7c1d0e2f3a4b06";
