@@ -6,11 +6,9 @@ using Xunit;
 /// NGUI widgets show what they are given and answer their buttons.
 public class NguiWidgetTests : NguiWorld
 {
-    [Fact]
-    public void MessageWindowShowsItsTextAndAnswersOk()
+    MessageWindowBase MessageWindow(out UIButton ok, out UIButton cancel)
     {
-        UIButton ok = null, cancel = null;
-        var results = new List<bool>();
+        UIButton okButton = null, cancelButton = null;
         var window = Scripted<MessageWindowBase>("MessageWindow", w =>
         {
             w.DisplayPanel = Obj("Display", w.transform);
@@ -21,11 +19,21 @@ public class NguiWidgetTests : NguiWorld
             w.Panel_OKOnly = Obj("OKOnly", w.DisplayPanel.transform);
             w.Panel_YesNo = Obj("YesNo", w.DisplayPanel.transform);
             w.Panel_OKCancel = Obj("OKCancel", w.DisplayPanel.transform);
-            ok = Button("Btn_OK", w, w.Panel_OKCancel.transform);
-            cancel = Button("Btn_Cancel", w, w.Panel_OKCancel.transform);
-            w.Label_ConfirmText = new[] { ok.gameObject.AddComponent<UILabel>() };
-            w.Label_CancelText = new[] { cancel.gameObject.AddComponent<UILabel>() };
+            okButton = Button("Btn_OK", w, w.Panel_OKCancel.transform);
+            cancelButton = Button("Btn_Cancel", w, w.Panel_OKCancel.transform);
+            w.Label_ConfirmText = new[] { okButton.gameObject.AddComponent<UILabel>() };
+            w.Label_CancelText = new[] { cancelButton.gameObject.AddComponent<UILabel>() };
         });
+        ok = okButton;
+        cancel = cancelButton;
+        return window;
+    }
+
+    [Fact]
+    public void MessageWindowShowsItsTextAndAnswersOk()
+    {
+        var results = new List<bool>();
+        var window = MessageWindow(out var ok, out var cancel);
         Assert.False(window.IsEnable);
 
         window.ShowMsg(MsgShowType.FadeToFade, MsgBtnType.OKCancel, "Notice", "Saved.\nUpload now?", "Upload", "Later", results.Add);
@@ -56,21 +64,8 @@ public class NguiWidgetTests : NguiWorld
     [Fact]
     public void MessageOpenedFromAnAnswerTakesItsOwnAnswer()
     {
-        UIButton ok = null, cancel = null;
         var results = new List<bool>();
-        var window = Scripted<MessageWindowBase>("MessageWindow", w =>
-        {
-            w.DisplayPanel = Obj("Display", w.transform);
-            w.Panel = w.DisplayPanel.AddComponent<UIPanel>();
-            w.Label_TextInfo = Widget<UILabel>("Info", w.DisplayPanel.transform);
-            w.Panel_OKOnly = Obj("OKOnly", w.DisplayPanel.transform);
-            w.Panel_YesNo = Obj("YesNo", w.DisplayPanel.transform);
-            w.Panel_OKCancel = Obj("OKCancel", w.DisplayPanel.transform);
-            ok = Button("Btn_OK", w, w.Panel_OKCancel.transform);
-            cancel = Button("Btn_Cancel", w, w.Panel_OKCancel.transform);
-            w.Label_ConfirmText = new UILabel[0];
-            w.Label_CancelText = new UILabel[0];
-        });
+        var window = MessageWindow(out var ok, out var cancel);
         // The answer to the first message asks a second question in the same window.
         window.ShowMsg(MsgShowType.FadeToFade, MsgBtnType.OKCancel, "", "Upload now?", "OK", "Later", r =>
         {
