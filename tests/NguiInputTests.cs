@@ -204,19 +204,25 @@ public class NguiInputTests : NguiWorld
         Assert.Equal(180f, geo.GenerateCenter.localEulerAngles.y, 2);
 
         log.Got.Clear();
-        Input.mousePosition = new Vector3(1500, 500, 0);
-        Player.PressKey(KeyCode.Mouse0);
-        Player.Frame();
-        Input.mousePosition = new Vector3(1400, 500, 0);
-        Player.Frame();
-        Input.mousePosition = new Vector3(1400 - 1152, 500, 0);
-        Player.Frame();
+        PressAndDragTo(1400 - 1152);
         Assert.Equal(2.6f, geo.CurFloatIndex, 3);
         Player.ReleaseKey(KeyCode.Mouse0);
         Player.Frame();
         Seconds(0.35f);
         Assert.Equal(new[] { "drag start", "page 3 of 3", "drag end", "rotated" }, log.Got);
         Assert.Equal(270f, geo.GenerateCenter.localEulerAngles.y, 2);
+    }
+
+    // A mouse press at x 1500 that moves to 1400, then to x, a frame each.
+    static void PressAndDragTo(float x)
+    {
+        Input.mousePosition = new Vector3(1500, 500, 0);
+        Player.PressKey(KeyCode.Mouse0);
+        Player.Frame();
+        Input.mousePosition = new Vector3(1400, 500, 0);
+        Player.Frame();
+        Input.mousePosition = new Vector3(x, 500, 0);
+        Player.Frame();
     }
 
     [Fact]
@@ -235,13 +241,7 @@ public class NguiInputTests : NguiWorld
         log.Got.Clear();
 
         // A fifth of a page, released at once, flips to the next page.
-        Input.mousePosition = new Vector3(1500, 500, 0);
-        Player.PressKey(KeyCode.Mouse0);
-        Player.Frame();
-        Input.mousePosition = new Vector3(1400, 500, 0);
-        Player.Frame();
-        Input.mousePosition = new Vector3(1400 - 384, 500, 0);
-        Player.Frame();
+        PressAndDragTo(1400 - 384);
         Player.ReleaseKey(KeyCode.Mouse0);
         Player.Frame();
         Assert.Equal(1, geo.CurIndex);
