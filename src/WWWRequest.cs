@@ -480,7 +480,7 @@ public class WWWRequest : WWWRequestBase
                 return this;
             }
 
-            // Uses the same full AutoDefaultPath that Save() builds.
+            // Uses AutoDefaultPath, the path Save() stores to.
             Method.DeleteLocalFile(AutoDefaultPath);
         }
         else

@@ -284,7 +284,7 @@ namespace M1M3_ToM4
             if (!string.IsNullOrEmpty(target)) obj.targets = new List<string> {target};
 
             // The first branch sends only the animation name, or no values at all when the name is
-            // empty. When a parent or a nonzero offset is given, all three slots are sent, including the offset.
+            // empty. When a parent, or a name with a nonzero offset, is given, all three slots are sent, including the offset.
             if (string.IsNullOrEmpty(values_1) && (values_2 == 0 || string.IsNullOrEmpty(values_0)))
             {
                 if (!string.IsNullOrEmpty(values_0))
