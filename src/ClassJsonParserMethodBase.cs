@@ -119,8 +119,8 @@ public class ClassJsonParserMethodBase
         }
         if (type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(Vector4) || type == typeof(Color) || type == typeof(Color32))
         {
-            float[] n = ParseFloats(text);
-            float Get(int i, float fallback) => i < n.Length ? n[i] : fallback;
+            float[] numbers = ParseFloats(text);
+            float Get(int i, float fallback) => i < numbers.Length ? numbers[i] : fallback;
             if (type == typeof(Vector2)) return new Vector2(Get(0, 0), Get(1, 0));
             if (type == typeof(Vector3)) return new Vector3(Get(0, 0), Get(1, 0), Get(2, 0));
             if (type == typeof(Vector4)) return new Vector4(Get(0, 0), Get(1, 0), Get(2, 0), Get(3, 0));

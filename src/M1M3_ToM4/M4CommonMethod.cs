@@ -57,9 +57,9 @@ namespace M1M3_ToM4
             Add_VideoPath(GetM4CorDatas(Index), content);
             // SetM4Data of an imageoverlay moves Index on through its sub-scenes; the module's own
             // buttons and music go to the scene it began with.
-            var index = Index;
+            var startIndex = Index;
             SetM4Data(content);
-            Index = index;
+            Index = startIndex;
 
             // The buttons are added only when Data is present. AddBtn_PhotoFrame then skips them
             // again when the frame type is none.
