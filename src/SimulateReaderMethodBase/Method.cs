@@ -102,10 +102,6 @@ namespace SimulateReaderMethodBase {
             num = num < 0 ? 0 : num + checkString1.Length;
             int num2 = checkString.IndexOf(checkString2, num);
 
-            if (num < 0) {
-                num = 0;
-            }
-
             if (num2 < 0) {
                 num2 = checkString.Length - 1;
             }
