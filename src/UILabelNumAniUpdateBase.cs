@@ -139,10 +139,9 @@ public class UILabelNumAniUpdateBase : MonoBehaviour, IUIStruct {
         if ( ShowDuration >= intervalDuration ) {
             duration = intervalDuration * 0.8f ;
         }
-        int sum = toNum - fromNum;
         // Steps by one per tick, so going from 0 to 50 at 0.3 seconds takes about 15 seconds.
         while(CurrentNum != toNum) {
-            sum = toNum - CurrentNum;
+            int sum = toNum - CurrentNum;
             if(sum > 0){
                 UpdateNumber(CurrentNum + 1,duration);
             }else if(sum < 0){
