@@ -37,7 +37,6 @@ public class NGUIGeometryTypeUI : MonoBehaviour
     protected List<IGeometryTypeUI> CallBacks = new List<IGeometryTypeUI>();
 
     #region 暫時的值
-    protected bool TempLock;
     protected bool EnableDrag;
     protected bool ExeDragChangePage;
     protected bool RotateDragLocked;//旋轉中已鎖住拖曳
@@ -105,12 +104,6 @@ public class NGUIGeometryTypeUI : MonoBehaviour
                     Method.SetObjectsActive(true, DisplayObjs);
                 }
 
-                // When set, the callbacks are skipped once for this change.
-                if (TempLock)
-                {
-                    TempLock = false;
-                    return;
-                }
                 for (int i = 0, imax = CallBacks.Count; i < imax; i++)
                 {
                     if (CallBacks[i] != null)
