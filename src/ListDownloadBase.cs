@@ -223,14 +223,21 @@ public class ListDownloadBase : StatePattenBase, IDownloadComplete {
     }
 
     public void SetDownloadData(DownloadFormat format) {
-        if (format != null) {
-            if (FileDataList.ContainsKey(format.Key)) {
-                Debug.LogError("ContainsSameKey : " + format.Key);
-                return;
-            }
-            FileDataList.Add(format.Key, format);
+        if (format != null && AddFileData(format)) {
             BatchDownloadTool.ins.AddDownloadTask(format);
         }
+    }
+
+    /// <summary>
+    /// Records the format under its key; a repeated key is logged and skipped.
+    /// </summary>
+    bool AddFileData(DownloadFormat format) {
+        if (FileDataList.ContainsKey(format.Key)) {
+            Debug.LogError("ContainsSameKey : " + format.Key);
+            return false;
+        }
+        FileDataList.Add(format.Key, format);
+        return true;
     }
 
     #endregion
@@ -261,23 +268,13 @@ public class ListDownloadBase : StatePattenBase, IDownloadComplete {
 
             // DoNotDownload and ValueOnly rows are only recorded. They never reach
             // BatchDownloadTool and add nothing to TotalByteSize.
+            // A repeated key is logged and skipped, as SetDownloadData does.
             if (currentDownlaodData.DownloadType == DownloadType.DoNotDownload) {
-                // A repeated key is logged and skipped, as SetDownloadData does.
-                if (FileDataList.ContainsKey(name)) {
-                    Debug.LogError("ContainsSameKey : " + name);
-                }
-                else {
-                    FileDataList.Add(name, currentDownlaodData);
-                }
+                AddFileData(currentDownlaodData);
             }
             else if (currentDownlaodData.DownloadType == DownloadType.ValueOnly) {
                 currentDownlaodData.Value = gridInfo[y, 1];
-                if (FileDataList.ContainsKey(name)) {
-                    Debug.LogError("ContainsSameKey : " + name);
-                }
-                else {
-                    FileDataList.Add(name, currentDownlaodData);
-                }
+                AddFileData(currentDownlaodData);
             }
             else {
                 //判斷要不要Check數量和Size
