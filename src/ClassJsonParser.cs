@@ -396,7 +396,7 @@ public class ClassJsonParser : ClassJsonParserMethodBase
         {
             return value;
         }
-        return text.Replace("\\", "\\\\").Replace("\"", "\\\"");
+        return text.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\n", "\\n").Replace("\r", "\\r").Replace("\t", "\\t");
     }
 
     private static string RemoveLastCommon(string str)

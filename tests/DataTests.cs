@@ -93,7 +93,7 @@ public class DataTests : StandInWorld
     {
         var a = new Sample
         {
-            name = "say \"hi\" C:\\x", tags = new[] { "\"q\"", "a\\b" },
+            name = "say \"hi\" C:\\x\r\n\tbye", tags = new[] { "\"q\"", "a\\b" },
             children = new List<Child> { new Child { id = "d" }, new Child { id = "e" } },
         };
         string json = ClassJsonParser.ConvertClassToJson(a);
