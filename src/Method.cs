@@ -757,7 +757,7 @@ public static class Method
         // decimal separator is. Failure is logged and gives 0.
         string checkString = "";
         if (CheckParamObjsHasValue(objValue, 1))
-            checkString = objValue[0].ToString();
+            checkString = Convert.ToString(objValue[0], CultureInfo.InvariantCulture);
         else
             checkString = CombineString(objValue);
 
@@ -778,7 +778,7 @@ public static class Method
     /// <summary>自行判斷是否要送出log</summary>
     public static bool ParseValueToFloat(object objValue, out float outValue)
     {
-        string checkString = objValue.ToString();
+        string checkString = Convert.ToString(objValue, CultureInfo.InvariantCulture);
         float returnValue = 0;
         bool success = false;
         if (!string.IsNullOrEmpty(checkString))

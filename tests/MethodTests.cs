@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -54,6 +55,22 @@ public class MethodTests : StandInWorld
         Assert.True(Method.ParseValueToVector2("3,4", out Vector2 v) && v == new Vector2(3, 4));
         Assert.Equal(7f, Method.ParseDicChildToFloat(new Dictionary<string, object> { { "a", 7L } }, "a"));
         Assert.Equal("", Method.ParseDicChildToString(new Dictionary<string, object> { { "a", null } }, "a"));
+    }
+
+    [Fact]
+    public void FloatValuesParseTheSameOnACommaDecimalCulture()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            Assert.Equal(1.5f, Method.ParseValueToFloat(1.5f));
+            Assert.True(Method.ParseValueToFloat(3.75f, out float v) && v == 3.75f);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
