@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 
@@ -77,6 +78,7 @@ public class ClientData : ClientDataMethodBase
 		{
 			var getMS = new MemoryStream(Convert.FromBase64String(PlayerPrefs.GetString(key, string.Empty)));
 
+			BF.Binder = new SavedTypeBinder(typeof(T));
 			return BF.Deserialize(getMS) as T;
 		}
 		catch (Exception e)
@@ -98,6 +100,7 @@ public class ClientData : ClientDataMethodBase
 		{
 			var getMS = new MemoryStream(Convert.FromBase64String(PlayerPrefs.GetString(key, string.Empty)));
 
+			BF.Binder = new SavedTypeBinder(typeof(T));
 			return (T)BF.Deserialize(getMS);
 		}
 		catch (Exception e)
@@ -146,6 +149,7 @@ public class ClientData : ClientDataMethodBase
 		{
 			try
 			{
+				BF.Binder = new SavedTypeBinder(typeof(T));
 				return BF.Deserialize(fs) as T;
 			}
 			catch (Exception e)
@@ -306,6 +310,55 @@ public class ClientData : ClientDataMethodBase
 	#region ＰＲＯＰＥＲＴＹ
 
 	static BinaryFormatter BF = new BinaryFormatter();
+
+	/// <summary>
+	/// Lets a saved file name only types of the core library, of this program or of the assembly
+	/// of the type being loaded, so a replaced or shared file cannot have other classes built as
+	/// it is read; any other type stops the load.
+	/// </summary>
+	class SavedTypeBinder : SerializationBinder
+	{
+		readonly Type Loading;
+
+		public SavedTypeBinder(Type loading)
+		{
+			Loading = loading;
+		}
+
+		public override Type BindToType(string assemblyName, string typeName)
+		{
+			Type type = Type.GetType(typeName + ", " + assemblyName);
+			if (type == null || !IsAllowed(type))
+			{
+				throw new SerializationException("Type not allowed in a saved file : " + typeName + ", " + assemblyName);
+			}
+			return type;
+		}
+
+		bool IsAllowed(Type type)
+		{
+			if (type.IsArray)
+			{
+				return IsAllowed(type.GetElementType());
+			}
+			if (typeof(Delegate).IsAssignableFrom(type))
+			{
+				return false;
+			}
+			if (type.Assembly != typeof(object).Assembly && type.Assembly != typeof(ClientData).Assembly && type.Assembly != Loading.Assembly)
+			{
+				return false;
+			}
+			foreach (Type argument in type.GetGenericArguments())
+			{
+				if (!IsAllowed(argument))
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+	}
 
 	#endregion
 }

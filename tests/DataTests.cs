@@ -160,6 +160,10 @@ public class DataTests : StandInWorld
     {
         Assert.True(ClientData.SaveToPath("first", new Save { name = "Ya", score = 9999 }));
         Assert.Equal(9999, ClientData.LoadFromPath<Save>("first").score);
+
+        // A file replaced by one that holds a type from elsewhere is not read.
+        Assert.True(ClientData.SaveToPath("first", new Stack<int>(new[] { 1, 2 })));
+        Assert.Null(ClientData.LoadFromPath<IEnumerable<int>>("first"));
     }
 
     [Fact]
