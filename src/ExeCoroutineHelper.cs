@@ -110,15 +110,16 @@ public class ExeCoroutineHelper : MonoBehaviour
             return "";
         }
 
-        // Done action order: the key is freed first, so the callback can start new work under the
-        // same key.
+        // Done action order: the key and its callback are freed first, so the callback can start
+        // new work under the same key.
         System.Collections.IEnumerator c_Exe = _ExeCoroutine(key, coroutine, () => {
             RemoveExeThread(key);
 
             if (CallBack.ContainsKey(key) && CallBack[key] != null)
             {
-                CallBack[key]();
+                System.Action done = CallBack[key];
                 CallBack.Remove(key);
+                done();
             }
         });
 

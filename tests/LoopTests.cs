@@ -84,6 +84,14 @@ public class LoopTests : StandInWorld
         ExeMethod.LerpValueRealTime(0.1f, 0, 1, new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1)), v => { }, () => log.Add("curve"));
         Player.Frames(10);
         Assert.Equal(new[] { "k@0", "k2@0", "count", "real", "curve" }, log);
+
+        Time.timeScale = 1;
+        int laps = 0;
+        Action lap = null;
+        lap = () => { if (++laps < 3) ExeMethod.CountTime(0.05f, null, lap); };
+        ExeMethod.CountTime(0.05f, null, lap);
+        Player.RunFor(0.5f);
+        Assert.Equal(3, laps);
     }
 
     class Listener : INotification
