@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -370,9 +371,8 @@ public class NGUILerp
     /// </summary>
     private static string GetFloatString(float Value, int pointCount)
     {
-        // The text comes from the current culture's ToString, so a locale using a comma separator
-        // is not trimmed here.
-        String FV = Value.ToString();
+        // The invariant culture gives the dot that the trimming below looks for.
+        String FV = Value.ToString(CultureInfo.InvariantCulture);
         if (float.IsInfinity(Value) || float.IsNaN(Value))
         {
             return FV;

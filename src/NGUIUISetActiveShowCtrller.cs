@@ -40,6 +40,7 @@ public class NGUIUISetActiveShowCtrller : MonoBehaviour
     protected UIPanel CopyPanel;
 
     protected int ScaleToolExeKey;
+    protected string TargetOffKey;
     protected string EKey;
     protected bool[] ExeDone = new bool[3];
     /// <summary>
@@ -287,6 +288,7 @@ public class NGUIUISetActiveShowCtrller : MonoBehaviour
         ExeMethod.Stop(ExeKey_Move);
         ExeMethod.Stop(ExeKey_Scale);
         ExeMethod.Stop(ExeKey_CallBack);
+        ExeMethod.StopDelayAction(TargetOffKey);
 
         NGUIMethod.RemoveTween(Target);
 
@@ -320,9 +322,11 @@ public class NGUIUISetActiveShowCtrller : MonoBehaviour
                     OnDeactiveScale.ShowType == NGUIUIShowType.Disable &&
                     OnDeactiveFade.ShowType == NGUIUIShowType.Disable)
                 {
-                    // With every hide effect set to Disable no copy is made and the slots are
-                    // marked done at once, so a WaitAllDone callback fires on its next frame.
+                    // With every hide effect set to Disable no copy is made, the target is turned
+                    // off at once unless AutoSetTargetOff is false, and the slots are marked done,
+                    // so a WaitAllDone callback fires on its next frame.
                     Method.SetArrayBool(ExeDone, true);
+                    if (AutoSetTargetOff) Target.SetActive(false);
                 }
                 else
                 {
@@ -339,11 +343,14 @@ public class NGUIUISetActiveShowCtrller : MonoBehaviour
                     // target is turned off, or the hide animation would visibly jump.
                     Method.MatchTargetWorldTransform(CopyTarget.transform, Target.transform);
                     CopyTarget.transform.localScale = Target.transform.localScale;
+                    // A reused copy still holds the end alpha of the previous hide.
+                    CopyAlpha = Alpha;
                     LockMonoEvent = false;
 
                     // The target is only turned off on the next frame, after the copy has been
-                    // shown this frame, so the panel never blinks out between the two.
-                    ExeMethod.DelayActionNextFrame(() =>
+                    // shown this frame, so the panel never blinks out between the two; a show
+                    // before then cancels it.
+                    TargetOffKey = ExeMethod.DelayActionNextFrame(() =>
                     {
                         Target.SetActive(false);
                     });
@@ -387,7 +394,8 @@ public class NGUIUISetActiveShowCtrller : MonoBehaviour
     {
         if (OnActiveFade.ShowType == NGUIUIShowType.Disable)
         {
-            ExeDone[0] = true;
+            // Without a fade the target is still turned on and a leftover copy hidden at once.
+            OnEnableObjFadeFinal();
         }
         else                                                              //如果是要變化透明度的開啟方式
         {

@@ -61,7 +61,7 @@ public class NguiRuleTests : NguiWorld
         Player.Frames(2);
         Assert.Equal(new[] { true, false }, done);
         Assert.Null(GameObject.Find("[CopyObj]Popup"));
-        Assert.True(ctrl.gameObject.activeSelf);
+        Assert.False(ctrl.gameObject.activeSelf);
         ctrl.Clear();
     }
 

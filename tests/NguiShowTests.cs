@@ -73,6 +73,50 @@ public class NguiShowTests : NguiWorld
     }
 
     [Fact]
+    public void ShowCtrllerHidesAgainFromTheTargetsAlphaAndAShowInTheSameFrameKeepsItOn()
+    {
+        var ctrl = Scripted<NGUIUISetActiveShowCtrller>("Window", c =>
+        {
+            c.gameObject.AddComponent<UISprite>();
+            c.CallSetActiveManually = c.CallSetDeactiveManually = true;
+            c.OnActiveFade.ShowType = NGUIUIShowType.ByValue;
+            c.OnActiveFade.To = 1f;
+            c.OnActiveFade.Duration = 0.2f;
+            c.OnDeactiveFade.ShowType = NGUIUIShowType.ByValue;
+            c.OnDeactiveFade.To = 0f;
+            c.OnDeactiveFade.Delay = 0.2f;
+            c.OnDeactiveFade.Duration = 0.2f;
+        });
+        ctrl.SetActive(false);
+        Seconds(0.5f);
+        ctrl.SetActive(true, true);
+        ctrl.SetActive(false);
+        Seconds(0.1f);
+        var copy = GameObject.Find("[CopyObj]Window");
+        Assert.False(ctrl.gameObject.activeSelf);
+        Assert.True(copy.activeSelf);
+        Assert.Equal(1f, copy.GetComponent<UISprite>().alpha);
+
+        Seconds(0.4f);
+        ctrl.SetActive(true, true);
+        ctrl.SetActive(false);
+        ctrl.SetActive(true);
+        Seconds(0.1f);
+        Assert.True(ctrl.gameObject.activeSelf);
+        Assert.False(copy.activeSelf);
+    }
+
+    [Fact]
+    public void ShowCtrllerWithoutEffectsTurnsTheTargetOffAndOnAgain()
+    {
+        var ctrl = Scripted<NGUIUISetActiveShowCtrller>("Tip", c => c.CallSetActiveManually = c.CallSetDeactiveManually = true);
+        ctrl.SetActive(false);
+        Assert.False(ctrl.gameObject.activeSelf);
+        ctrl.SetActive(true);
+        Assert.True(ctrl.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void ReusedTweenRestartsFromNewValuesAndRemoveTweenStopsIt()
     {
         var go = Obj("Box");
@@ -141,6 +185,19 @@ public class NguiShowTests : NguiWorld
         Assert.Equal(1f, slider.value);
         Assert.Equal(held, panel.alpha);
         Assert.False(NGUILerp.Stop((UIPanel)null));
+
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        try
+        {
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            NGUILerp.LerpLabelNumber(label, 0.1f, 0f, 2.5f, 2);
+            Seconds(0.2f);
+            Assert.Equal("2.50", label.text);
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
