@@ -55,9 +55,15 @@ public abstract partial class ServerConnectorMethodBase : CallJsonAPIBase
                     ClassJsonParser.ParseText(data.Message, ref result);
                     if (result != null)
                     {
-                        if (result.ErrorCode == APIErrorCode.Success && response != null)
+                        // An error code goes to the no-next-step handler, unless the API type
+                        // still wants the data.
+                        if (result.ErrorCode == APIErrorCode.Success || StillResponseDataWhenErrorAPIType(apiType))
                         {
-                            response(result);
+                            response?.Invoke(result);
+                        }
+                        else
+                        {
+                            NoNextStepHandle(apiType, data, response);
                         }
                     }
                     else

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -110,6 +112,41 @@ public class WebApiTests : StandInWorld
     {
         var data = Call<PCAssetbundleS3PathData>(cb => ServerConnector.ins.GetPCAssetbundleS3Path(Track3D, cb));
         Assert.Equal("model3d/ios/robot.unity3d", data.OriPathString);
+    }
+
+    [Fact]
+    public void AReplyWithAnErrorCodeIsRetriedUntilTheServerAnswersWithSuccess()
+    {
+        string data = typeof(ApiServerStandIn.ApiServer).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "ApiServerDataDir").Value;
+        string copy = Path.Combine(DataRoot, "server");
+        foreach (string file in Directory.GetFiles(data, "*", SearchOption.AllDirectories))
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(file.Replace(data, copy)));
+            File.Copy(file, file.Replace(data, copy));
+        }
+        string replies = File.ReadAllText(Path.Combine(data, "replies.json"));
+        File.WriteAllText(Path.Combine(copy, "replies.json"), replies.Replace("\"fetch_success\": {\n    \"error_code\": \"0000\"", "\"fetch_success\": {\n    \"error_code\": \"0001\""));
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        new ApiServerStandIn.ApiServer(port, copy, null).Start();
+        Environment.SetEnvironmentVariable("UNITY_STANDIN_URLMAP", "https://api.service.example=http://127.0.0.1:" + port);
+        Web.ReloadUrlMap();
+        try
+        {
+            GetModuleResourceData result = null;
+            ServerConnector.ins.GetModuleResource(2003, r => result = r);
+            Player.RunFor(5f);
+            Assert.Null(result);
+            File.WriteAllText(Path.Combine(copy, "replies.json"), replies);
+            Assert.True(Player.RunUntil(() => result != null, 1500));
+            Assert.Equal("model3d", result.interactive_data[0].type);
+        }
+        finally
+        {
+            ApiServerRunner.Start();
+        }
     }
 
     [Fact]
