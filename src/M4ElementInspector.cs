@@ -490,9 +490,9 @@ public class M4ElementInspector : MonoBehaviour
                     break;
                 //時 分 秒
                 case "HH:mm:ss":
-                    // Duration-style output, e.g. day 1, 02:03:04 gives "26:3:4"; fields are not
-                    // zero-padded.
-                    TimeSpan ts = new TimeSpan(dateTime.Day, dateTime.Hour, dateTime.Minute, dateTime.Second);
+                    // The time of day, e.g. 02:03:04 gives "2:3:4"; the date is dropped and fields
+                    // are not zero-padded.
+                    TimeSpan ts = new TimeSpan(dateTime.Hour, dateTime.Minute, dateTime.Second);
                     result = Math.Floor(ts.TotalHours) + ":" + ts.Minutes + ":" + ts.Seconds;
                     break;
                 //分 秒

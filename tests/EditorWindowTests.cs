@@ -55,6 +55,20 @@ public class EditorWindowTests : HostWorld
     }
 
     [Fact]
+    public void ATimeValueShownAsHoursMinutesSecondsGivesTheTimeOfDay()
+    {
+        Open();
+        var value = DataManager.ins.EditM4.global_values[0];
+        value.type = M4GlobalValueType.time;
+        value.value = "2024/5/3 02:03:04";
+        value.format = "HH:mm:ss";
+        Element("welcome_text").text.reference = M4TextReference.value;
+        Element("welcome_text").text.text = value.value_name;
+        Commands.Find(Scene + "welcome_text").GetComponentInChildren<M4ElementInspector>().UpdateData();
+        Assert.Equal("2:3:4", Commands.Find(Scene + "welcome_text/M4ElementTemplate(Clone)/Text").GetComponent<Text>().text);
+    }
+
+    [Fact]
     public void RedoAfterUndoGivesTheEditBack()
     {
         Open();
