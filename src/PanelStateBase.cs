@@ -167,6 +167,8 @@ public class PanelStateBase : StatePattenBase, IClearStruct
 			CacheHideList[0].SetActive(true);
 			CacheHideList.RemoveAt(0);
 		}
+		// The next start inits again, so the objects are hidden again.
+		IsInit = false;
 
 		yield return WaitForEOF;
 	}

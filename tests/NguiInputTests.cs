@@ -299,6 +299,8 @@ public class NguiInputTests : NguiWorld
         var title = State("Panel_Title", 10);
         var menu = State("Panel_MainMenu", 20);
         var hud = Obj("HUD");
+        var banner = Obj("Banner");
+        menu.HideObjectsWhenActive.Add(banner);
         var states = Scripted<PanelStatePattenBase>("States", s =>
         {
             s.PanelState = new List<PanelStateBase> { title, menu };
@@ -324,7 +326,16 @@ public class NguiInputTests : NguiWorld
         Assert.True(menu.gameObject.activeSelf);
         Assert.False(title.gameObject.activeSelf || hud.activeSelf);
         Assert.True(menu.IsInit);
+        Assert.False(banner.activeSelf);
         states.StartCoroutine(states.EndPanelState("MainMenu"));
         Assert.False(menu.gameObject.activeSelf);
+        Assert.True(banner.activeSelf);
+
+        Player.ReleaseKey(KeyCode.Alpha2);
+        Player.Frame();
+        Player.PressKey(KeyCode.Alpha2);
+        Player.Frame();
+        Assert.True(menu.gameObject.activeSelf);
+        Assert.False(banner.activeSelf);
     }
 }
