@@ -649,7 +649,8 @@ public class DataManager : DataDownloadBase
         if (cor_data.data_id == null || cor_data.data_id == "")
             return false;
 
-        // Every entry in data.scenes is read without a null check here.
+        // A null scenes list uses nothing; each of its entries is read without a null check.
+        if (data.scenes != null)
         foreach(M4SceneData s in data.scenes)
         {
             if (s.frame != null && s.frame.cor_data_id != null)
@@ -801,7 +802,7 @@ public class DataManager : DataDownloadBase
         List<string> downloadFileName = new List<string>();
         foreach (M4CorData cor in newData.cor_data ?? new List<M4CorData>())
         {
-            if (cor.android_url != null && cor.android_url != "")
+            if (cor.android_url != null && cor.android_url != "" && cor.pc_url != null && cor.pc_url != "")
                 downloadFileName.Add(Path.GetFileName(cor.pc_url));
             if (cor.video_url != null && cor.video_url != "")
                 downloadFileName.Add(Path.GetFileName(cor.video_url));
@@ -1263,6 +1264,7 @@ public class DataManager : DataDownloadBase
             }
         }
         // Ids from M3 come first, then EditM4. The same id can appear twice.
+        if (EditM4.cor_data != null)
         for(int i =0,length= EditM4.cor_data.Count; i< length;i++)
         {
             if(EditM4.cor_data[i]!=null && !String.IsNullOrEmpty(EditM4.cor_data[i].video_url))

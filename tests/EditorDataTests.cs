@@ -175,5 +175,22 @@ public class EditorDataTests : StandInWorld
         Assert.Equal("按鈕", dm.EditM4.scenes[0].elements[0].object_id);
     }
 
+    [Fact]
+    public void FileSizeNamesTheModelsPcFileAndMissingListsAreSkipped()
+    {
+        var data = Project();
+        data.scenes[0].modules[0].cor_data_id = "robot";
+        data.cor_data = new List<M4CorData> { new M4CorData { data_id = "robot", android_url = "https://files.example/model3d/android/robot.unity3d" } };
+        Assert.Equal("Total......0.000 MB", DataManager.ins.CorDataInfo(data));
+        data.cor_data[0].pc_url = "https://files.example/model3d/pc/robot.unity3d";
+        Assert.StartsWith("robot.unity3d......not find.", DataManager.ins.CorDataInfo(data));
+
+        data.scenes = null;
+        DataManager.ins.CorDataInfo(data);
+        Assert.Empty(data.cor_data);
+        data.cor_data = null;
+        Assert.Empty(DataManager.ins.GetVideoCorList());
+    }
+
     static Vector3 Round(Vector3 v) => new Vector3(Mathf.Round(v.x), Mathf.Round(v.y), Mathf.Round(v.z));
 }
