@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -202,7 +201,7 @@ public class EditorDialogTests : HostWorld
     /// The server stand-in is shared by the test run: its copy of the interaction goes back to the data file's.
     public override void Dispose()
     {
-        var data = typeof(ApiServerStandIn.ApiServer).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "ApiServerDataDir").Value;
+        var data = ApiServerRunner.DataDir;
         var form = new FormUrlEncodedContent(new Dictionary<string, string>
         {
             ["track_id"] = Track,

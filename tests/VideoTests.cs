@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using ApiServerStandIn;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -23,8 +21,7 @@ public class VideoTests : NguiWorld
     }
 
     /// The server stand-in's 5-second clip.
-    static readonly string Promo = Path.Combine(typeof(ApiServer).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>()
-        .First(a => a.Key == "ApiServerDataDir").Value, "files", "video", "promo.mp4");
+    static readonly string Promo = Path.Combine(ApiServerRunner.DataDir, "files", "video", "promo.mp4");
 
     VideoPlaybackCtrller ctrl;
     NGUIVideoBarCtrller bar;

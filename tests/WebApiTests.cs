@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -117,7 +115,7 @@ public class WebApiTests : StandInWorld
     [Fact]
     public void AReplyWithAnErrorCodeIsRetriedUntilTheServerAnswersWithSuccess()
     {
-        string data = typeof(ApiServerStandIn.ApiServer).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "ApiServerDataDir").Value;
+        string data = ApiServerRunner.DataDir;
         string copy = Path.Combine(DataRoot, "server");
         foreach (string file in Directory.GetFiles(data, "*", SearchOption.AllDirectories))
         {
@@ -126,13 +124,7 @@ public class WebApiTests : StandInWorld
         }
         string replies = File.ReadAllText(Path.Combine(data, "replies.json"));
         File.WriteAllText(Path.Combine(copy, "replies.json"), replies.Replace("\"fetch_success\": {\n    \"error_code\": \"0000\"", "\"fetch_success\": {\n    \"error_code\": \"0001\""));
-        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        new ApiServerStandIn.ApiServer(port, copy, null).Start();
-        Environment.SetEnvironmentVariable("UNITY_STANDIN_URLMAP", "https://api.service.example=http://127.0.0.1:" + port);
-        Web.ReloadUrlMap();
+        ApiServerRunner.PointAt(ApiServerRunner.Serve(copy));
         try
         {
             GetModuleResourceData result = null;
